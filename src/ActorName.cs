@@ -75,7 +75,7 @@ public class ActorName : MonoBehaviour
                 Vector3 tmpPos = mTarget.transform.position;
                 Camera cur3DCamera = null;
                 float localY = 0.0f;
-                if (mFightRender.FightState != FightState.NOTFIGHT)
+                if (mFightRender.FightState != FightRender.enFightState.ef_nothing)
                 {
                     cur3DCamera = mFightRender.CurFightCamera;
                     // During a fight the label sits 24 units higher and projects through the fight

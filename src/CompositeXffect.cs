@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Xft;
 
 public class CompositeXffect : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using qy_csharp;
-using ex2D;
 
 /// <summary>
 /// Character creation screen with three job buttons (job ids 2..4, stored as cursel) and a per-job

@@ -1,4 +1,3 @@
-using qy_csharp;
 using UnityEngine;
 using System;
 

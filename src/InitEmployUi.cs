@@ -2,7 +2,6 @@
 //InitEmployUi.cs
 //游戏酒馆系统界面脚本，负责对游戏酒馆系统界面的显示和销毁，以及用户输入逻辑处理
 ///////////////////////////////////////////////////////////////////////////////
-using ex2D;
 using UnityEngine;
 using System.Collections.Generic;
 using ObneTra;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ObneTra;
-using ClientCommon;
 
 /// <summary>
 /// Passive skill window. It shows nine skill slots per page, with a page counter and the player's

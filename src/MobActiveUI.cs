@@ -242,7 +242,7 @@ public class MobActiveUI : UiBase
                     if (hUiBase != null)
                     {
                         MobTipsUI   hTipsUI = hUiBase as MobTipsUI;
-                        hTipsUI.TipType = type == (int)FestivalAward.sAwardIDDef.AID_TITLE ? MobTipsUI.enToolTipType.ET_Tile : MobTipsUI.enToolTipType.ET_Item;
+                        hTipsUI.TipType = type == (int)FestivalAward.sAwardIDDef.AID_TITLE ? MobTipsUI.enToolTipType.enTT_Gift : MobTipsUI.enToolTipType.enTT_Item;
                         // Title awards use only the main ID as tooltip key; other items use
                         // "main_sub".
                         hTipsUI.TipId = type == (int)FestivalAward.sAwardIDDef.AID_TITLE ? type.ToString() : type.ToString() + "_" + sub.ToString();

@@ -36,7 +36,7 @@ public class MobChangeDestinyUI : UiBase
 		base.OpenWindow ();
 		// The grid is not filled here; mItems is filled and DisplaySpaces is called after the bag
 		// data request.
-		GameClient.Instance.getDestinyBagData();
+		GameClient.Instance.getDestinyBagData(0);
         mCanChange = true;
 	}
 
@@ -174,7 +174,7 @@ public class MobChangeDestinyUI : UiBase
                         label.font = mFont;
                         if (label.name == "name")
                         {
-                            label.text = ObneTra.UIManager.Instance.mColorDict[(ColorType)(itemInfo.mQuality)] + itemInfo.mName + "[-]";
+                            label.text = ObneTra.UIManager.Instance.mColorDict[itemInfo.mQuality] + itemInfo.mName + "[-]";
                             label.enabled = true;
                             label.MakePixelPerfect();
                         }

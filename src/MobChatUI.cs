@@ -274,7 +274,7 @@ public class MobChatUI : UiBase
                 case "textbg":
                     int nCurChannel = MobChatManager.Instance.mCurSelChannel;
                     // The system channel is read-only, so no keyboard opens for it.
-                    if (nCurChannel == (int)eChatChannel.eChatChannel_System)
+                    if (nCurChannel == (int)ChatChannelGC.CCGC_System)
                     {
                         return;
                     }
@@ -299,19 +299,19 @@ public class MobChatUI : UiBase
 						// nothing is sent.
 						if(nChannel == 0)
 						{
-							nChannelIndex = (int)ChatInfo.eBH_World;
+							nChannelIndex = (int)ChatChannel.CC_World;
 						}
 						else if(nChannel == 1)
 						{
-							nChannelIndex = (int)ChatInfo.eBH_World;
+							nChannelIndex = (int)ChatChannel.CC_World;
 						}
 						else if(nChannel == 2)
 						{
-							nChannelIndex = (int)ChatInfo.eBH_clan;
+							nChannelIndex = (int)ChatChannel.CC_Family;
 						}
 						else if(nChannel == 4)
 						{
-							nChannelIndex = (int)ChatInfo.eBH_oath;
+							nChannelIndex = (int)ChatChannel.CC_Activity;
 						}
 						
                         if (nChannelIndex > -1)
@@ -348,23 +348,23 @@ public class MobChatUI : UiBase
                     break;
 
                 case "worldchannel":
-                    SetChannel((int)eChatChannel.eChatChannel_World);
+                    SetChannel((int)ChatChannelGC.CCGC_World);
                     break;
 
                 case "friendchannel":
-                    SetChannel((int)eChatChannel.eChatChannel_Private);
+                    SetChannel((int)ChatChannelGC.CCGC_Private);
                     break;
 
                 case "tongchannel":
-                    SetChannel((int)eChatChannel.eChatChannel_Tong);
+                    SetChannel((int)ChatChannelGC.CCGC_Tong);
                     break;
 
                 case "systemchannel":
-                    SetChannel((int)eChatChannel.eChatChannel_System);
+                    SetChannel((int)ChatChannelGC.CCGC_System);
                     break;
 
                 case "actchannel":
-                    SetChannel((int)eChatChannel.eChatChannel_Act);
+                    SetChannel((int)ChatChannelGC.CCGC_Activity);
                     break;
 
                 case "childUIbg":
@@ -373,7 +373,7 @@ public class MobChatUI : UiBase
 
                 case "chatBtn":
                     MobChatManager.Instance.mCurPrivateChatPlayer = mSelPlayerName;
-                    SetChannel((int)eChatChannel.eChatChannel_Private);
+                    SetChannel((int)ChatChannelGC.CCGC_Private);
                     mPlayerInfoUI.SetActiveRecursively(false);
                     break;
 
@@ -413,7 +413,7 @@ public class MobChatUI : UiBase
                     mCurSelNum = int.Parse(childObj.transform.parent.transform.parent.name);
                     mFriendUI.SetActiveRecursively(false);
                     MobChatManager.Instance.mCurPrivateChatPlayer = mFriendList[mCurSelNum].mName;
-                    SetChannel((int)eChatChannel.eChatChannel_Private);
+                    SetChannel((int)ChatChannelGC.CCGC_Private);
                     break;
             }
         }

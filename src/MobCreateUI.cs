@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using qy_csharp;
 using UnityEngine;
 using System;
 

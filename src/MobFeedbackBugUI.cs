@@ -61,7 +61,7 @@ public class MobFeedbackBugUI : UiBase
             }
 
             // Feedback goes through the chat call on the system channel index.
-            GameClient.Instance.chat((int)ChatInfo.eBH_System, mSzText);
+            GameClient.Instance.chat((int)ChatChannel.CC_Feedback, mSzText);
             if (keyboard != null)
             {
                 keyboard.text = string.Empty;

@@ -264,7 +264,7 @@ public class MobFestivalRewardUI : UiBase
 	                if (window != null)
 	                {
 	                    MobTipsUI menu = window as MobTipsUI;
-	                    menu.TipType = (mainID == 13) ? MobTipsUI.enToolTipType.ettt_Gift : MobTipsUI.enToolTipType.ettt_Item;
+	                    menu.TipType = (mainID == 13) ? MobTipsUI.enToolTipType.enTT_Gift : MobTipsUI.enToolTipType.enTT_Item;
 	                    
 	                    menu.TipId = (mainID == 13) ? mainID.ToString() : 
                                      (mainID.ToString() + "_" + subID.ToString());

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using LhGameDefine;
-using LhNetworkMessage;
 using ObneTra;
 
 public  class MobGardenUI: UiBase 

@@ -255,7 +255,7 @@ public class MobGetDestinyUI : UiBase
                 return true;
             }
         }
-        Item item = new Item((int)EquipmentType.EQUIPMENT_TYPE_DESTINY_ITEM, 1, nID);
+        Item item = new Item((int)ItemType.IT_Destiny, 1, nID);
         mItems.Add(item);
         SortItems();
         return true;

@@ -117,7 +117,7 @@ public class MobInitScreenUi : UiBase {
 
         // Head lines show a portrait. Left-side lines sit at the left screen edge. Right-side
         // lines sit at the right edge and are mirrored with x scale -1.
-        if (sayList[mCursay].mType == JuqingType.Head) {
+        if (sayList[mCursay].mType == wordsDisplayType.Head) {
             mCtrlIcon.gameObject.active = true;
             if (!sayList[mCursay].bRight) {
                 int lid = 0;

@@ -540,7 +540,7 @@ public class MobMagicShopUI : UiBase
                         if (rUiBase != null)
                         {
                             MobTipsUI tipsUI = rUiBase as MobTipsUI;
-                            tipsUI.TipType = mGoods[mGoodsIndex].sMainID == 13 ? MobTipsUI.enToolTipType.ettt_exchange : MobTipsUI.enToolTipType.ettt_shop;
+                            tipsUI.TipType = mGoods[mGoodsIndex].sMainID == 13 ? MobTipsUI.enToolTipType.enTT_Gift : MobTipsUI.enToolTipType.enTT_Item;
                             tipsUI.mItemNumber = mGoods[mGoodsIndex].sCount;
                             tipsUI.TipId = mGoods[mGoodsIndex].sMainID == 13 ? mGoods[mGoodsIndex].sMainID.ToString() : mGoods[mGoodsIndex].sMainID.ToString() + "_" + mGoods[mGoodsIndex].sSubID.ToString();
                             tipsUI.mBtnCallBack = OnBuyFromTips;                            

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Tab title button. It registers itself with its page on awake and switches to that page on click.
 /// </summary>
-public class MobPageTitleBtn : ObneTra.MobUIClickButton
+public class MobPageTitleBtn : MobUIClickButton
 {
   public override void OnAwake()
   {

@@ -305,22 +305,22 @@ public class MobRoleUI : UiBase
                 switch (nindex)
                 {
                     case 0:
-                        mTempEquipDict[(int)EquipPosition.EP_Shield] = sp;
+                        mTempEquipDict[(int)EquipmentPosition.EP_Armor] = sp;
                         break;
                     case 1:
-                        mTempEquipDict[(int)EquipPosition.EP_Clothes] = sp;
+                        mTempEquipDict[(int)EquipmentPosition.EP_Hull] = sp;
                         break;
                     case 2:
-                        mTempEquipDict[(int)EquipPosition.EP_MainHand] = sp;
+                        mTempEquipDict[(int)EquipmentPosition.EP_Weapon] = sp;
                         break;
                     case 3:
-                        mTempEquipDict[(int)EquipPosition.EP_Head] = sp;
+                        mTempEquipDict[(int)EquipmentPosition.EP_Statue] = sp;
                         break;
                     case 4:
-                        mTempEquipDict[(int)EquipPosition.EP_Trousers] = sp;
+                        mTempEquipDict[(int)EquipmentPosition.EP_Keel] = sp;
                         break;
                     case 5:
-                        mTempEquipDict[(int)EquipPosition.EP_OffHand] = sp;
+                        mTempEquipDict[(int)EquipmentPosition.EP_SailPaddle] = sp;
                         break;
                 }
             }

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ObneTra;
-using ex2D.unitygui;
-using ex2D.unitygui.event_handle;
-using ObneTra.GameUI;
-using PathologicalGames;
 
 public class MobShopUI : UiBase
 {
@@ -405,7 +401,7 @@ public class MobShopUI : UiBase
                         int mId = int.Parse(s[1]);
 
                         MobTipsUI mToolTipsGui = windowMobTipsUI as MobTipsUI;
-                        if (mType == (int)Item.enItemType.ENT_GIFT)
+                        if (mType == (int)ItemType.IT_Gift)
                         {
                             mToolTipsGui.TipType = MobTipsUI.enToolTipType.enTT_Gift;
                             mToolTipsGui.TipId = icon.mDungeonID.ToString();
@@ -413,7 +409,7 @@ public class MobShopUI : UiBase
                             mToolTipsGui.mTipItemRoom = MobTipsUI.ItemRoom.IR_SHOPBAG_NOSELL;
                             GameClient.Instance.getGiftInfo(icon.mDungeonID);
                         }
-                        else if (mType == (int)Item.enItemType.ENT_PACK && mId == 1003)
+                        else if (mType == (int)ItemType.IT_Material && mId == 1003)
                         {
                             mToolTipsGui.TipType = MobTipsUI.enToolTipType.enTT_Item;
                             mToolTipsGui.mItemNumber = click.mNumber;

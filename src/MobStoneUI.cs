@@ -439,10 +439,10 @@ public class MobStoneUI : UiBase {
 					sp.enabled = false;
 					if(stoneInfo.mItemID != -1)
 					{
-						TItem info = ItemTable.Instance.getItemInfo(stoneInfo.mItemType,stoneInfo.mItemID);
+						TItem tItem = ItemTable.Instance.getItemInfo(stoneInfo.mItemType,stoneInfo.mItemID);
 						sp.enabled = true;
 
-						sp.spriteName = "Mob_Stone" + info.mQuality;
+						sp.spriteName = "Mob_Stone" + tItem.mQuality;
 						sp.MakePixelPerfect();
 					}
 				}

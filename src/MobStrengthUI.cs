@@ -465,7 +465,7 @@ public class MobStrengthUI : UiBase
     {
         if (IsClickOk)
         {
-            GameClient.Instance.useGoldMoney(UseGoldMoneyTarget.UGMT_ClearColddown);
+            GameClient.Instance.useGoldMoney(UseGoldMoneyTarget.UGMT_ClearColddown, 0, 0);
         }
     }
     //查找UI点击物件

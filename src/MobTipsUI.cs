@@ -547,9 +547,9 @@ public class MobTipsUI : UiBase
             }
             else if (mTipItemRoom == ItemRoom.IR_SHOP)
             {
-                // Items of type IT_CastMagic are priced in diamonds through mBuyGoldPrice;
+                // Items of type IT_Stone are priced in diamonds through mBuyGoldPrice;
                 // everything else uses the gold mBuyPrice.
-                if (item.mType == (int)ItemType.IT_CastMagic)
+                if (item.mType == (int)ItemType.IT_Stone)
                 {
                     tipDesc += "\n\n" + "价格 " + item.mBuyGoldPrice.ToString() + "钻石";
                 }

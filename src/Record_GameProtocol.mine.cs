@@ -1,5 +1,4 @@
 using UnityEngine;
-using ex2D;
 
 /// <summary>
 /// A struct, so assigning or passing it copies both fields. A default instance holds null for both

@@ -20,7 +20,7 @@ public class TouchHandler : MonoBehaviour {
 	/// </summary>
 	public virtual void Start()
 	{
-		if(GameClient.Instance.MyDungeon.m_FightRender.FightState != eFightState.none)
+		if(GameClient.Instance.MyDungeon.m_FightRender.FightState != FightRender.enFightState.ef_nothing)
 		{
 			mCamera = GameClient.Instance.MyDungeon.m_FightRender.CurFightCamera;
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ObneTra;
-using ClientCommon;
 
 /// <summary>
 /// Hover tooltip for one passive skill slot. mSkillInfo is set by InitTechUi when the page is

@@ -54,8 +54,8 @@ public class UIRoulette : UiBase {
     /// </summary>
     private static string FormatItemName(int tp, int itid, string name) {
         TItem itemInfo;
-        if (tp == (int)enItemType.eITType_GiftPacks)
-            itemInfo = ItemTable.Instance.getItemInfo((int)enItemType.eITType_GiftPacks, 1);
+        if (tp == (int)ItemType.IT_Gift)
+            itemInfo = ItemTable.Instance.getItemInfo((int)ItemType.IT_Gift, 1);
         else
             itemInfo = ItemTable.Instance.getItemInfo(tp, itid);
         if(itemInfo != null)
@@ -94,7 +94,7 @@ public class UIRoulette : UiBase {
                 dicon = sp.gameObject.AddComponent<DungeonIcon>();
             // Item rewards load their icon by the key "type_id". Other reward types use an
             // attribute sprite from the shared atlas.
-            if (reward.mType == LotteryRewardType.lrtItem) {
+            if (reward.mType == LotteryRewardType.LRT_Item) {
                 dicon.mAdjustSize = false;
                 dicon.TableID = reward.mItemType.ToString() + "_" + reward.mItemID.ToString();
                 dicon.TableType = DungeonIcon.enTableType.ett_item;
@@ -114,7 +114,7 @@ public class UIRoulette : UiBase {
             UILabel number = icon.GetComponentInChildren<UILabel>();
             number.font = UIManager.Instance.MyFont;
             string nm = "X" + MobMagicShopUI.Formatprice(reward.mNum);
-            if (reward.mType == LotteryRewardType.lrtItem)
+            if (reward.mType == LotteryRewardType.LRT_Item)
                 nm = FormatItemName(reward.mItemType, reward.mItemID, nm);
             number.text = nm;
             list.Insert(index, icon);
@@ -137,7 +137,7 @@ public class UIRoulette : UiBase {
         string feedback = string.Empty;
 
         switch (reward.mType) {
-            case LotteryRewardType.lrtItem:
+            case LotteryRewardType.LRT_Item:
                 TItem item = ItemTable.Instance.getItemInfo(reward.mItemType, reward.mItemID);
                 // An item missing from the table leaves feedback empty, and no message is shown.
                 if (item != null) {
@@ -175,16 +175,16 @@ public class UIRoulette : UiBase {
                     // The icon's parent object carries the two-digit list index set when the wheel
                     // was built.
                     int num = int.Parse(obj.transform.parent.name);
-                    if (mLotteryInfo.mRewardInfo[num].mType == LotteryRewardType.lrtItem) {
+                    if (mLotteryInfo.mRewardInfo[num].mType == LotteryRewardType.LRT_Item) {
                         UiBase tip = UIManager.Instance.getwindowui("MobTipsUI");
                         if (tip != null) {
-                            (tip as MobTipsUI).TipType = mLotteryInfo.mRewardInfo[num].mItemType == (int)enItemType.eITType_GiftPacks ? MobTipsUI.enToolTipType.enTT_GiftItem : MobTipsUI.enToolTipType.enTT_EquipItem;
+                            (tip as MobTipsUI).TipType = mLotteryInfo.mRewardInfo[num].mItemType == (int)ItemType.IT_Gift ? MobTipsUI.enToolTipType.enTT_Gift : MobTipsUI.enToolTipType.enTT_Item;
                             (tip as MobTipsUI).mItemNumber = mLotteryInfo.mRewardInfo[num].mNum;
-                            (tip as MobTipsUI).TipId = mLotteryInfo.mRewardInfo[num].mItemType == (int)enItemType.eITType_GiftPacks ? mLotteryInfo.mRewardInfo[num].mItemType.ToString() : mLotteryInfo.mRewardInfo[num].mItemType.ToString() + "_" + mLotteryInfo.mRewardInfo[num].mItemID.ToString();
+                            (tip as MobTipsUI).TipId = mLotteryInfo.mRewardInfo[num].mItemType == (int)ItemType.IT_Gift ? mLotteryInfo.mRewardInfo[num].mItemType.ToString() : mLotteryInfo.mRewardInfo[num].mItemType.ToString() + "_" + mLotteryInfo.mRewardInfo[num].mItemID.ToString();
                             (tip as MobTipsUI).mTipItemRoom = MobTipsUI.ItemRoom.IR_Roulette;
                             // Gift packs request their contents from the server so the tip can
                             // list them.
-                            if (mLotteryInfo.mRewardInfo[num].mItemType == (int)enItemType.eITType_GiftPacks) {
+                            if (mLotteryInfo.mRewardInfo[num].mItemType == (int)ItemType.IT_Gift) {
                                 GameClient.Instance.getGiftInfo(mLotteryInfo.mRewardInfo[num].mItemID);
                             }
                         }

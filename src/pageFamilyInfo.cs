@@ -147,8 +147,8 @@ public class pageFamilyInfo : UIPage
         lblEvent.text = evtxt;
       }
       btnGetMoney.clickEnabled = ms_info.mCanGetMoney;
-      // The announcement edit button needs the FP_ApplyMode permission bit for the player's post.
-      btnAlterAnnounce.SetActiveRecursively((FamilyPermissionConvertor.permissionFromPost(ms_info.mSelfPost) & (int)FamilyPermission.FP_ApplyMode) != 0 ? true : false);
+      // The announcement edit button needs the FP_SetAnnouncement permission bit for the player's post.
+      btnAlterAnnounce.SetActiveRecursively((FamilyPermissionConvertor.permissionFromPost(ms_info.mSelfPost) & (int)FamilyPermissions.FP_SetAnnouncement) != 0 ? true : false);
     }
 
     // Runs every tick, so the button follows mCanGetMoney changes even without a new reply.

@@ -56,7 +56,7 @@ namespace ObneTra
 		    if (obj != null)
 			{
 			   Global.DebugLog("Create Effect --> url =" + url);
-				GameObject go = Global.Instantiate(obj,pos, Quaternion.identity) as GameObject;
+				GameObject go = UnityEngine.Object.Instantiate(obj,pos, Quaternion.identity) as GameObject;
 				if (go == null)
 				{
 					return null;

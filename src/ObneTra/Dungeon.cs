@@ -480,7 +480,7 @@ namespace ObneTra
 						GameObject DialogPrefab = DownloadManager.Instance.GetLocalResource("ui/NpcDlg.unity3D") as GameObject;
 						if (DialogPrefab != null)
 						{
-							GameObject DialogObj = Global.Instantiate(DialogPrefab) as GameObject;
+							GameObject DialogObj = UnityEngine.Object.Instantiate(DialogPrefab) as GameObject;
 							if (DialogObj != null)
 							{
 								int nHigh = 200;
@@ -607,7 +607,7 @@ namespace ObneTra
 				m_FightRender.DestoryChangeBan();
 				
 				
-				SceneManager.Instance.StartLoadMap( m_nFromMapID , eInitMapType.City);
+				SceneManager.Instance.StartLoadMap( m_nFromMapID , eInitMapType.City, null);
 				mbIsDungeon = false;
 				MainUIBase mainui =  UIManager.Instance.getwindowui(UIManager.MAINUI_NAME) as MainUIBase;
 				if(mainui != null)

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Engine;
-using Engine.Utility;
-using GamePlayer;
 
 
 namespace ObneTra

@@ -1,14 +1,9 @@
 namespace ObneTra
 {
-	using DortaRio;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using ex2D;
-	using Engine;
-	using ClientNetwork;
-	using Engine.Luaj;
 
-	public partial class GameClient : IClient
+	public partial class GameClient
 	{
 		/// <summary>
 		/// 伙伴决战试玩
@@ -414,7 +409,7 @@ namespace ObneTra
 				for (int i = 0; i < len; i++)
 				{
 					int id = (int)dataList[index].mValue;
-					TItem titem = ItemTable.Instance.getItemInfo((int)EnmPackageCompartmentID.EPCI_STONE, id);
+					TItem titem = ItemTable.Instance.getItemInfo((int)ItemType.IT_Stone, id);
 					// The item lookup result and the quality colour lookup are used without
 					// checks. The id must exist in the stone table and its quality must be a key
 					// in mStoneColorDict.

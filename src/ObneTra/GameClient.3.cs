@@ -287,7 +287,7 @@ namespace ObneTra{
 			try {
                 byte[] tBytes = new byte[1];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_GETPRACTICEINFOREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_GetPracticeInfo;
 
 				UnityNetWork.Instance.SendData(tBytes);
 				return true;
@@ -304,7 +304,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_PRACTICEREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_Practice;
 
 				UnityNetWork.Instance.SendData(tBytes);			
 				return true;
@@ -530,7 +530,7 @@ namespace ObneTra{
 				byte[] tNameBytes = System.Text.Encoding.UTF8.GetBytes(rolename);
 				
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_CREATEROLE;
+				tBytes[0] = (byte)C2SProtocol.C2S_Create;
                 Array.Copy(tNameBytes, 0, tBytes, 1, tNameBytes.Length);
 				
 				tBytes[65] = (byte)job;
@@ -639,7 +639,7 @@ namespace ObneTra{
 					// description gives a 175-byte packet.
 					byte[] tBytes = new byte[129 + 6 + nLength];
 					int nIndex = 0;
-					tBytes[nIndex] = (byte)PacketType.PACKET_C2S_LOGIN;
+					tBytes[nIndex] = (byte)C2SProtocol.C2S_Login;
 					++nIndex;
 					
 					tBytes[nIndex] = (byte)mAccountType;
@@ -697,7 +697,7 @@ namespace ObneTra{
 					// The name is copied with its encoded length, not clipped to the slot.
 					byte[] tBytes = new byte[1 + 64];
 					int nIndex = 0;
-					tBytes[nIndex] = (byte)PacketType.PACKET_C2S_SELECTROLE;
+					tBytes[nIndex] = (byte)C2SProtocol.C2S_SelectRole;
 					++nIndex;
 					
 					Array.Copy(tBytes2, 0, tBytes, nIndex, tBytes2.Length);
@@ -722,7 +722,7 @@ namespace ObneTra{
 		{
 			try
 			{
-                short code = (Int16)PacketType.PACKET_C2S_GETACCOUNTINFOREQUEST;
+                short code = (Int16)C2SProtocol.C2S_GetAccountInfo;
 
                 // Unlike the other requests, this packet is the 2-byte BitConverter form of the
                 // packet code, so it holds the type value plus a second byte rather than a single
@@ -749,7 +749,7 @@ namespace ObneTra{
 				byte[] tBytes = new byte[1 + 4];
 				byte[] indexBytes = System.BitConverter.GetBytes(playerIndex);
 				
-                tBytes[0] = (byte)PacketType.PACKET_C2S_GETACCOUNTDETAILINFOREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_GetAccountDetailInfo;
 
 				Array.Copy(indexBytes, 0, tBytes, 1, indexBytes.Length);
 				
@@ -768,7 +768,7 @@ namespace ObneTra{
 				byte[] tBytes = new byte[1 + 4 + 1];
 				byte[] tRoleIndexBytes = System.BitConverter.GetBytes(roleIndex);
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_GETROLEDETAILINFOREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_GetRoleDetailInfo;
 
 				Array.Copy(tRoleIndexBytes, 0, tBytes, 1, tRoleIndexBytes.Length);
 				// The equipment flag is the last byte: 1 to include equipment, 0 to leave it out.
@@ -794,7 +794,7 @@ namespace ObneTra{
             {
                 byte[] tBytes = new byte[1 + 4 + 4 + 1];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_COMBINEREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_CombineItem;
                 Array.Copy(System.BitConverter.GetBytes(mainItemIndex), 0, tBytes, 1, 4);
                 Array.Copy(System.BitConverter.GetBytes(combineItemIndex), 0, tBytes, 5, 4);
                 tBytes[9] = (byte)combineOption;
@@ -824,7 +824,7 @@ namespace ObneTra{
             {
                 byte[] tBytes = new byte[1 + 4 + 4];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_GETCOMBINEINFOREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_GetCombineItemInfo;
                 Array.Copy(System.BitConverter.GetBytes(mainItemIndex), 0, tBytes, 1, 4);
                 Array.Copy(System.BitConverter.GetBytes(combineItemIndex), 0, tBytes, 5, 4);
 
@@ -848,7 +848,7 @@ namespace ObneTra{
             {
                 byte[] tBytes = new byte[1];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_UPGRADESKILLREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_UpgradeSkill;
 
                 UnityNetWork.Instance.SendData(tBytes);
                 return true;
@@ -870,7 +870,7 @@ namespace ObneTra{
             {
                 byte[] tBytes = new byte[1 + 4];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_UPGRADEPASSIVESKILLREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_UpgradePassiveSkill;
                 Array.Copy(System.BitConverter.GetBytes(skillID), 0, tBytes, 1, 4);
 
                 UnityNetWork.Instance.SendData(tBytes);
@@ -891,7 +891,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_UPGRADEFORMATIONREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_UpgradeFormation;
 				Array.Copy(System.BitConverter.GetBytes(formationID), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -906,7 +906,7 @@ namespace ObneTra{
 			// There is no try/catch here, so a send failure reaches the caller.
 			byte[] tBytes = new byte[1];
 
-            tBytes[0] = (byte)PacketType.PACKET_C2S_GETFORMATIONREQUEST;
+            tBytes[0] = (byte)C2SProtocol.C2S_GetFormationInfo;
 			UnityNetWork.Instance.SendData(tBytes);
 		}
         /// <summary>
@@ -917,7 +917,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 
-                tBytes[0] = (byte)PacketType.PACKET_C2S_SETCURFORMATIONREQUEST;
+                tBytes[0] = (byte)C2SProtocol.C2S_SetCurFormation;
 				Array.Copy(System.BitConverter.GetBytes(id), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -935,7 +935,7 @@ namespace ObneTra{
 			try {
 				int i = 0;
 				byte[] tBytes = new byte[1 + 4 + 4 + 4];
-				tBytes[i] = (byte)PacketType.PACKET_C2S_PLACEROLEFORMATIONREQUEST;
+				tBytes[i] = (byte)C2SProtocol.C2S_PlaceRoleInFormation;
 				++i;
 				Array.Copy(System.BitConverter.GetBytes(roleIdx), 0, tBytes, i, 4);
 				i += 4;
@@ -971,7 +971,7 @@ namespace ObneTra{
 			try {
 				int i = 0;
 				byte[] tBytes = new byte[1 + 4];
-				tBytes[i] = (byte)PacketType.PACKET_C2S_GETPASSIVESKILLINFOREQUEST;
+				tBytes[i] = (byte)C2SProtocol.C2S_GetPassiveSkillInfo;
 				++i;
 				Array.Copy(System.BitConverter.GetBytes(skillID), 0, tBytes, i, 4);
 				i += 4;
@@ -992,7 +992,7 @@ namespace ObneTra{
 			try {
 				int i = 0;
 				byte[] tBytes = new byte[1];
-				tBytes[i] = (byte)PacketType.PACKET_C2S_GETSKILLINFOREQUEST;
+				tBytes[i] = (byte)C2SProtocol.C2S_GetSkillInfo;
 				++i;
 
 				UnityNetWork.Instance.SendData(tBytes);
@@ -1013,7 +1013,7 @@ namespace ObneTra{
             {
                 int i = 0;
                 byte[] tBytes = new byte[1];
-                tBytes[i] = (byte)PacketType.PACKET_C2S_UPGRADESKILLCDREQUEST;
+                tBytes[i] = (byte)C2SProtocol.C2S_GetUpgradeSkillColddown;
                 ++i;
 
                 UnityNetWork.Instance.SendData(tBytes);
@@ -1035,7 +1035,7 @@ namespace ObneTra{
             {
                 int i = 0;
                 byte[] tBytes = new byte[1];
-                tBytes[i] = (byte)PacketType.PACKET_C2S_DUNGEONSAOCDINFO;
+                tBytes[i] = (byte)C2SProtocol.C2S_GetDungeonColddown;
                 ++i;
 
                 UnityNetWork.Instance.SendData(tBytes);
@@ -1064,7 +1064,7 @@ namespace ObneTra{
 
 				int i = 0;
 
-				tBytes[i] = (byte)PacketType.PACKET_C2S_REQUSTCHAT;
+				tBytes[i] = (byte)C2SProtocol.C2S_Chat;
 				++i;
 
 				tBytes[i] = (byte)channel;
@@ -1087,7 +1087,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 1 + 1 + 2 + 2];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_MOVEITEMREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_MoveItem;
 				tBytes[1] = (byte)srcBagType;
 				tBytes[2] = (byte)dstBagType;
 				// Bag types are narrowed to one byte and bag indexes to two bytes. Values outside
@@ -1108,7 +1108,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4 + 4];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_EQUIPITEMREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_EquipItem;
 				Array.Copy(System.BitConverter.GetBytes(itemIndex), 0, tBytes, 1, 4);
 				Array.Copy(System.BitConverter.GetBytes(roleIndex), 0, tBytes, 5, 4);
 				
@@ -1131,7 +1131,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4 + 1 + 1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_UNEQUIPITEMREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_UnequipItem;
 				Array.Copy(System.BitConverter.GetBytes(roleIndex), 0, tBytes, 1, 4);
 				tBytes[5] = (byte)equipPosition;
                 // The target position is narrowed to one byte, so -1 goes out as 255.
@@ -1150,7 +1150,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETMAPLISTREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetMapList;
 				Array.Copy(System.BitConverter.GetBytes(sceneID), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -1166,7 +1166,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETTAVERNINFOREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetTavernInfo;
 				
 				UnityNetWork.Instance.SendData(tBytes);
 				return true;
@@ -1181,7 +1181,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4 + 4];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_RECRUITROLEREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_RecruitRole;
 				Array.Copy(System.BitConverter.GetBytes(roleID), 0, tBytes, 1, 4);
 				Array.Copy(System.BitConverter.GetBytes(itemNum), 0, tBytes, 5, 4);
 				
@@ -1198,7 +1198,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_DISMISSROLEREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_DismissRole;
 				Array.Copy(System.BitConverter.GetBytes(roleID), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -1214,7 +1214,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETARENAINFOREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetArenaInfo;
 
 				UnityNetWork.Instance.SendData(tBytes);
 				return true;
@@ -1229,7 +1229,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 2];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_ATTACKPERSONREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_AttackArenaPlayer;
 				// The rank is sent as a 2-byte short, so ranks above 32767 wrap.
 				Array.Copy(System.BitConverter.GetBytes((short)rank), 0, tBytes, 1, 2);
 				
@@ -1246,7 +1246,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETROLESTRAININFOREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetTrainInfo;
 				
 				UnityNetWork.Instance.SendData(tBytes);
 				return true;
@@ -1261,7 +1261,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETSINGLEROLETRAININFO;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetSingleTrainInfo;
 				Array.Copy(System.BitConverter.GetBytes(roleIndex), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -1277,7 +1277,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4 + 1 + 1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_ROLETRAINREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_Train;
 				Array.Copy(System.BitConverter.GetBytes(roleIndex), 0, tBytes, 1, 4);
 				tBytes[5] = (byte)propertyType;
 				tBytes[6] = (byte)(useGold ? 1 : 0);
@@ -1295,7 +1295,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_ROLEREINCARNATREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_Reincarnation;
 				Array.Copy(System.BitConverter.GetBytes(roleIndex), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -1311,7 +1311,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 2];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_OPENSHOPREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_OpenShop;
 				// The shop ID is two bytes here but four bytes in buyItem.
 				Array.Copy(System.BitConverter.GetBytes((short)shopID), 0, tBytes, 1, 2);
 				
@@ -1328,7 +1328,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4 + 1 + 1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_STRENGTHENITEMREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_StrengthenItem;
 				Array.Copy(System.BitConverter.GetBytes(itemIndex), 0, tBytes, 1, 4);
 				tBytes[5] = (byte)(autoClearColddown ? 1 : 0);
 				tBytes[6] = (byte)(strengthenEx ? 1 : 0);
@@ -1346,7 +1346,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETSTRENGTHENINFOREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetStrengthenItemInfo;
 				Array.Copy(System.BitConverter.GetBytes(itemIndex), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -1362,7 +1362,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETSTRENGTHENCOLDDOWNREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetStrengthenItemColddown;
 				
 				UnityNetWork.Instance.SendData(tBytes);
 				return true;
@@ -1377,7 +1377,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_SELLITEMREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_SellItem;
 				Array.Copy(System.BitConverter.GetBytes(itemIndex), 0, tBytes, 1, 4);
 				
 				UnityNetWork.Instance.SendData(tBytes);
@@ -1393,7 +1393,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4 + 2];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_BUYITEMREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_BuyItem;
 				Array.Copy(System.BitConverter.GetBytes(shopID), 0, tBytes, 1, 4);
 				Array.Copy(System.BitConverter.GetBytes((short)commodityIndex), 0, tBytes, 5, 2);
 				
@@ -1411,7 +1411,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETREPURCHASELIST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetRepurchaseList;
 				
 				UnityNetWork.Instance.SendData(tBytes);
 				return true;
@@ -1426,7 +1426,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 1];
 				
-				tBytes[0] = (byte)PacketType.PACKET_C2S_BUYBACKITEM;
+				tBytes[0] = (byte)C2SProtocol.C2S_RepurchaseItem;
 				// The repurchase index is sent as one byte, so only values 0 to 255 are carried
 				// intact.
 				tBytes[1] = (byte)index;
@@ -1446,7 +1446,7 @@ namespace ObneTra{
 
 				int i = 0;
 
-				tBytes[i] = (byte)PacketType.PACKET_C2S_GETMENUREQUEST;
+				tBytes[i] = (byte)C2SProtocol.C2S_GetMenu;
 				++i;
 
 				Array.Copy(System.BitConverter.GetBytes(npcID), 0, tBytes, i, 4);
@@ -1469,7 +1469,7 @@ namespace ObneTra{
 
 				int i = 0;
 
-				tBytes[i] = (byte)PacketType.PACKET_C2S_CLICKMENU;
+				tBytes[i] = (byte)C2SProtocol.C2S_ClickMenu;
 				++i;
 
 				Array.Copy(System.BitConverter.GetBytes((short)menuItemIndex), 0, tBytes, i, 2);
@@ -1486,7 +1486,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[2];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETTASKLISTREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetTaskList;
 				// The task list type is narrowed to one byte.
 				tBytes[1] = (byte)taskListType;
 				
@@ -1501,7 +1501,7 @@ namespace ObneTra{
 			try {
 				byte[] tBytes = new byte[1 + 4];
 
-				tBytes[0] = (byte)PacketType.PACKET_C2S_GETTASKCONTENTREQUEST;
+				tBytes[0] = (byte)C2SProtocol.C2S_GetTaskExtraInfo;
 				Array.Copy(System.BitConverter.GetBytes(taskID), 0, tBytes, 1, 4);
 
 				UnityNetWork.Instance.SendData(tBytes);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Network;
 
 namespace ObneTra
 {
@@ -754,7 +753,7 @@ namespace ObneTra
             // a refresh.
             if (result == SortBagResult.SBR_Ok)
             {
-                if (bagType == BagType.BT_ItemBag)
+                if (bagType == BagType.BT_Bag)
                 {
                     getBagData(0);
                 }

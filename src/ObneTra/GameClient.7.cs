@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using LhNetWork;
 using Json;
 using System.Runtime.InteropServices;
 using UnityEngine;
@@ -252,7 +251,7 @@ namespace ObneTra
 		public void GetHeroDungeonList()
 		{
 			byte[] sendarray = new byte[1];
-			sendarray[0] = (byte)PROTOCOL.GET_HERO_DUNGEON_INFO;
+			sendarray[0] = (byte)C2SProtocol.C2S_GetHeroDungeonList;
 			UnityNetWork.Instance.SendData(sendarray);
 
 		}
@@ -272,7 +271,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_CTRAIN_INFO;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetCTrainInfo;
 				// BitConverter uses the platform's byte order. All the integer fields in these
 				// packets rely on the server reading that same order.
 				Array.Copy(BitConverter.GetBytes(roleIndex), 0, sendarray, 1, 4);		
@@ -291,7 +290,7 @@ namespace ObneTra
 				// Layout: opcode(1) + role index(4) + gold flag(1) + option(1). The option is cast
 				// to a byte, so only values 0–255 arrive unchanged.
 				byte[] sendarray = new byte[1 + 4 + 1 + 1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.C_TRAIN;
+				sendarray[0] = (byte)C2SProtocol.C2S_CTrain;
 				Array.Copy(BitConverter.GetBytes(roleIndex), 0, sendarray, 1, 4);
 				sendarray[1 + 4] = (byte)(useGoldMoney == true ? 1 : 0);
 				sendarray[1 + 4 + 1] = (byte)(optionIndex);
@@ -308,7 +307,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.APPLY_CTRAIN_RESULT;		
+				sendarray[0] = (byte)C2SProtocol.C2S_ApplyCTrainResult;		
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);		
 				return true;	
 			} catch (Exception e) {
@@ -415,7 +414,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.IAP_GET_ALL_PRODUCTS;
+				sendarray[0] = (byte)C2SProtocol.C2S_IAPGetAllProducts;
 				sendarray[1] = (byte)(IAPSystemTypeConvertor.convertFromAccountType(mAccountType));
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);		
 				return true;	
@@ -442,7 +441,7 @@ namespace ObneTra
 				// 1+1+4+4+10+300 = 320 bytes.
 				byte[] sendarray = new byte[1 + 1 + 4 + 4 + serialLength + receiptLength];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.IAP_PURCHASE_PRODUCT;
+				sendarray[pos] = (byte)C2SProtocol.C2S_IAPPurchaseProduct;
 				pos++;
 				sendarray[pos] = (byte)(IAPSystemTypeConvertor.convertFromAccountType(mAccountType));
 				pos++;
@@ -472,7 +471,7 @@ namespace ObneTra
 				// 12-character id gives 18 bytes.
 				byte[] sendarray = new byte[1 + 1 + 4 + productIDLength];
 				int pos = 0; 
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.IAP_GET_ORDER_SERIAL;
+				sendarray[pos] = (byte)C2SProtocol.C2S_IAPGetOrderSerial;
 				pos++;
 				sendarray[pos] = (byte)(IAPSystemTypeConvertor.convertFromAccountType(mAccountType));
 				pos++;
@@ -616,7 +615,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.HAS_GIFT;
+				sendarray[0] = (byte)C2SProtocol.C2S_HasGift;
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
 			} catch (Exception e) {
@@ -630,7 +629,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_GIFT;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetGift;
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
 			} catch (Exception e) {
@@ -644,7 +643,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_GIFT_INFO;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetGiftInfo;
 				Array.Copy(BitConverter.GetBytes(giftID), 0, sendarray, 1, 4);		
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);		
 				return true;	
@@ -717,7 +716,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.USE_ITEM;
+				sendarray[0] = (byte)C2SProtocol.C2S_UseItem;
 				Array.Copy(BitConverter.GetBytes(itemIndex), 0, sendarray, 1, 4);		
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);		
 				return true;	
@@ -781,7 +780,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_LIST;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyList;
 				Array.Copy(BitConverter.GetBytes(beginIndex), 0, sendarray, 1, 4);		
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);		
 				return true;	
@@ -796,7 +795,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_INFO;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyInfo;
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
 			} catch (Exception e) {
@@ -810,7 +809,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_MEMBER_LIST;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyMemberList;
 				Array.Copy(BitConverter.GetBytes(beginIndex), 0, sendarray, 1, 4);	
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
@@ -825,7 +824,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_CONSTRUCT_INFO;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyConstructInfo;
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
 			} catch (Exception e) {
@@ -839,7 +838,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_ACTIVITY_LIST;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyActivityList;
 				Array.Copy(BitConverter.GetBytes(beginIndex), 0, sendarray, 1, 4);	
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
@@ -854,7 +853,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_WAR_INFO;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyWarInfo;
 				Array.Copy(BitConverter.GetBytes(beginIndex), 0, sendarray, 1, 4);	
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
@@ -869,7 +868,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_APPLICATION_LIST;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyApplicationList;
 				Array.Copy(BitConverter.GetBytes(beginIndex), 0, sendarray, 1, 4);	
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
@@ -891,7 +890,7 @@ namespace ObneTra
 				byte[] sendarray = new byte[1 + 64 + 1];
 				byte[] familyArray = Encoding.UTF8.GetBytes(familyName);
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.CREATE_FAMILY;
+				sendarray[pos] = (byte)C2SProtocol.C2S_CreateFamily;
 				pos += 1;
 				Array.Copy(familyArray, 0, sendarray, pos, familyArray.Length);
 				pos += 64;
@@ -916,7 +915,7 @@ namespace ObneTra
 				// createFamily.
 				byte[] sendarray = new byte[1 + 64 + 4 + msgArray.Length];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.APPLY_JOIN_FAMILY;
+				sendarray[pos] = (byte)C2SProtocol.C2S_ApplyJoinFamily;
 				pos += 1;
 				Array.Copy(familyArray, 0, sendarray, pos, familyArray.Length);
 				pos += 64;
@@ -941,7 +940,7 @@ namespace ObneTra
 			    // bytes with a length of 0.
 			    byte[] sendarray = new byte[1 + 4 + msgArray.Length];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.MODIFY_FAMILY_ANNOUCEMENT;
+				sendarray[pos] = (byte)C2SProtocol.C2S_ModifyFamilyAnnouncement;
 				pos += 1;
 				Array.Copy(BitConverter.GetBytes(msgArray.Length), 0, sendarray, pos, 4);
 				pos += 4;
@@ -960,7 +959,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_FAMILY_MONEY;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetFamilyMoney;
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);
 				return true;	
 			} catch (Exception e) {
@@ -974,7 +973,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.QUIT_FAMILY;
+				sendarray[0] = (byte)C2SProtocol.C2S_QuitFamily;
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);
 				return true;	
 			} catch (Exception e) {
@@ -992,7 +991,7 @@ namespace ObneTra
 				// terminating zero, and a name over 64 bytes throws, so the method returns false.
 				byte[] sendarray = new byte[1 + 64];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.DISMISS_FAMILY_MEMBER;
+				sendarray[pos] = (byte)C2SProtocol.C2S_DismissFamilyMember;
 				pos += 1;
 				Array.Copy(nameArray, 0, sendarray, pos, nameArray.Length);
 				pos += 64;
@@ -1011,7 +1010,7 @@ namespace ObneTra
 				byte[] nameArray = Encoding.UTF8.GetBytes(memberName);
 				byte[] sendarray = new byte[1 + 64];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.CHANGE_FAMILY_MASTER;
+				sendarray[pos] = (byte)C2SProtocol.C2S_ChangeFamilyMaster;
 				pos += 1;
 				Array.Copy(nameArray, 0, sendarray, pos, nameArray.Length);
 				pos += 64;
@@ -1028,7 +1027,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.JOIN_FAMILY_DONATE;
+				sendarray[0] = (byte)C2SProtocol.C2S_DonateFamily;
 				Array.Copy(BitConverter.GetBytes(meritorious), 0, sendarray, 1, 4);	
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);	
 				return true;	
@@ -1045,7 +1044,7 @@ namespace ObneTra
 				byte[] nameArray = Encoding.UTF8.GetBytes(memberName);
 				byte[] sendarray = new byte[1 + 64 + 1];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.JOIN_FAMILY_APPLICATION_APPROVAL;
+				sendarray[pos] = (byte)C2SProtocol.C2S_ApprovalFamilyApplication;
 				pos += 1;
 				Array.Copy(nameArray, 0, sendarray, pos, nameArray.Length);
 				pos += 64;
@@ -1066,7 +1065,7 @@ namespace ObneTra
 				byte[] nameArray = Encoding.UTF8.GetBytes(memberName);
 				byte[] sendarray = new byte[1 + 64];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.INVITE_JOIN_FAMILY;
+				sendarray[pos] = (byte)C2SProtocol.C2S_InviteJoinFamily;
 				pos += 1;
 				Array.Copy(nameArray, 0, sendarray, pos, nameArray.Length);
 				pos += 64;
@@ -1088,7 +1087,7 @@ namespace ObneTra
 				// bytes. Both names are written at fixed offsets, so each must fit in 64 bytes.
 				byte[] sendarray = new byte[1 + 1 + 64 + 64];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.REPLY_INVITE_JOIN_FAMILY;
+				sendarray[pos] = (byte)C2SProtocol.C2S_ReplyInviteJoinFamily;
 				pos += 1;
 				sendarray[pos] = (byte)(ok ? 1 : 0);
 				pos += 1;
@@ -1109,7 +1108,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_STONE_BAG;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetStoneBagData;
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);		
 				return true;	
 			} catch (Exception e) {
@@ -1123,7 +1122,7 @@ namespace ObneTra
 			try
 			{
 				byte[] sendarray = new byte[1 + 4];
-				sendarray[0] = (byte)LhNetWork.PROTOCOL.GET_EQUIP_STONE_INFO;
+				sendarray[0] = (byte)C2SProtocol.C2S_GetEquipStoneInfo;
 				Array.Copy(BitConverter.GetBytes(itemIndex), 0, sendarray, 1, 4);	
 				ObneTra.UnityNetWork.Instance.SendData(sendarray);		
 				return true;	
@@ -1141,7 +1140,7 @@ namespace ObneTra
 				// short, so only 2 bytes are copied.
 				byte[] sendarray = new byte[1 + 4 + 4 + 2];
 				int pos = 0;
-				sendarray[pos] = (byte)LhNetWork.PROTOCOL.EQUIP_STONE;
+				sendarray[pos] = (byte)C2SProtocol.C2S_EquipStone;
 				pos += 1;
 				Array.Copy(BitConverter.GetBytes(targetIndex), 0, sendarray, pos, 4);
 				pos += 4;

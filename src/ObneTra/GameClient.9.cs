@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
 
-#if !ONLY_CLIENT
-using MetadataProtocols;
-using FightEngine;
-#endif
 
 namespace ObneTra
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using LGame;
 
 namespace ObneTra
 {
@@ -189,7 +188,7 @@ namespace ObneTra
 	       case BtnFlag.enu_goldmoney://元宝购买
 				// App Store accounts get a separate recharge screen; all other account types use
 				// the in-app purchase screen.
-				if(GameClient.Instance.AccountType == LGame.AccountType.AT_AppStore)
+				if(GameClient.Instance.AccountType == AccountType.AT_AppStore)
 				{
 					UIManager.Instance.OpenUi("Mob0APPRecharge",false);
 				}
@@ -199,7 +198,7 @@ namespace ObneTra
 				}
 				break;
 	       case BtnFlag.enu_vitality_num:
-				if(GameClient.Instance.AccountType == LGame.AccountType.AT_AppStore)
+				if(GameClient.Instance.AccountType == AccountType.AT_AppStore)
 				{        
 					UIManager.Instance.OpenUi("Mob0APPRecharge",false);
 				}

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using ProtobufSharp;
 namespace ObneTra
 {
 	public partial class GameClient

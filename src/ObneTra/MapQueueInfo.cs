@@ -1,4 +1,3 @@
-using LGame;
 using System.Collections.Generic;
 using UnityEngine;
 

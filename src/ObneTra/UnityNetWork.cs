@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using LhNetClient;
-using Global_Define;
 
 namespace ObneTra
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 
-using ex2D;
-
 namespace ObneTra
 {
     /// <summary>
@@ -1806,5 +1804,657 @@ namespace ObneTra
         RR_Ok = 1,				//成功
         RR_NoEnoughBag = 2,		//背包没有足够的空间
         RR_NoMoreMoney = 3,		//个没有足够的银两
+    }
+    /// <summary>
+    /// 单人培养的返回值
+    /// </summary>
+    public enum RoleCTrainResult
+    {
+        /// <summary>
+        /// Success has no name: MobPeiYangUI handles every value not listed here as success. 0 and
+        /// 1 stay free for Unknown and Ok, as in the other result enums.
+        /// </summary>
+        RCTR_NotEnoughSophisticate = 2,
+        RCTR_NotEnoughGoldMoney = 3,
+        RCTR_VipLevelLimitation = 4,
+        RCTR_Max = 5,
+    }
+    /// <summary>
+    /// 角色性别
+    /// </summary>
+    public enum RoleGender
+    {
+        /// <summary>
+        /// Sent as the gender byte of C2S_Create: 0 is male, every other value female.
+        /// </summary>
+        Male = 0,
+        Female = 1,
+    }
+    /// <summary>
+    /// 角色职业
+    /// </summary>
+    public enum RoleJob
+    {
+        /// <summary>
+        /// One byte on the wire. Jobs count from 1, and job n is bit n-1 of a RoleJobLimitation
+        /// mask (RoleJobLimitationChecker).
+        /// </summary>
+        RJ_Unknown = 0,
+        RJ_Frigate = 1,
+        RJ_Assault = 2,
+        RJ_Sniper = 3,
+        RJ_Ghost = 4,
+        RJ_Oracle = 5,
+        /// <summary>
+        /// Older names used by GameClient.StartCreateRole and the old create-role screen
+        /// (CreateUI), which lists its jobs Fighter, Fencer, HackButeer from 1.
+        /// </summary>
+        Job_None = 0,
+        Fighter = 1,
+        HackButeer = 3,
+    }
+    /// <summary>
+    /// 物品的职业限制
+    /// </summary>
+    public enum RoleJobLimitation
+    {
+        /// <summary>
+        /// One bit per job: bit n-1 for RoleJob value n, so masks combine with OR.
+        /// </summary>
+        RJL_Unknown = 0,
+        RJL_Frigate = 0x01,
+        RJL_Assault = 0x02,
+        RJL_Sniper = 0x04,
+        RJL_Ghost = 0x08,
+        RJL_Oracle = 0x10,
+    }
+    /// <summary>
+    /// 服务器向客户端发送的消息
+    /// </summary>
+    public enum S2CProtocol
+    {
+        /// <summary>
+        /// Only byte 0 of a message is read, so every value must stay below 256. The numbers are
+        /// chosen here, not read off the code: each reply takes the value of the C2SProtocol
+        /// request with the same name, and the server-only messages take the free values after
+        /// C2S_Count (125), from 126 up. The stand-in server must use the same numbers.
+        /// </summary>
+        S2C_Ping = 0,
+        S2C_Login = 1,
+        S2C_SelectRole = 2,
+        S2C_Create = 4,
+        S2C_GetAccountInfo = 5,
+        S2C_GetAccountDetailInfo = 6,
+        S2C_GetRoleDetailInfo = 7,
+        S2C_GetBagData = 8,
+        S2C_MoveItem = 9,
+        S2C_EquipItem = 10,
+        S2C_UnequipItem = 11,
+        S2C_UseItem = 12,
+        S2C_SellItem = 14,
+        S2C_BuyItem = 15,
+        S2C_StrengthenItem = 16,
+        S2C_GetStrengthenItemInfo = 17,
+        S2C_GetStrengthenItemColddown = 18,
+        S2C_CombineItem = 19,
+        S2C_GetCombineItemInfo = 20,
+        S2C_UpgradeSkill = 21,
+        S2C_UpgradePassiveSkill = 22,
+        S2C_UpgradeFormation = 23,
+        S2C_GetFormationInfo = 24,
+        S2C_SetCurFormation = 25,
+        S2C_PlaceRoleInFormation = 26,
+        S2C_GetPassiveSkillInfo = 27,
+        S2C_GetSkillInfo = 28,
+        S2C_GetUpgradeSkillColddown = 29,
+        S2C_GetMapList = 31,
+        S2C_GetDungeonList = 32,
+        S2C_EnterMap = 33,
+        S2C_MoveTo = 34,
+        S2C_EnterDungeon = 36,
+        S2C_LeaveDungeon = 37,
+        S2C_DoDungeonAction = 38,
+        S2C_Chat = 39,
+        S2C_GetMenu = 40,
+        S2C_ClickMenu = 41,
+        S2C_GetTaskList = 42,
+        S2C_GetTaskExtraInfo = 43,
+        S2C_CancelTask = 44,
+        S2C_GetTavernInfo = 45,
+        S2C_RecruitRole = 46,
+        S2C_DismissRole = 47,
+        S2C_GetRepurchaseList = 48,
+        S2C_RepurchaseItem = 49,
+        S2C_OpenShop = 50,
+        S2C_TextProtocol = 51,
+        S2C_GetArenaInfo = 52,
+        S2C_AttackArenaPlayer = 53,
+        S2C_GetTrainInfo = 54,
+        S2C_GetSingleTrainInfo = 55,
+        S2C_Train = 56,
+        S2C_Reincarnation = 57,
+        S2C_UseGoldMoney = 58,
+        S2C_GetUseGoldMoneyInfo = 59,
+        S2C_RaidsDungeon = 60,
+        S2C_GetDestinyBagData = 61,
+        S2C_EquipDestiny = 62,
+        S2C_UnequipDestiny = 63,
+        S2C_GetRoleDestinyDetail = 64,
+        S2C_GetFriendList = 65,
+        S2C_AddFriend = 66,
+        S2C_RemoveFriend = 67,
+        S2C_ComposeDestiny = 68,
+        S2C_GetComposeInfo = 69,
+        S2C_DestroyDestiny = 70,
+        S2C_UpgradeDestiny = 71,
+        S2C_GetUpgradeDestinyInfo = 72,
+        S2C_PickupDestiny = 73,
+        S2C_GetManorInfo = 74,
+        S2C_PickupManorProductivity = 75,
+        S2C_ManorTrade = 76,
+        S2C_UpgradeManor = 77,
+        S2C_UpgradeManorTrading = 78,
+        S2C_UpgradeManorQuality = 79,
+        S2C_SortBag = 80,
+        S2C_GetHeroDungeonList = 81,
+        S2C_GetPracticeInfo = 82,
+        S2C_Practice = 83,
+        S2C_CancelPractice = 84,
+        S2C_GetCTrainInfo = 85,
+        S2C_CTrain = 86,
+        S2C_ApplyCTrainResult = 87,
+        S2C_IAPGetAllProducts = 88,
+        S2C_IAPPurchaseProduct = 89,
+        S2C_IAPGetOrderSerial = 90,
+        S2C_HasGift = 91,
+        S2C_GetGift = 92,
+        S2C_GetGiftInfo = 93,
+        S2C_GetFamilyList = 94,
+        S2C_GetFamilyInfo = 95,
+        S2C_GetFamilyMemberList = 96,
+        S2C_GetFamilyConstructInfo = 97,
+        S2C_GetFamilyActivityList = 98,
+        S2C_GetFamilyWarInfo = 99,
+        S2C_GetFamilyApplicationList = 100,
+        S2C_CreateFamily = 101,
+        S2C_ApplyJoinFamily = 102,
+        S2C_ModifyFamilyAnnouncement = 103,
+        S2C_GetFamilyMoney = 104,
+        S2C_QuitFamily = 105,
+        S2C_DismissFamilyMember = 106,
+        S2C_ChangeFamilyMaster = 107,
+        S2C_DonateFamily = 108,
+        S2C_ApprovalFamilyApplication = 109,
+        S2C_InviteJoinFamily = 110,
+        S2C_ReplyInviteJoinFamily = 111,
+        S2C_GetStoneBagData = 112,
+        S2C_GetEquipStoneInfo = 113,
+        S2C_EquipStone = 114,
+        S2C_UnequipStone = 115,
+        S2C_GetStoneRecastingInfo = 116,
+        S2C_RecastingStone = 117,
+        S2C_GetStoneComposeInfo = 118,
+        S2C_ComposeStone = 119,
+        S2C_GetDungeonRewardInfo = 120,
+        S2C_GetTopSystemType = 121,
+        S2C_GetTopSystemData = 122,
+        S2C_GetDungeonColddown = 123,
+        S2C_SellStone = 124,
+
+        // Server pushes with no request of the same name: free values after C2S_Count (125).
+        S2C_OpenMenu = 126,
+        S2C_TaskNotify = 127,
+        S2C_NotifyTaskCanAccept = 128,
+        S2C_NotifyTaskCanAcceptButLevel = 129,
+        S2C_NotifyTaskAccepted = 130,
+        S2C_NotifyTaskCancel = 131,
+        S2C_NotifyTaskCompleted = 132,
+        S2C_NotifyTaskOver = 133,
+        S2C_PlayerMoveIn = 134,
+        S2C_PlayerMoveOut = 135,
+        S2C_PlayerMoveTo = 136,
+        S2C_DungeonAction = 137,
+        S2C_NotifyModified = 138,
+        S2C_IAPCanMakePayments = 139,
+        S2C_BossFight = 140,
+        S2C_NotifyAddItem = 141,
+        S2C_FamilyNotice = 142,
+        S2C_SkyTempleFight = 143,
+        S2C_ShowFightResult = 144,
+        S2C_OpenUI = 145,
+    }
+    /// <summary>
+    /// 服务器信息的类型
+    /// </summary>
+    public enum ServerInfoType
+    {
+        /// <summary>
+        /// Sent and received as an integer of the C2S_GetServerInfo / S2C_GetServerInfo text
+        /// protocol. 0 is left unset.
+        /// </summary>
+        SIT_Announcement = 1, // 公告
+        SIT_Activity = 2, // 活动
+        SIT_Vip = 3, // VIP说明
+    }
+    /// <summary>
+    /// 商店的类型
+    /// </summary>
+    public enum ShopType
+    {
+        /// <summary>
+        /// The shop ID of C2S_OpenShop. The other callers open this same shop with the literal 1.
+        /// </summary>
+        ST_HerroShop = 1,
+    }
+    /// <summary>
+    /// 主动技能升级的结果
+    /// </summary>
+    public enum SkillUpgradeResult
+    {
+        /// <summary>
+        /// Failure is 0, so a zeroed result never reads as success.
+        /// </summary>
+        SUR_Failed = 0,
+        SUR_Ok = 1,
+        SUR_NotEnoughSophisticate = 2,
+        SUR_NotOwner = 3,
+        SUR_LevelLimitation = 4,
+        SUR_Cannot = 5,
+    }
+    /// <summary>
+    /// 天空神殿扫荡一层的结果
+    /// </summary>
+    public enum SkyTempleFarmType
+    {
+        /// <summary>
+        /// STFT_Ok and STFT_Over carry the status numbers of S2C_FarmSkyTemple (1 and 5). An ok
+        /// floor means the sweep goes on, so STFT_Continue is the same value as STFT_Ok.
+        /// STFT_Mysterious comes from a separate flag of the reply and has no status number.
+        /// </summary>
+        STFT_Ok = 1,
+        STFT_Continue = 1,
+        STFT_Mysterious = 3,
+        STFT_Over = 5,
+    }
+    /// <summary>
+    /// 整理背包的结果
+    /// </summary>
+    public enum SortBagResult
+    {
+        /// <summary>
+        /// 0 is left unset, so a zeroed result never reads as success.
+        /// </summary>
+        SBR_Ok = 1,
+        SBR_StillColddown = 2, // 还在冷却中
+    }
+    /// <summary>
+    /// 炼化宝石的结果
+    /// </summary>
+    public enum StoneComposeResult
+    {
+        SCR_Unknown = 0,
+        SCR_Ok = 1,
+        SCR_HasMaxLevelStone = 2, // 已经是最高级的宝石
+        SCR_NotEnoughMoney = 3,
+    }
+    /// <summary>
+    /// 重铸宝石的方式
+    /// </summary>
+    public enum StoneRecastingOption
+    {
+        /// <summary>
+        /// Sent as one byte. 0 is left for Unknown as in the other option enums; the locks follow
+        /// the order of their prices in StoneRecastingInfo.
+        /// </summary>
+        SRO_Normal = 1,
+        SRO_LockMagicAttribute = 2, // 锁定属性
+        SRO_LockElement = 3, // 锁定五行
+    }
+    /// <summary>
+    /// 重铸宝石的结果
+    /// </summary>
+    public enum StoneRecastingResult
+    {
+        SRR_Unknown = 0,
+        SRR_Ok = 1,
+        SRR_NotEnoughGoldMoney = 2,
+        SRR_NotEnoughMoney = 3,
+        SRR_NotOwner = 4,
+        SRR_VipLimitation = 5,
+        SRR_CanNotEquip = 6, // 已镶嵌的宝石不能重铸
+    }
+    /// <summary>
+    /// 任务列表的类型
+    /// </summary>
+    public enum TaskListType
+    {
+        /// <summary>
+        /// The list-type byte of S2C_GetTaskList: TaskList reads accepted tasks for 0 and
+        /// acceptable tasks for 1.
+        /// </summary>
+        ACCEPT_TASK = 0,
+        CAN_ACCEPT_TASK = 1,
+    }
+    /// <summary>
+    /// 文字协议中数据的类型
+    /// </summary>
+    public enum TextProtocolDataType
+    {
+        /// <summary>
+        /// The one-byte tag before each value. The sender (TextProtocol) and the receiver
+        /// (ProtocolEvent) spell the names differently, so both sets exist with equal values. The
+        /// request name is written with the literal tag 2, the string tag.
+        /// </summary>
+        TPDT_INT = 0,
+        TPDT_FLOAT = 1,
+        TPDT_STRING = 2,
+        TPDT_Integer = 0,
+        TPDT_Float = 1,
+        TPDT_String = 2,
+    }
+    /// <summary>
+    /// 排行榜系统的类型. No names are used: a system type is its position (0, 1, ...) in the
+    /// S2C_GetTopSystemType reply, and an Int16 in TopSystemData.
+    /// </summary>
+    public enum TopSystemType
+    {
+    }
+    /// <summary>
+    /// 排行榜的类型
+    /// </summary>
+    public enum TopType
+    {
+        /// <summary>
+        /// An Int16 on the wire. TT_Count, one past the last type, means none is selected.
+        /// </summary>
+        TT_TotalExperience = 0,
+        TT_TotalCredit = 1,
+        TT_TotalFamilyExperience = 2,
+        TT_TotalVip = 3,
+        TT_CurrentExperience = 4,
+        TT_CurrentCredit = 5,
+        TT_CurrentMoney = 6,
+        TT_CurrentGoldMoneyUsage = 7,
+        TT_CurrentFamilyBoss = 8,
+        TT_LastExperience = 9,
+        TT_LastCredit = 10,
+        TT_LastMoney = 11,
+        TT_LastGoldMoneyUsage = 12,
+        TT_LastFamilyBoss = 13,
+        TT_ArenaRank = 14,
+        TT_HeroDungeon = 15,
+        TT_SkyTemple = 16,
+        TT_Count = 17,
+    }
+    /// <summary>
+    /// 培养的属性
+    /// </summary>
+    public enum TrainPropertyType
+    {
+        /// <summary>
+        /// Sent as one byte of C2S_Train, in the order of the three immortality items (ItemType).
+        /// </summary>
+        TPT_Unknown = 0,
+        TPT_Command = 1, // 统帅
+        TPT_Blood = 2, // 热血
+        TPT_Wise = 3, // 智慧
+    }
+    /// <summary>
+    /// 培养的结果
+    /// </summary>
+    public enum TrainResultType
+    {
+        /// <summary>
+        /// As in EnterDungeonResult, Unknown is -1 and failure 0, so a zeroed result never reads
+        /// as success.
+        /// </summary>
+        TRT_Unknown = -1,
+        TRT_Failed = 0,
+        TRT_Ok = 1,
+        TRT_NotEnoughGoldMoney = 2,
+        TRT_NotEnoughSophisticate = 3,
+        TRT_Critical = 4, // 暴击，不消耗功勋
+        TRT_CriticalGold = 5, // 钻石暴击，连升两级
+        TRT_IsMax = 6, // 已达上限
+    }
+    /// <summary>
+    /// 元宝购买的结果
+    /// </summary>
+    public enum UseGoldMoneyResult
+    {
+        UGMR_Unknown = 0,
+        UGMR_Ok = 1,
+        UGMR_NotEnoughGoldMoney = 2,
+        UGMR_Invalid = 3,
+        UGMR_UsedOver = 4, // 今天的次数已经用完
+        UGMR_Critical = 5, // 暴击
+    }
+    /// <summary>
+    /// 元宝购买的目标
+    /// </summary>
+    public enum UseGoldMoneyTarget
+    {
+        /// <summary>
+        /// An Int16 on the wire (C2S_UseGoldMoney, C2S_GetUseGoldMoneyInfo and their replies). 0
+        /// is left unset.
+        /// </summary>
+        UGMT_BuyVitality = 1, // 购买体力
+        UGMT_BuyMoney = 2, // 购买银两
+        UGMT_BuyPractice = 3, // 购买合战次数
+        UGMT_BuyArenaPoint = 4, // 购买竞技场次数
+        UGMT_BuyBagNum = 5, // 扩充背包
+        UGMT_ClearColddown = 6, // 清除强化冷却
+        UGMT_ClearUpgradeSkillColddown = 7, // 清除技能升级冷却
+        UGMT_ClearDungeonColddown = 8, // 清除扫荡冷却
+        UGMT_ClearArenaColddown = 9, // 清除竞技场冷却
+        UGMT_ResetHeroDungeon = 10, // 重置英雄副本
+        UGMT_UpgradeDestinyStep = 11, // 召唤运势
+        UGMT_ManorSpeedUp = 12, // 庄园加速
+    }
+    /// <summary>
+    /// 状态特效的挂点
+    /// </summary>
+    public enum eAEffectPos
+    {
+        /// <summary>
+        /// The tables give these by name. Chest is 0, the value of an empty or unknown cell.
+        /// </summary>
+        Chest = 0,
+        Head = 1,
+        Foot = 2,
+        Weapon = 3,
+    }
+    /// <summary>
+    /// 攻击的类型
+    /// </summary>
+    public enum eAttackType
+    {
+        /// <summary>
+        /// FightEffectMag.GetBaseEffectInfo indexes its base effects with these values, and they
+        /// are added in this order.
+        /// </summary>
+        Near = 0, // 近战物理攻击
+        Far_magic = 1, // 远程法术攻击
+        Far_phy = 2, // 远程物理攻击
+    }
+    /// <summary>
+    /// 受击特效的位置
+    /// </summary>
+    public enum eDEffectPos
+    {
+        /// <summary>
+        /// The first three sit on one target; Team_Mid, Horizontal and Vertical make a group
+        /// attack (FightRender.IsGroupAttack). Chest is 0, the value of an empty or unknown cell.
+        /// </summary>
+        Chest = 0,
+        Head = 1,
+        Foot = 2,
+        Team_Mid = 3,
+        Horizontal = 4,
+        Vertical = 5,
+    }
+    /// <summary>
+    /// CDN下载的步骤
+    /// </summary>
+    public enum eDownStep
+    {
+        d_none = 0,
+        d_edition = 1, // 版本文件
+        d_res = 2, // 资源文件
+        d_over = 3,
+    }
+    /// <summary>
+    /// 下载的标志
+    /// </summary>
+    public enum eDownloadFlag
+    {
+        /// <summary>
+        /// Bit flags, combined with |=.
+        /// </summary>
+        t_none = 0,
+        D_Cancelable = 0x01,
+    }
+    /// <summary>
+    /// 下载资源的类型
+    /// </summary>
+    public enum eDownloadResType
+    {
+        T_TextAsset = 0,
+        T_GameObject = 1,
+        T_Font = 2,
+        T_UI = 3,
+        T_Scene = 4,
+        T_Effect = 5,
+        T_Atlas = 6,
+        T_Texture = 7,
+    }
+    /// <summary>
+    /// 上报错误的类型
+    /// </summary>
+    public enum eErrorType
+    {
+        /// <summary>
+        /// The name goes into the uploaded report (ErrorInfo.mSend).
+        /// </summary>
+        e_sd_save = 0,
+        e_local_save = 1,
+        e_getip = 2,
+        e_save_path = 3,
+        e_ip_return = 4,
+        e_down_www = 5,
+        e_edt_www = 6,
+        e_wait = 7,
+        e_down_over = 8,
+        e_getip_over = 9,
+    }
+    /// <summary>
+    /// 战斗的类型
+    /// </summary>
+    public enum eFightType
+    {
+        T_None = 0,
+        T_Dungeon = 1, // 副本
+        T_BossFight = 2, // 首领战
+        T_JJC = 3, // 竞技场
+        T_Show = 4, // 回放
+        T_SkyTempleFight = 5, // 天空神殿
+    }
+    /// <summary>
+    /// 获取IP的结果
+    /// </summary>
+    public enum eGetIPResult
+    {
+        r_none = 0,
+        r_ing = 1,
+        r_ok = 2,
+        r_failure = 3,
+    }
+    /// <summary>
+    /// 获取IP的方式
+    /// </summary>
+    public enum eGetIpType
+    {
+        /// <summary>
+        /// Tried in this order: CdnDownload falls back to the next one when a way fails.
+        /// </summary>
+        t_cdn = 0,
+        t_yumin = 1,
+        t_dian_ip = 2,
+        t_wang_ip = 3,
+    }
+    /// <summary>
+    /// 加载地图的类型
+    /// </summary>
+    public enum eInitMapType
+    {
+        None = 0,
+        Launch = 1,
+        CreatRole = 2,
+        City = 3,
+        Dungeon = 4,
+        JJC = 5,
+    }
+    /// <summary>
+    /// 登录初始化的状态
+    /// </summary>
+    public enum eInitState
+    {
+        /// <summary>
+        /// In the order InitGame walks through them.
+        /// </summary>
+        None = 0,
+        Init_Net = 1,
+        Init_HttpLogin = 2,
+        Init_GameLogin = 3,
+        Init_Over = 4,
+    }
+    /// <summary>
+    /// 移动动画的步骤
+    /// </summary>
+    public enum eMoveStep
+    {
+        /// <summary>
+        /// In the order CPlayMove walks through them.
+        /// </summary>
+        Disappear = 0,
+        Move = 1,
+        Show = 2,
+        Over = 3,
+    }
+    /// <summary>
+    /// 战斗飘字的类型
+    /// </summary>
+    public enum ePopoType
+    {
+        base_popo = 0, // 伤害
+        add_popo = 1, // 加血
+        addfight_popo = 2,
+        block_popo = 3, // 格挡
+        dodge_popo = 4, // 闪避
+        parry_popo = 5,
+    }
+    /// <summary>
+    /// 写文件的状态
+    /// </summary>
+    public enum eSaveFile
+    {
+        s_none = 0,
+        s_write = 1,
+        s_write_over = 2,
+    }
+    /// <summary>
+    /// 首领战伤害排行中的一行
+    /// </summary>
+    public struct sTopInfo
+    {
+        public string name;
+        public int dmg;
+    }
+    /// <summary>
+    /// 剧情对话行的显示方式; 0 is a plain line, Head shows the speaker's portrait.
+    /// </summary>
+    public enum wordsDisplayType
+    {
+        Head = 1,
     }
 }

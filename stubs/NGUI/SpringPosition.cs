@@ -1,0 +1,58 @@
+// Stand-in for NGUI's SpringPosition: moves an object towards a target position with a spring, one step per Update.
+using UnityEngine;
+
+public class SpringPosition : IgnoreTimeScale
+{
+    public Vector3 target = Vector3.zero;
+    public float strength = 10f;
+    public bool worldSpace = false;
+    public bool ignoreTimeScale = false;
+
+    float mThreshold = 0f;
+
+    void Update()
+    {
+        float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;
+        Transform t = transform;
+
+        if (worldSpace)
+        {
+            if (mThreshold == 0f) mThreshold = (target - t.position).magnitude * 0.001f;
+            t.position = NGUIMath.SpringLerp(t.position, target, strength, delta);
+            if (mThreshold >= (target - t.position).magnitude)
+            {
+                t.position = target;
+                enabled = false;
+            }
+        }
+        else
+        {
+            if (mThreshold == 0f) mThreshold = (target - t.localPosition).magnitude * 0.001f;
+            t.localPosition = NGUIMath.SpringLerp(t.localPosition, target, strength, delta);
+            if (mThreshold >= (target - t.localPosition).magnitude)
+            {
+                t.localPosition = target;
+                enabled = false;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Starts (or retargets) the spring on go, adding the component when it is missing. The
+    /// object stops exactly on pos once within a thousandth of the starting distance.
+    /// </summary>
+    public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
+    {
+        SpringPosition sp = go.GetComponent<SpringPosition>();
+        if (sp == null) sp = go.AddComponent<SpringPosition>();
+        sp.target = pos;
+        sp.strength = strength;
+
+        if (!sp.enabled)
+        {
+            sp.mThreshold = 0f;
+            sp.enabled = true;
+        }
+        return sp;
+    }
+}

@@ -1,0 +1,67 @@
+// Stand-in for NGUI's UIAtlas: a material plus a named list of sprite rectangles.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIAtlas : MonoBehaviour
+{
+    [System.Serializable]
+    public class Sprite
+    {
+        public string name = "Unity Bug";
+        public Rect outer = new Rect(0f, 0f, 1f, 1f);
+        public Rect inner = new Rect(0f, 0f, 1f, 1f);
+
+        // Paddings are fractions of the outer rectangle's size.
+        public float paddingLeft = 0f;
+        public float paddingRight = 0f;
+        public float paddingTop = 0f;
+        public float paddingBottom = 0f;
+    }
+
+    /// <summary>
+    /// Unit of the sprite rectangles: pixels of the atlas texture, or texture coordinates (0..1).
+    /// </summary>
+    public enum Coordinates
+    {
+        Pixels,
+        TexCoords,
+    }
+
+    [SerializeField] Material material;
+    [SerializeField] List<Sprite> sprites = new List<Sprite>();
+    [SerializeField] Coordinates mCoordinates = Coordinates.Pixels;
+
+    public Material spriteMaterial
+    {
+        get { return material; }
+        set { material = value; }
+    }
+
+    public List<Sprite> spriteList
+    {
+        get { return sprites; }
+        set { sprites = value; }
+    }
+
+    /// <summary>
+    /// Only records the unit; the sprite rectangles are not converted.
+    /// </summary>
+    public Coordinates coordinates
+    {
+        get { return mCoordinates; }
+        set { mCoordinates = value; }
+    }
+
+    /// <summary>
+    /// First sprite with the given name, or null.
+    /// </summary>
+    public Sprite GetSprite(string name)
+    {
+        if (string.IsNullOrEmpty(name) || sprites == null) return null;
+        foreach (Sprite s in sprites)
+        {
+            if (s != null && s.name == name) return s;
+        }
+        return null;
+    }
+}

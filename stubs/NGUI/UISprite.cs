@@ -1,0 +1,99 @@
+// Stand-in for NGUI's UISprite: a widget showing one named sprite of an atlas.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+    [SerializeField] UIAtlas mAtlas;
+    [SerializeField] string mSpriteName = "";
+
+    /// <summary>
+    /// Setting an atlas while no sprite name is set picks the atlas's first sprite, as NGUI does.
+    /// </summary>
+    public UIAtlas atlas
+    {
+        get { return mAtlas; }
+        set
+        {
+            if (mAtlas == value) return;
+            mAtlas = value;
+            mChanged = true;
+            if (string.IsNullOrEmpty(mSpriteName) && mAtlas != null && mAtlas.spriteList != null &&
+                mAtlas.spriteList.Count > 0 && mAtlas.spriteList[0] != null)
+            {
+                mSpriteName = mAtlas.spriteList[0].name;
+            }
+        }
+    }
+
+    public string spriteName
+    {
+        get { return mSpriteName; }
+        set
+        {
+            if (value == null) value = "";
+            if (mSpriteName != value)
+            {
+                mSpriteName = value;
+                mChanged = true;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The atlas entry named spriteName, or null when the atlas has none by that name.
+    /// </summary>
+    public UIAtlas.Sprite sprite
+    {
+        get { return (mAtlas != null) ? mAtlas.GetSprite(mSpriteName) : null; }
+    }
+
+    /// <summary>
+    /// The widget's own material, else the atlas's material.
+    /// </summary>
+    public override Material material
+    {
+        get
+        {
+            if (mMat != null) return mMat;
+            return (mAtlas != null) ? mAtlas.spriteMaterial : null;
+        }
+        set { base.material = value; }
+    }
+
+    /// <summary>
+    /// Outer rectangle of the sprite in pixels (converted from texture coordinates when needed).
+    /// </summary>
+    protected bool GetPixelRect(out Rect outer)
+    {
+        UIAtlas.Sprite sp = sprite;
+        outer = new Rect(0f, 0f, 0f, 0f);
+        if (sp == null) return false;
+
+        outer = sp.outer;
+        if (mAtlas.coordinates == UIAtlas.Coordinates.TexCoords)
+        {
+            Material mat = material;
+            Texture tex = (mat != null) ? mat.mainTexture : null;
+            if (tex == null) return false;
+            outer = NGUIMath.ConvertToPixels(outer, tex.width, tex.height, true);
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Scales the widget to the sprite's size in pixels, then snaps it to whole pixels.
+    /// </summary>
+    public override void MakePixelPerfect()
+    {
+        Rect outer;
+        if (GetPixelRect(out outer))
+        {
+            Vector3 scale = cachedTransform.localScale;
+            scale.x = Mathf.RoundToInt(outer.width);
+            scale.y = Mathf.RoundToInt(outer.height);
+            scale.z = 1f;
+            cachedTransform.localScale = scale;
+        }
+        base.MakePixelPerfect();
+    }
+}
