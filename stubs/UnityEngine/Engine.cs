@@ -120,6 +120,11 @@ namespace UnityEngine
         {
             Type found;
             if (s_TypeByName.TryGetValue(name, out found)) return found;
+            if (!s_ReferencesLoaded)
+            {
+                s_ReferencesLoaded = true;
+                LoadReferences(Assembly.GetEntryAssembly());
+            }
             Type best = null;
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
             {
@@ -138,8 +143,26 @@ namespace UnityEngine
                     if (best == null || (best.Namespace != null && t.Namespace == null)) best = t;
                 }
             }
-            if (best != null) s_TypeByName[name] = best;
+            s_TypeByName[name] = best;
             return best;
+        }
+
+        static bool s_ReferencesLoaded;
+
+        /// <summary>Loads the start program's referenced assemblies, so views can name scripts not yet touched.</summary>
+        static void LoadReferences(Assembly entry)
+        {
+            if (entry == null) return;
+            foreach (AssemblyName name in entry.GetReferencedAssemblies())
+            {
+                try
+                {
+                    Assembly.Load(name);
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
 
         // --- components and lifecycle -----------------------------------------------------------
@@ -308,12 +331,7 @@ namespace UnityEngine
                     return m;
                 }
             }
-            if (noArg != null) return noArg;
-            foreach (MethodInfo m in methods)
-            {
-                if (m.GetParameters().Length == 1 && !hasValue) return m;
-            }
-            return null;
+            return noArg;
         }
 
         static object Call(MonoBehaviour mb, MethodInfo m, object value)
@@ -727,6 +745,20 @@ namespace UnityEngine
         }
 
         internal static void LoadNow(SceneEntry scene)
+        {
+            bool inFrame = s_InFrame;
+            s_InFrame = true;
+            try
+            {
+                LoadScene(scene);
+            }
+            finally
+            {
+                s_InFrame = inFrame;
+            }
+        }
+
+        static void LoadScene(SceneEntry scene)
         {
             foreach (GameObject go in LiveObjects())
             {
