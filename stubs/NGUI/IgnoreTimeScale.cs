@@ -1,15 +1,17 @@
-// Stand-in for NGUI's IgnoreTimeScale: a behaviour that measures real time between its updates.
+// Stand-in for NGUI's IgnoreTimeScale: a behaviour that measures unscaled time between its updates.
 using UnityEngine;
 
+/// <summary>
+/// Time is read from the engine's frame clock (Time.unscaledDeltaTime) rather than the wall
+/// clock, so a stand-in engine stepping frames at a fixed rate gets the same results every run.
+/// </summary>
 public class IgnoreTimeScale : MonoBehaviour
 {
-    float mTimeStart = 0f;
     float mTimeDelta = 0f;
-    float mActual = 0f;
-    bool mTimeStarted = false;
+    int mLastFrame = -1;
 
     /// <summary>
-    /// Real seconds between the last two UpdateRealTimeDelta calls (at most one second).
+    /// Unscaled seconds measured by the last UpdateRealTimeDelta call (at most one second).
     /// </summary>
     public float realTimeDelta
     {
@@ -18,32 +20,19 @@ public class IgnoreTimeScale : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        mTimeStarted = true;
         mTimeDelta = 0f;
-        mTimeStart = Time.realtimeSinceStartup;
+        mLastFrame = Time.frameCount;
     }
 
     /// <summary>
-    /// Measures the real time since the previous call, rounded to milliseconds; the rounding
-    /// remainder carries over to the next call.
+    /// Unscaled length of the current frame; 0 on the frame the behaviour was enabled and for a
+    /// second call within one frame.
     /// </summary>
     protected float UpdateRealTimeDelta()
     {
-        float now = Time.realtimeSinceStartup;
-
-        if (mTimeStarted)
-        {
-            mActual += Mathf.Max(0f, now - mTimeStart);
-            mTimeDelta = 0.001f * Mathf.Round(mActual * 1000f);
-            mActual -= mTimeDelta;
-            if (mTimeDelta > 1f) mTimeDelta = 1f;
-        }
-        else
-        {
-            mTimeStarted = true;
-            mTimeDelta = 0f;
-        }
-        mTimeStart = now;
+        int frame = Time.frameCount;
+        mTimeDelta = (frame != mLastFrame) ? Mathf.Min(Time.unscaledDeltaTime, 1f) : 0f;
+        mLastFrame = frame;
         return mTimeDelta;
     }
 }

@@ -48,12 +48,6 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    public bool selected
-    {
-        get { return mSelected; }
-        set { OnSelect(value); }
-    }
-
     /// <summary>
     /// Finds the label (a child when none is set) and takes its text as the default shown while
     /// the input is empty.

@@ -93,7 +93,7 @@ public class UILabel : UIWidget
     /// The text as it would be drawn: wrapped to lineWidth (measured against the label's scale),
     /// or cut to its first line when multiLine is off.
     /// </summary>
-    public string processedText
+    string processedText
     {
         get
         {

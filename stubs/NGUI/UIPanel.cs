@@ -42,12 +42,6 @@ public class UIPanel : MonoBehaviour
         set { mClipRange = value; }
     }
 
-    public Vector2 clipSoftness
-    {
-        get { return mClipSoftness; }
-        set { mClipSoftness = value; }
-    }
-
     /// <summary>
     /// Widgets currently drawn by this panel.
     /// </summary>
@@ -149,7 +143,7 @@ public class UIPanel : MonoBehaviour
     /// <summary>
     /// Offset that brings the rectangle (min, max), in panel space, inside the clip area.
     /// </summary>
-    public Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
+    Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
     {
         Vector2 minArea;
         Vector2 maxArea;

@@ -9,7 +9,7 @@ public class UIRoot : MonoBehaviour
     public bool automatic = true;
     public int manualHeight = 720;
 
-    public int activeHeight
+    int activeHeight
     {
         get { return Mathf.Max(2, automatic ? Screen.height : manualHeight); }
     }

@@ -42,7 +42,7 @@ public class UISprite : UIWidget
     /// <summary>
     /// The atlas entry named spriteName, or null when the atlas has none by that name.
     /// </summary>
-    public UIAtlas.Sprite sprite
+    UIAtlas.Sprite sprite
     {
         get { return (mAtlas != null) ? mAtlas.GetSprite(mSpriteName) : null; }
     }

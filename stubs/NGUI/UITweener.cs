@@ -34,7 +34,7 @@ public abstract class UITweener : IgnoreTimeScale
 
     bool mStarted = false;
     bool mPlayed = false;
-    float mStartTime = 0f;
+    float mDelayLeft = 0f;
     float mDuration = 0f;
     float mAmountPerDelta = 1f;
     float mFactor = 0f;
@@ -45,11 +45,6 @@ public abstract class UITweener : IgnoreTimeScale
     public bool hasPlayed
     {
         get { return mPlayed; }
-    }
-
-    public float factor
-    {
-        get { return mFactor; }
     }
 
     float amountPerDelta
@@ -74,14 +69,17 @@ public abstract class UITweener : IgnoreTimeScale
     void Update()
     {
         float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;
-        float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
 
         if (!mStarted)
         {
             mStarted = true;
-            mStartTime = time + delay;
+            mDelayLeft = delay;
         }
-        if (time < mStartTime) return;
+        if (mDelayLeft > 0f)
+        {
+            mDelayLeft -= delta;
+            return;
+        }
 
         mFactor += amountPerDelta * delta;
 
@@ -125,7 +123,7 @@ public abstract class UITweener : IgnoreTimeScale
     /// <summary>
     /// Applies the eased value for factor to the tweened property.
     /// </summary>
-    public void Sample(float factor, bool isFinished)
+    void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
 
