@@ -65,13 +65,28 @@ namespace UnityEngine
         /// </summary>
         public static GameObject SpawnView(string viewFile)
         {
-            AssetSource source = AssetSource.FromFolder(Path.GetDirectoryName(Path.GetFullPath(viewFile)));
-            GameObject prefab = source.Load(Path.GetFileNameWithoutExtension(viewFile), typeof(GameObject)) as GameObject;
+            GameObject prefab = LoadView(viewFile);
             if (prefab == null) return null;
             GameObject go = (GameObject)Object.Instantiate(prefab);
             go.name = prefab.name;
             return go;
         }
+
+        /// <summary>
+        /// Loads a view file as a prefab (an asset, not placed in the scene), as an inspector field holds one;
+        /// null when the file is missing. Asset references (&amp;name) resolve against the view file's folder.
+        /// </summary>
+        public static GameObject LoadView(string viewFile)
+        {
+            AssetSource source = AssetSource.FromFolder(Path.GetDirectoryName(Path.GetFullPath(viewFile)));
+            return source.Load(Path.GetFileNameWithoutExtension(viewFile), typeof(GameObject)) as GameObject;
+        }
+
+        /// <summary>
+        /// Sends WWW requests for a host to another "host[:port]" (the phone's hosts file); e.g.
+        /// MapHost("login.api.example", "127.0.0.1:8000").
+        /// </summary>
+        public static void MapHost(string host, string target) { WWW.s_HostMap[host] = target; }
 
         /// <summary>
         /// Runs one frame: Start for new scripts, FixedUpdate steps, Update, invokes and coroutines, LateUpdate,
@@ -112,6 +127,14 @@ namespace UnityEngine
         {
             if (down) Input.s_Keys.Add(key);
             else Input.s_Keys.Remove(key);
+        }
+
+        /// <summary>Types text on an open phone keyboard and presses Done (done true, active false).</summary>
+        public static void SubmitKeyboard(TouchScreenKeyboard keyboard, string text)
+        {
+            keyboard.text = text;
+            keyboard.done = true;
+            keyboard.active = false;
         }
 
         /// <summary>Sets Input.mousePosition (pixels, origin bottom left).</summary>

@@ -36,11 +36,12 @@ namespace UnityEngine
 
     /// <summary>
     /// A download: file:// paths and jar:file://dir!/assets/path (read from dir/assets/path) complete at once;
-    /// http(s) to 127.0.0.1 or localhost runs in the background; other hosts fail.
+    /// http(s) to 127.0.0.1 or localhost (after EngineHost.MapHost) runs in the background; other hosts fail.
     /// </summary>
     public sealed class WWW : IDisposable
     {
         static readonly HttpClient s_Http = new HttpClient();
+        internal static readonly Dictionary<string, string> s_HostMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         readonly string m_Url;
         volatile bool m_IsDone;
@@ -89,7 +90,7 @@ namespace UnityEngine
                 }
                 else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
-                    Uri uri = new Uri(url);
+                    Uri uri = MapHost(new Uri(url));
                     if (uri.Host == "127.0.0.1" || uri.Host == "localhost")
                     {
                         Task.Run(() => Fetch(uri, post));
@@ -106,6 +107,18 @@ namespace UnityEngine
             {
                 Finish(null, e.Message);
             }
+        }
+
+        /// <summary>The URL with its host replaced as EngineHost.MapHost asked ("host" or "host:port").</summary>
+        static Uri MapHost(Uri uri)
+        {
+            string target;
+            if (!s_HostMap.TryGetValue(uri.Host, out target)) return uri;
+            UriBuilder b = new UriBuilder(uri);
+            int colon = target.LastIndexOf(':');
+            b.Host = colon < 0 ? target : target.Substring(0, colon);
+            if (colon >= 0) b.Port = int.Parse(target.Substring(colon + 1));
+            return b.Uri;
         }
 
         static string StripQuery(string path)
