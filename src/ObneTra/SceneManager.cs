@@ -308,10 +308,10 @@ namespace ObneTra
                 {
                     if (mapQueue[mapQueue.Count - 1].mMapId != nMapID)
                     {
-                        mapQueue.Add(new MapQueueInfo(nMapID, null));
+                        mapQueue.Add(new MapQueueInfo(nMapID, new List<MapPlayerInfo>()));
                     }
                 }
-                else mapQueue.Add(new MapQueueInfo(nMapID, null));
+                else mapQueue.Add(new MapQueueInfo(nMapID, new List<MapPlayerInfo>()));
 
                 if (mapQueue.Count > 1)
                 {
