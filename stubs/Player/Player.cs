@@ -23,10 +23,10 @@ namespace PlayerHost
         double mNextFrame;
         bool mQuit;
 
-        /// <summary>True after "quit" or Application.Quit.</summary>
+        /// <summary>True after "quit".</summary>
         public bool Quitting
         {
-            get { return mQuit || EngineHost.QuitRequested; }
+            get { return mQuit; }
         }
 
         public PlayerSettings Settings

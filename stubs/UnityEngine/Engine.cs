@@ -1,4 +1,4 @@
-// Stand-in for Unity's native runtime: live objects, script lifecycle, messages, coroutines, invokes, destroy, instantiate, levels.
+// Stand-in for Unity's native runtime: live objects, script lifecycle, messages, coroutines, destroy, instantiate, levels.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,21 +18,12 @@ namespace UnityEngine
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
         static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
 
         internal static bool s_InFrame;
         static SceneEntry s_PendingLevel;
         internal static readonly List<SceneEntry> s_Scenes = new List<SceneEntry>();
-
-        class InvokeEntry
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float time;
-            public float repeat;
-        }
 
         struct PendingDestroy
         {
@@ -45,13 +36,6 @@ namespace UnityEngine
             public string name;
             public int index;
             public Action build;
-        }
-
-        enum Phase
-        {
-            Update,
-            Fixed,
-            EndOfFrame
         }
 
         // --- registry ---------------------------------------------------------------------------
@@ -69,12 +53,13 @@ namespace UnityEngine
             }
         }
 
-        internal static List<Object> FindObjects(Type type, bool includeInactive)
+        /// <summary>Live objects of the type on active game objects (components, or the game objects themselves).</summary>
+        internal static List<Object> FindObjects(Type type)
         {
             List<Object> list = new List<Object>();
             foreach (GameObject go in LiveObjects())
             {
-                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go))
                 {
                     list.Add(go);
@@ -178,10 +163,8 @@ namespace UnityEngine
             if (type == typeof(Transform)) return go.m_Transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
-                }
+                Type t = req.m_Type0;
+                if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
             }
             Component c = CreateComponent(go, type);
             if (!go.m_IsAsset) SyncTree(go);
@@ -257,7 +240,7 @@ namespace UnityEngine
                 mb.m_IsOn = false;
                 CallMessage(mb, "OnDisable");
             }
-            if (!active) StopCoroutines(mb, null, null);
+            if (!active) StopCoroutines(mb);
         }
 
         static void BeginSuspend()
@@ -366,7 +349,7 @@ namespace UnityEngine
             MethodInfo m = PickMethod(methods, null, false);
             if (m == null) return;
             IEnumerator routine = Call(mb, m, null) as IEnumerator;
-            if (routine != null) StartCoroutine(mb, routine, name);
+            if (routine != null) StartCoroutine(mb, routine);
         }
 
         static void CallMessage(MonoBehaviour mb, string name, object value)
@@ -374,19 +357,7 @@ namespace UnityEngine
             MethodInfo m = PickMethod(FindMethods(mb.GetType(), name), value, true);
             if (m == null) return;
             IEnumerator routine = Call(mb, m, value) as IEnumerator;
-            if (routine != null) StartCoroutine(mb, routine, name);
-        }
-
-        /// <summary>Calls a method by name (for Invoke and StartCoroutine(string)); returns its result.</summary>
-        internal static object InvokeMethod(MonoBehaviour mb, string name, object value, bool hasValue)
-        {
-            MethodInfo m = PickMethod(FindMethods(mb.GetType(), name), value, hasValue);
-            if (m == null)
-            {
-                Debug.LogError("Trying to call method " + mb.GetType().Name + "." + name + " which does not exist");
-                return null;
-            }
-            return Call(mb, m, value);
+            if (routine != null) StartCoroutine(mb, routine);
         }
 
         /// <summary>SendMessage to one game object: every script with the method, if the object is active.</summary>
@@ -402,14 +373,14 @@ namespace UnityEngine
                 if (m == null) continue;
                 taken = true;
                 IEnumerator routine = Call(mb, m, value) as IEnumerator;
-                if (routine != null) StartCoroutine(mb, routine, name);
+                if (routine != null) StartCoroutine(mb, routine);
             }
             return taken;
         }
 
         // --- coroutines -------------------------------------------------------------------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -424,7 +395,6 @@ namespace UnityEngine
             Coroutine co = new Coroutine();
             co.m_Owner = mb;
             co.m_Routine = routine;
-            co.m_MethodName = methodName;
             s_Coroutines.Add(co);
             Step(co);
             return co;
@@ -464,12 +434,9 @@ namespace UnityEngine
             }
         }
 
-        static bool Ready(Coroutine co, Phase phase)
+        static bool Ready(Coroutine co)
         {
             object cur = co.m_Current;
-            if (cur is WaitForFixedUpdate) return phase == Phase.Fixed;
-            if (cur is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
-            if (phase != Phase.Update) return false;
             if (cur == null) return true;
             if (cur is WaitForSeconds) return Time.time >= co.m_ResumeTime;
             if (cur is Coroutine) return ((Coroutine)cur).m_Done;
@@ -478,7 +445,7 @@ namespace UnityEngine
             return true;
         }
 
-        static void RunCoroutines(Phase phase)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in s_Coroutines.ToArray())
             {
@@ -490,60 +457,19 @@ namespace UnityEngine
                     co.m_Done = true;
                     continue;
                 }
-                if (phase == Phase.Update && co.m_SteppedFrame == Time.frameCount) continue;
-                if (Ready(co, phase)) Step(co);
+                if (co.m_SteppedFrame == Time.frameCount) continue;
+                if (Ready(co)) Step(co);
             }
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, string methodName, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (Coroutine co in s_Coroutines)
             {
                 if (co.m_Owner != (object)mb || co.m_Done) continue;
-                if (methodName != null && co.m_MethodName != methodName) continue;
-                if (routine != null && co.m_Routine != routine) continue;
                 co.m_Stopped = true;
                 co.m_Done = true;
-            }
-        }
-
-        // --- invokes ----------------------------------------------------------------------------
-
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
-        {
-            InvokeEntry e = new InvokeEntry();
-            e.target = mb;
-            e.method = method;
-            e.time = Time.time + time;
-            e.repeat = repeat;
-            s_Invokes.Add(e);
-        }
-
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
-        {
-            s_Invokes.RemoveAll(e => e.target == (object)mb && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_Invokes.Exists(e => e.target == (object)mb && (method == null || e.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in s_Invokes.ToArray())
-            {
-                if (!s_Invokes.Contains(e)) continue;
-                if (e.target.m_Destroyed)
-                {
-                    s_Invokes.Remove(e);
-                    continue;
-                }
-                if (Time.time < e.time) continue;
-                if (e.repeat < 0f) s_Invokes.Remove(e);
-                else e.time += Mathf.Max(e.repeat, 0.0001f);
-                InvokeMethod(e.target, e.method, null, false);
             }
         }
 
@@ -608,11 +534,7 @@ namespace UnityEngine
                 {
                     c.m_Destroyed = true;
                     MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null)
-                    {
-                        StopCoroutines(mb, null, null);
-                        CancelInvoke(mb, null);
-                    }
+                    if (mb != null) StopCoroutines(mb);
                 }
                 go.m_Destroyed = true;
             }
@@ -633,8 +555,7 @@ namespace UnityEngine
                     mb.m_Awoken = false;
                     CallMessage(mb, "OnDestroy");
                 }
-                StopCoroutines(mb, null, null);
-                CancelInvoke(mb, null);
+                StopCoroutines(mb);
             }
             c.m_Destroyed = true;
             if (c.m_GameObject != null) c.m_GameObject.m_Components.RemoveAll(x => ReferenceEquals(x, c));
@@ -699,8 +620,6 @@ namespace UnityEngine
             dst.m_ActiveSelf = src.m_ActiveSelf;
             dst.m_Layer = src.m_Layer;
             dst.m_Tag = src.m_Tag;
-            dst.isStatic = src.isStatic;
-            dst.hideFlags = src.hideFlags;
             map[src] = dst;
             if (parent != null)
             {
@@ -766,8 +685,6 @@ namespace UnityEngine
             }
             Compact();
             Application.s_LoadedLevel = scene.index;
-            Application.s_LoadedLevelName = scene.name;
-            Time.LevelLoaded();
             Build(scene);
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
@@ -800,24 +717,6 @@ namespace UnityEngine
             op.m_FramesLeft = 2;
             op.m_Complete = delegate { Build(scene); };
             s_Operations.Add(op);
-            return op;
-        }
-
-        /// <summary>An operation that is done after the given number of frames, running the action then.</summary>
-        internal static AsyncOperation Operation(int frames, Action complete)
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.m_FramesLeft = frames;
-            op.m_Complete = complete;
-            if (frames <= 0)
-            {
-                op.m_IsDone = true;
-                if (complete != null) complete();
-            }
-            else
-            {
-                s_Operations.Add(op);
-            }
             return op;
         }
 
@@ -855,26 +754,20 @@ namespace UnityEngine
             }
         }
 
-        internal static void RunFrame(float deltaTime)
+        internal static void RunFrame()
         {
             s_InFrame = true;
             try
             {
-                Time.BeginFrame(deltaTime);
+                Time.BeginFrame();
                 RunStarts();
-                while (Time.NextFixedStep())
-                {
-                    RunUpdate("FixedUpdate");
-                    RunCoroutines(Phase.Fixed);
-                }
+                while (Time.NextFixedStep()) RunUpdate("FixedUpdate");
                 Time.EndFixed();
                 RunStarts();
                 RunUpdate("Update");
-                RunInvokes();
-                RunCoroutines(Phase.Update);
+                RunCoroutines();
                 RunUpdate("LateUpdate");
                 RunOperations();
-                RunCoroutines(Phase.EndOfFrame);
                 RunDestroys();
                 Compact();
             }

@@ -8,8 +8,6 @@ namespace UnityEngine
     /// <summary>Sets up the stand-in engine and runs its frames; used by the start program.</summary>
     public static class EngineHost
     {
-        internal static volatile bool s_QuitRequested;
-
         /// <summary>Sets Application.dataPath and Application.persistentDataPath (PlayerPrefs live in the latter).</summary>
         public static void SetPaths(string dataPath, string persistentDataPath)
         {
@@ -32,13 +30,6 @@ namespace UnityEngine
             Debug.s_IsDebugBuild = isDebugBuild;
         }
 
-        /// <summary>Sets Screen.width and Screen.height in pixels.</summary>
-        public static void SetScreen(int width, int height)
-        {
-            Screen.s_Width = width;
-            Screen.s_Height = height;
-        }
-
         /// <summary>
         /// Registers a scene for Application.LoadLevel(name | buildIndex) and LoadLevelAdditiveAsync(name). The
         /// builder makes the scene's objects; their Awake/OnEnable run after it returns, as in a loaded scene.
@@ -52,9 +43,6 @@ namespace UnityEngine
             Engine.s_Scenes.RemoveAll(e => e.name == name);
             Engine.s_Scenes.Add(s);
         }
-
-        /// <summary>Loads a registered scene now: destroys roots not kept by DontDestroyOnLoad, then builds it.</summary>
-        public static void LoadScene(string name) { Engine.RequestLoad(name, -1); }
 
         /// <summary>Loads a registered scene by build index now.</summary>
         public static void LoadScene(int buildIndex) { Engine.RequestLoad(null, buildIndex); }
@@ -89,45 +77,20 @@ namespace UnityEngine
         public static void MapHost(string host, string target) { WWW.s_HostMap[host] = target; }
 
         /// <summary>
-        /// Runs one frame: Start for new scripts, FixedUpdate steps, Update, invokes and coroutines, LateUpdate,
-        /// async operations, end-of-frame coroutines, due destroys, then a level load that was asked for.
-        /// The clock advances by real time since the last frame, or by deltaTime seconds when it is not negative.
+        /// Runs one frame: Start for new scripts, FixedUpdate steps, Update and coroutines, LateUpdate,
+        /// async operations, due destroys, then a level load that was asked for. The clock advances by
+        /// real time since the last frame.
         /// </summary>
-        public static void RunFrame(float deltaTime = -1f)
+        public static void RunFrame()
         {
-            Engine.RunFrame(deltaTime);
-            Input.EndFrame();
+            Engine.RunFrame();
         }
-
-        /// <summary>True once Application.Quit has been called.</summary>
-        public static bool QuitRequested { get { return s_QuitRequested; } }
 
         /// <summary>Sends OnApplicationQuit to every script.</summary>
         public static void Quit() { Engine.Quit(); }
 
         /// <summary>Every live game object (roots and children, active or not), in creation order.</summary>
         public static List<GameObject> LiveObjects() { return new List<GameObject>(Engine.LiveObjects()); }
-
-        /// <summary>Sets the touches Input reports (until set again).</summary>
-        public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches ?? new Touch[0]; }
-
-        /// <summary>Makes a touch value for SetTouches.</summary>
-        public static Touch MakeTouch(int fingerId, Vector2 position, TouchPhase phase)
-        {
-            Touch t = new Touch();
-            t.m_FingerId = fingerId;
-            t.m_Position = position;
-            t.m_Phase = phase;
-            t.m_TapCount = 1;
-            return t;
-        }
-
-        /// <summary>Holds a key (or mouse button, KeyCode.Mouse0 + n) down or releases it; Down/Up show for one frame.</summary>
-        public static void SetKey(KeyCode key, bool down)
-        {
-            if (down) Input.s_Keys.Add(key);
-            else Input.s_Keys.Remove(key);
-        }
 
         /// <summary>Types text on an open phone keyboard and presses Done (done true, active false).</summary>
         public static void SubmitKeyboard(TouchScreenKeyboard keyboard, string text)
@@ -136,8 +99,5 @@ namespace UnityEngine
             keyboard.done = true;
             keyboard.active = false;
         }
-
-        /// <summary>Sets Input.mousePosition (pixels, origin bottom left).</summary>
-        public static void SetMousePosition(Vector3 position) { Input.s_MousePosition = position; }
     }
 }

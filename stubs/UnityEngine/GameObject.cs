@@ -33,11 +33,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal void Attach(Component c)
         {
             c.m_GameObject = this;
@@ -48,8 +43,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
 
         public int layer { get { return m_Layer; } set { m_Layer = value; } }
-        public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
-        public bool isStatic { get; set; }
+        public string tag { set { m_Tag = value ?? "Untagged"; } }
         public bool CompareTag(string tag) { return m_Tag == tag; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
@@ -96,11 +90,6 @@ namespace UnityEngine
         public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
         public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
         public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
-        public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
-        public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
-        public Light light { get { return (Light)GetComponent(typeof(Light)); } }
-        public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
-        public ParticleSystem particleSystem { get { return (ParticleSystem)GetComponent(typeof(ParticleSystem)); } }
 
         // --- components -------------------------------------------------------------------------
 
@@ -149,18 +138,11 @@ namespace UnityEngine
             return null;
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            Collect(type, list, false, false, true);
-            return ToArray<Component>(list, type);
-        }
-
         public T[] GetComponents<T>() where T : Component
         {
             List<Component> list = new List<Component>();
-            Collect(typeof(T), list, false, false, true);
-            return ToArray<T>(list, typeof(T));
+            Collect(typeof(T), list, false, false);
+            return ToArray<T>(list);
         }
 
         /// <summary>First component of the type on this object or a descendant, active objects only.</summary>
@@ -187,42 +169,16 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy) continue;
-                Component c = t.m_GameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T GetComponentInParent<T>() where T : Component
-        {
-            return (T)GetComponentInParent(typeof(T));
-        }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-        /// <summary>Components on this object and all descendants; inactive objects only when includeInactive.</summary>
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            Collect(type, list, true, includeInactive, true);
-            return ToArray<Component>(list, type);
-        }
-
         public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
         {
             List<Component> list = new List<Component>();
-            Collect(typeof(T), list, true, includeInactive, true);
-            return ToArray<T>(list, typeof(T));
+            Collect(typeof(T), list, true, includeInactive);
+            return ToArray<T>(list);
         }
 
-        internal void Collect(Type type, List<Component> list, bool recurse, bool includeInactive, bool self)
+        internal void Collect(Type type, List<Component> list, bool recurse, bool includeInactive)
         {
             if (!includeInactive && recurse && !activeInHierarchy) return;
             foreach (Component c in m_Components)
@@ -232,13 +188,13 @@ namespace UnityEngine
             if (!recurse) return;
             foreach (Transform child in m_Transform.m_Children)
             {
-                child.m_GameObject.Collect(type, list, true, includeInactive, true);
+                child.m_GameObject.Collect(type, list, true, includeInactive);
             }
         }
 
-        static T[] ToArray<T>(List<Component> list, Type type)
+        static T[] ToArray<T>(List<Component> list)
         {
-            Array arr = Array.CreateInstance(type.IsSubclassOf(typeof(T)) || type == typeof(T) ? type : typeof(T), list.Count);
+            Array arr = Array.CreateInstance(typeof(T), list.Count);
             for (int i = 0; i < list.Count; i++) arr.SetValue(list[i], i);
             return (T[])arr;
         }
@@ -260,40 +216,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        /// <summary>Calls the method on every script of this object and its descendants.</summary>
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            List<GameObject> targets = new List<GameObject>();
-            CollectTree(m_Transform, targets);
-            bool taken = false;
-            foreach (GameObject go in targets)
-            {
-                if (Engine.SendMessageTo(go, methodName, parameter)) taken = true;
-            }
-            if (!taken && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        static void CollectTree(Transform t, List<GameObject> list)
-        {
-            list.Add(t.m_GameObject);
-            foreach (Transform child in t.m_Children) CollectTree(child, list);
-        }
-
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 
         /// <summary>Calls the method on every script of this object and its ancestors.</summary>
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
@@ -332,16 +254,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
-            }
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -357,48 +269,18 @@ namespace UnityEngine
             set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject != null ? m_GameObject.tag : "Untagged"; }
-            set { m_GameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag) { return m_GameObject != null && m_GameObject.CompareTag(tag); }
 
         public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
-        public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
-        public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
-        public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
-        public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
-        public Light light { get { return (Light)GetComponent(typeof(Light)); } }
-        public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
-        public ParticleSystem particleSystem { get { return (ParticleSystem)GetComponent(typeof(ParticleSystem)); } }
 
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t); }
         public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
-        public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
-        public T GetComponentInParent<T>() where T : Component { return m_GameObject.GetComponentInParent<T>(); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
         public T[] GetComponents<T>() where T : Component { return m_GameObject.GetComponents<T>(); }
-        public Component[] GetComponentsInChildren(Type t) { return m_GameObject.GetComponentsInChildren(t); }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return m_GameObject.GetComponentsInChildren(t, includeInactive); }
         public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
-        public void SendMessageUpwards(string methodName) { m_GameObject.SendMessageUpwards(methodName); }
-        public void SendMessageUpwards(string methodName, object value) { m_GameObject.SendMessageUpwards(methodName, value); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, options); }
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, value, options); }
     }
 }

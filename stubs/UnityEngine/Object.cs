@@ -4,18 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
-
     public class Object
     {
         static int s_NextInstanceID;
@@ -24,15 +12,11 @@ namespace UnityEngine
         [NonSerialized] internal bool m_Destroyed;
         string m_Name = "";
 
-        public HideFlags hideFlags;
-
         public virtual string name
         {
             get { return m_Name; }
             set { m_Name = value ?? ""; }
         }
-
-        public int GetInstanceID() { return m_InstanceID; }
 
         /// <summary>Copy of a non-scene object (material, texture, text asset...) for Instantiate.</summary>
         internal virtual Object CloneAsset()
@@ -78,17 +62,11 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (IsNull(obj)) return;
             Engine.DestroyNow(obj);
         }
-
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         /// <summary>Keeps the object's root game object alive when a level loads.</summary>
         public static void DontDestroyOnLoad(Object target)
@@ -103,7 +81,7 @@ namespace UnityEngine
         /// <summary>Live, active objects of the type (components on active game objects, or active game objects).</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            List<Object> found = Engine.FindObjects(type, false);
+            List<Object> found = Engine.FindObjects(type);
             Array arr = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
             return (Object[])arr;
@@ -111,18 +89,8 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            List<Object> found = Engine.FindObjects(type, false);
+            List<Object> found = Engine.FindObjects(type);
             return found.Count > 0 ? found[0] : null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return Engine.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray();
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
         }
 
         /// <summary>Deep copy of a game object (children, components, fields) or of the game object holding a component.</summary>
@@ -141,24 +109,14 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public string componentMenu { get; private set; }
+        public AddComponentMenu(string menuName) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -169,26 +127,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string name) { menuItem = name; }
-        public string menuItem { get; private set; }
     }
 }

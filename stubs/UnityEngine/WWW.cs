@@ -11,34 +11,17 @@ namespace UnityEngine
     public sealed class WWWForm
     {
         internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-        internal readonly List<KeyValuePair<string, byte[]>> m_Files = new List<KeyValuePair<string, byte[]>>();
 
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { m_Files.Add(new KeyValuePair<string, byte[]>(fieldName, contents)); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { AddBinaryData(fieldName, contents); }
 
-        internal HttpContent ToContent()
-        {
-            if (m_Files.Count == 0) return new FormUrlEncodedContent(m_Fields);
-            MultipartFormDataContent multi = new MultipartFormDataContent();
-            foreach (KeyValuePair<string, string> f in m_Fields) multi.Add(new StringContent(f.Value), f.Key);
-            foreach (KeyValuePair<string, byte[]> f in m_Files) multi.Add(new ByteArrayContent(f.Value), f.Key, f.Key);
-            return multi;
-        }
-
-        public byte[] data
-        {
-            get { return ToContent().ReadAsByteArrayAsync().Result; }
-        }
+        internal HttpContent ToContent() { return new FormUrlEncodedContent(m_Fields); }
     }
 
     /// <summary>
     /// A download: file:// paths and jar:file://dir!/assets/path (read from dir/assets/path) complete at once;
     /// http(s) to 127.0.0.1 or localhost (after EngineHost.MapHost) runs in the background; other hosts fail.
     /// </summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient s_Http = new HttpClient();
         internal static readonly Dictionary<string, string> s_HostMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -49,21 +32,12 @@ namespace UnityEngine
         string m_Error;
         AssetBundle m_Bundle;
         bool m_BundleTried;
-        Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, (HttpContent)null)
         {
         }
 
         public WWW(string url, WWWForm form) : this(url, form != null ? form.ToContent() : null)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData != null ? new ByteArrayContent(postData) : null)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData)
         {
         }
 
@@ -140,10 +114,6 @@ namespace UnityEngine
                 using (HttpResponseMessage response = post != null ? await s_Http.PostAsync(uri, post) : await s_Http.GetAsync(uri))
                 {
                     byte[] body = await response.Content.ReadAsByteArrayAsync();
-                    Dictionary<string, string> headers = new Dictionary<string, string>();
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-                    m_Headers = headers;
                     int code = (int)response.StatusCode;
                     Finish(body, code >= 400 ? code + " " + response.ReasonPhrase : null);
                 }
@@ -164,12 +134,9 @@ namespace UnityEngine
         public string url { get { return m_Url; } }
         public bool isDone { get { return m_IsDone; } }
         public float progress { get { return m_IsDone ? 1f : 0f; } }
-        public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
         public string error { get { return m_IsDone ? m_Error : null; } }
         public byte[] bytes { get { return m_IsDone ? m_Bytes : new byte[0]; } }
-        public int size { get { return bytes.Length; } }
-        public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
-        public Dictionary<string, string> responseHeaders { get { return m_Headers; } }
+        public ThreadPriority threadPriority { set { } }
 
         /// <summary>The body as UTF-8 (a leading byte order mark is dropped).</summary>
         public string text
@@ -198,34 +165,14 @@ namespace UnityEngine
             }
         }
 
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(2, 2);
-                t.LoadImage(bytes);
-                return t;
-            }
-        }
-
-        public AudioClip audioClip { get { return new AudioClip(); } }
-
-        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
-
-        public void Dispose() { }
-
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
-
-        public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
-
-        /// <summary>Form-style escaping as Unity does: space becomes '+', other reserved bytes %xx.</summary>
-        public static string EscapeURL(string s, Encoding e)
+        /// <summary>Form-style escaping as Unity does (UTF-8): space becomes '+', other reserved bytes %xx.</summary>
+        public static string EscapeURL(string s)
         {
             if (s == null) return null;
             StringBuilder sb = new StringBuilder();
-            foreach (byte b in e.GetBytes(s))
+            foreach (byte b in Encoding.UTF8.GetBytes(s))
             {
                 char c = (char)b;
                 if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
@@ -234,8 +181,6 @@ namespace UnityEngine
             }
             return sb.ToString();
         }
-
-        public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
     }
 
     public sealed class AssetBundleRequest : AsyncOperation
@@ -243,13 +188,6 @@ namespace UnityEngine
         internal Object m_Asset;
 
         public Object asset { get { return m_Asset; } }
-    }
-
-    public sealed class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundle m_Bundle;
-
-        public AssetBundle assetBundle { get { return m_Bundle; } }
     }
 
     /// <summary>A bundle read from the text format described in Loader.cs.</summary>
@@ -271,19 +209,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
-        {
-            AssetBundleCreateRequest r = new AssetBundleCreateRequest();
-            r.m_Bundle = CreateFromMemoryImmediate(binary);
-            r.m_IsDone = true;
-            return r;
-        }
-
-        public static AssetBundle CreateFromFile(string path)
-        {
-            return File.Exists(path) ? CreateFromMemoryImmediate(File.ReadAllBytes(path)) : null;
-        }
-
         bool Usable()
         {
             if (!m_Unloaded && !m_Destroyed) return true;
@@ -294,10 +219,6 @@ namespace UnityEngine
         /// <summary>The bundle's main asset: the one named by "@main", else the first.</summary>
         public Object mainAsset { get { return Usable() ? m_Source.LoadMain() : null; } }
 
-        public bool Contains(string name) { return Usable() && m_Source.Load(name, null) != null; }
-
-        public Object Load(string name) { return Load(name, typeof(Object)); }
-
         public Object Load(string name, Type type) { return Usable() ? m_Source.Load(name, type) : null; }
 
         public AssetBundleRequest LoadAsync(string name, Type type)
@@ -307,10 +228,6 @@ namespace UnityEngine
             r.m_IsDone = true;
             return r;
         }
-
-        public Object[] LoadAll() { return LoadAll(typeof(Object)); }
-
-        public Object[] LoadAll(Type type) { return Usable() ? m_Source.LoadAll(type) : new Object[0]; }
 
         /// <summary>Frees the bundle; with true, also destroys the assets loaded from it.</summary>
         public void Unload(bool unloadAllLoadedObjects)
@@ -335,10 +252,11 @@ namespace UnityEngine
             return s_Source != null ? s_Source.Load(path, systemTypeInstance) : null;
         }
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-        public static AsyncOperation UnloadUnusedAssets() { return Engine.Operation(0, null); }
-
-        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.m_IsDone = true;
+            return op;
+        }
     }
 }

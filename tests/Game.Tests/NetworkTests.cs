@@ -54,6 +54,7 @@ namespace Game.Tests
                     byte[] request = NetFrame.Read(stream);
                     Assert.Equal((byte)C2SProtocol.C2S_Login, request[0]);
                     Assert.Equal((byte)AccountType.AT_Internal, request[1]);
+                    Assert.Equal((byte)ClientDeviceType.CDT_Android, request[2]);
                     Assert.Equal("42:session", Encoding.UTF8.GetString(request, 3, 128).TrimEnd('\0'));
                     short length = BitConverter.ToInt16(request, 131);
                     Assert.Equal(request.Length - 135, length);

@@ -56,7 +56,7 @@ namespace Game.Tests
                 run.LogIn("hero01", "secret1");
                 ReceivedRequest login = run.Request("C2S_Login");
                 Assert.Equal("1001:abc", Text(login.Data, 3, 128));
-                Assert.Contains("passport=hero01&password=secret1", run.Server.HttpRequests[run.Server.HttpRequests.Length - 1].Target);
+                Assert.Contains(run.Server.HttpRequests, r => r.Target.StartsWith("/client.php") && r.Target.Contains("passport=hero01&password=secret1"));
             }
         }
 
