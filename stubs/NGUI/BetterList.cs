@@ -1,24 +1,9 @@
 // Stand-in for NGUI's BetterList<T>: a growable array whose buffer and size are public.
-using System.Collections.Generic;
 
 public class BetterList<T>
 {
     public T[] buffer;
     public int size = 0;
-
-    public T this[int i]
-    {
-        get { return buffer[i]; }
-        set { buffer[i] = value; }
-    }
-
-    public IEnumerator<T> GetEnumerator()
-    {
-        for (int i = 0; i < size; ++i)
-        {
-            yield return buffer[i];
-        }
-    }
 
     public void Add(T item)
     {
@@ -29,17 +14,5 @@ public class BetterList<T>
             buffer = newList;
         }
         buffer[size++] = item;
-    }
-
-    public void Clear()
-    {
-        size = 0;
-    }
-
-    public T[] ToArray()
-    {
-        T[] list = new T[size];
-        if (size > 0) System.Array.Copy(buffer, list, size);
-        return list;
     }
 }

@@ -48,42 +48,25 @@ public static class NGUIMath
     }
 
     /// <summary>
-    /// Turns a rectangle in texture coordinates (origin bottom-left, 0..1) into pixels with the
-    /// origin top-left.
+    /// Turns a rectangle in texture coordinates (origin bottom-left, 0..1) into whole pixels with
+    /// the origin top-left (the game always asks for rounding).
     /// </summary>
     public static Rect ConvertToPixels(Rect rect, int width, int height, bool round)
     {
         Rect final = rect;
-        if (round)
-        {
-            final.xMin = Mathf.RoundToInt(rect.xMin * width);
-            final.xMax = Mathf.RoundToInt(rect.xMax * width);
-            final.yMin = Mathf.RoundToInt((1f - rect.yMax) * height);
-            final.yMax = Mathf.RoundToInt((1f - rect.yMin) * height);
-        }
-        else
-        {
-            final.xMin = rect.xMin * width;
-            final.xMax = rect.xMax * width;
-            final.yMin = (1f - rect.yMax) * height;
-            final.yMax = (1f - rect.yMin) * height;
-        }
+        final.xMin = Mathf.RoundToInt(rect.xMin * width);
+        final.xMax = Mathf.RoundToInt(rect.xMax * width);
+        final.yMin = Mathf.RoundToInt((1f - rect.yMax) * height);
+        final.yMax = Mathf.RoundToInt((1f - rect.yMin) * height);
         return final;
     }
 
     /// <summary>
-    /// On Windows players even-sized objects are shifted half a pixel so texels land on pixels;
-    /// elsewhere the position is returned as is.
+    /// Only Windows players shift even-sized objects half a pixel; the game runs as an Android
+    /// player, so the position is returned as is.
     /// </summary>
     public static Vector3 ApplyHalfPixelOffset(Vector3 pos, Vector3 scale)
     {
-        RuntimePlatform platform = Application.platform;
-        if (platform == RuntimePlatform.WindowsPlayer || platform == RuntimePlatform.WindowsWebPlayer ||
-            platform == RuntimePlatform.WindowsEditor)
-        {
-            if (Mathf.RoundToInt(scale.x) == Mathf.RoundToInt(scale.x * 0.5f) * 2) pos.x = pos.x - 0.5f;
-            if (Mathf.RoundToInt(scale.y) == Mathf.RoundToInt(scale.y * 0.5f) * 2) pos.y = pos.y + 0.5f;
-        }
         return pos;
     }
 

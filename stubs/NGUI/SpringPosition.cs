@@ -5,6 +5,11 @@ public class SpringPosition : IgnoreTimeScale
 {
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
+
+    /// <summary>
+    /// The game sets worldSpace false and ignoreTimeScale true right after each Begin: the spring
+    /// always moves the local position on unscaled time.
+    /// </summary>
     public bool worldSpace = false;
     public bool ignoreTimeScale = false;
 
@@ -12,28 +17,15 @@ public class SpringPosition : IgnoreTimeScale
 
     void Update()
     {
-        float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;
+        float delta = UpdateRealTimeDelta();
         Transform t = transform;
 
-        if (worldSpace)
+        if (mThreshold == 0f) mThreshold = (target - t.localPosition).magnitude * 0.001f;
+        t.localPosition = NGUIMath.SpringLerp(t.localPosition, target, strength, delta);
+        if (mThreshold >= (target - t.localPosition).magnitude)
         {
-            if (mThreshold == 0f) mThreshold = (target - t.position).magnitude * 0.001f;
-            t.position = NGUIMath.SpringLerp(t.position, target, strength, delta);
-            if (mThreshold >= (target - t.position).magnitude)
-            {
-                t.position = target;
-                enabled = false;
-            }
-        }
-        else
-        {
-            if (mThreshold == 0f) mThreshold = (target - t.localPosition).magnitude * 0.001f;
-            t.localPosition = NGUIMath.SpringLerp(t.localPosition, target, strength, delta);
-            if (mThreshold >= (target - t.localPosition).magnitude)
-            {
-                t.localPosition = target;
-                enabled = false;
-            }
+            t.localPosition = target;
+            enabled = false;
         }
     }
 

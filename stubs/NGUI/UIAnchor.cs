@@ -8,21 +8,13 @@ public class UIAnchor : MonoBehaviour
         BottomLeft,
         Left,
         TopLeft,
-        Top,
         TopRight,
-        Right,
-        BottomRight,
         Bottom,
         Center,
     }
 
     public Camera uiCamera;
     public Side side = Side.Center;
-
-    /// <summary>
-    /// Extra offset as a fraction of the screen size.
-    /// </summary>
-    public Vector2 relativeOffset = Vector2.zero;
 
     /// <summary>
     /// Moves the object to the anchored screen point at its current depth in front of the camera.
@@ -34,14 +26,12 @@ public class UIAnchor : MonoBehaviour
         Rect rect = uiCamera.pixelRect;
         Vector3 v = new Vector3((rect.xMin + rect.xMax) * 0.5f, (rect.yMin + rect.yMax) * 0.5f, 0f);
 
-        if (side == Side.Right || side == Side.TopRight || side == Side.BottomRight) v.x = rect.xMax;
+        if (side == Side.TopRight) v.x = rect.xMax;
         else if (side == Side.Left || side == Side.TopLeft || side == Side.BottomLeft) v.x = rect.xMin;
 
-        if (side == Side.Top || side == Side.TopRight || side == Side.TopLeft) v.y = rect.yMax;
-        else if (side == Side.Bottom || side == Side.BottomRight || side == Side.BottomLeft) v.y = rect.yMin;
+        if (side == Side.TopRight || side == Side.TopLeft) v.y = rect.yMax;
+        else if (side == Side.Bottom || side == Side.BottomLeft) v.y = rect.yMin;
 
-        v.x += relativeOffset.x * rect.width;
-        v.y += relativeOffset.y * rect.height;
         v.x = Mathf.Round(v.x);
         v.y = Mathf.Round(v.y);
 

@@ -15,21 +15,18 @@ public class UIAtlas : MonoBehaviour
         public float paddingLeft = 0f;
         public float paddingRight = 0f;
         public float paddingTop = 0f;
-        public float paddingBottom = 0f;
     }
 
     /// <summary>
-    /// Unit of the sprite rectangles: pixels of the atlas texture, or texture coordinates (0..1).
+    /// Unit of the sprite rectangles: pixels of the atlas texture.
     /// </summary>
     public enum Coordinates
     {
         Pixels,
-        TexCoords,
     }
 
     [SerializeField] Material material;
     [SerializeField] List<Sprite> sprites = new List<Sprite>();
-    [SerializeField] Coordinates mCoordinates = Coordinates.Pixels;
 
     public Material spriteMaterial
     {
@@ -44,12 +41,11 @@ public class UIAtlas : MonoBehaviour
     }
 
     /// <summary>
-    /// Only records the unit; the sprite rectangles are not converted.
+    /// Sprite rectangles are always in pixels, so the unit is not kept.
     /// </summary>
     public Coordinates coordinates
     {
-        get { return mCoordinates; }
-        set { mCoordinates = value; }
+        set { }
     }
 
     /// <summary>

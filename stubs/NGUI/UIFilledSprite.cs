@@ -14,11 +14,7 @@ public class UIFilledSprite : UISprite
         set
         {
             float val = Mathf.Clamp01(value);
-            if (mFillAmount != val)
-            {
-                mFillAmount = val;
-                mChanged = true;
-            }
+            if (mFillAmount != val) mFillAmount = val;
         }
     }
 }

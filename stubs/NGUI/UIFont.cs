@@ -15,7 +15,6 @@ public class UIFont : MonoBehaviour
     {
         Left,
         Center,
-        Right,
     }
 
     [SerializeField] int mSize = 16;
@@ -30,7 +29,6 @@ public class UIFont : MonoBehaviour
     public int size
     {
         get { return mSize; }
-        set { mSize = value; }
     }
 
     public int horizontalSpacing
@@ -46,20 +44,8 @@ public class UIFont : MonoBehaviour
     }
 
     /// <summary>
-    /// First and last character code this font draws (inclusive).
+    /// Whether the character code lies in the range this font draws (inclusive).
     /// </summary>
-    public int charRangeMin
-    {
-        get { return mCharRangeMin; }
-        set { mCharRangeMin = value; }
-    }
-
-    public int charRangeMax
-    {
-        get { return mCharRangeMax; }
-        set { mCharRangeMax = value; }
-    }
-
     public bool InCharRange(int c)
     {
         return c >= mCharRangeMin && c <= mCharRangeMax;
@@ -72,7 +58,6 @@ public class UIFont : MonoBehaviour
 
     bool HasGlyph(char c, UIFontSet fontSet)
     {
-        if (fontSet == null) return InCharRange(c);
         int index;
         return fontSet.getUIFontByChar(c, out index) != null;
     }
@@ -258,7 +243,7 @@ public class UIFont : MonoBehaviour
     /// Adds one quad (4 vertices, uvs and colours) per character that this font draws within the
     /// set (the set's font at fontSetIndex); the other fonts' characters still take their room.
     /// Vertices are in units of size, y going down from 0; colour tags change the colour when
-    /// encoding is on. With a lineWidth (pixels), Center and Right shift each line.
+    /// encoding is on. With a lineWidth (pixels), Center centres each line.
     /// </summary>
     public void Print(string text, Color color, BetterList<Vector3> verts, BetterList<Vector2> uvs,
         BetterList<Color> cols, bool encoding, Alignment alignment, int lineWidth, UIFontSet fontSet, int fontSetIndex)
@@ -297,18 +282,9 @@ public class UIFont : MonoBehaviour
                 }
             }
 
-            bool draw;
-            if (fontSet != null)
-            {
-                int index;
-                if (fontSet.getUIFontByChar(c, out index) == null) continue;
-                draw = (index == fontSetIndex);
-            }
-            else
-            {
-                if (!InCharRange(c)) continue;
-                draw = true;
-            }
+            int index;
+            if (fontSet.getUIFontByChar(c, out index) == null) continue;
+            bool draw = (index == fontSetIndex);
 
             int w = GlyphWidth(c);
             if (draw)

@@ -22,8 +22,6 @@ public class UIInput : MonoBehaviour
     public UILabel effectLabel;
 
     public string caratChar = "|";
-    public GameObject eventReceiver;
-    public string functionName = "OnSubmit";
 
     string mText = "";
     string mDefaultText = "";
@@ -114,8 +112,8 @@ public class UIInput : MonoBehaviour
     }
 
     /// <summary>
-    /// Typed characters: backspace removes the last one, Enter submits (functionName is sent to
-    /// eventReceiver, or to this object, with the text) and ends the editing.
+    /// Typed characters: backspace removes the last one, Enter ends the editing (no script here
+    /// takes a submit message).
     /// </summary>
     void OnInput(string input)
     {
@@ -131,9 +129,6 @@ public class UIInput : MonoBehaviour
             else if (c == '\r' || c == '\n')
             {
                 mText = Filter(result);
-                GameObject receiver = (eventReceiver != null) ? eventReceiver : gameObject;
-                if (!string.IsNullOrEmpty(functionName))
-                    receiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
                 OnSelect(false);
                 return;
             }
@@ -144,14 +139,5 @@ public class UIInput : MonoBehaviour
         }
         mText = Filter(result);
         UpdateLabel();
-    }
-
-    void Update()
-    {
-        if (mSelected)
-        {
-            string input = Input.inputString;
-            if (!string.IsNullOrEmpty(input)) OnInput(input);
-        }
     }
 }

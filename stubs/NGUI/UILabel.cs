@@ -17,8 +17,6 @@ public class UILabel : UIWidget
     [SerializeField] int mMaxLineWidth = 0;
     [SerializeField] bool mEncoding = true;
     [SerializeField] bool mMultiline = true;
-    [SerializeField] Effect mEffectStyle = Effect.None;
-    [SerializeField] Color mEffectColor = Color.black;
 
     /// <summary>
     /// Display zoom of all label text (Global.ZoomVal): pixel-perfect labels are scaled to
@@ -33,7 +31,7 @@ public class UILabel : UIWidget
     public UIFontSet font
     {
         get { return mFont; }
-        set { if (mFont != value) { mFont = value; mChanged = true; } }
+        set { if (mFont != value) mFont = value; }
     }
 
     /// <summary>
@@ -45,11 +43,7 @@ public class UILabel : UIWidget
         set
         {
             if (value == null) value = "";
-            if (mText != value)
-            {
-                mText = value;
-                mChanged = true;
-            }
+            mText = value;
         }
     }
 
@@ -59,13 +53,12 @@ public class UILabel : UIWidget
     public int lineWidth
     {
         get { return mMaxLineWidth; }
-        set { if (mMaxLineWidth != value) { mMaxLineWidth = value; mChanged = true; } }
+        set { mMaxLineWidth = value; }
     }
 
     public bool multiLine
     {
-        get { return mMultiline; }
-        set { if (mMultiline != value) { mMultiline = value; mChanged = true; } }
+        set { mMultiline = value; }
     }
 
     /// <summary>
@@ -73,20 +66,20 @@ public class UILabel : UIWidget
     /// </summary>
     public bool supportEncoding
     {
-        get { return mEncoding; }
-        set { if (mEncoding != value) { mEncoding = value; mChanged = true; } }
+        set { mEncoding = value; }
     }
 
+    /// <summary>
+    /// Nothing draws text effects here, so the style and colour are not kept.
+    /// </summary>
     public Effect effectStyle
     {
-        get { return mEffectStyle; }
-        set { if (mEffectStyle != value) { mEffectStyle = value; mChanged = true; } }
+        set { }
     }
 
     public Color effectColor
     {
-        get { return mEffectColor; }
-        set { if (mEffectColor != value) { mEffectColor = value; mChanged = true; } }
+        set { }
     }
 
     /// <summary>

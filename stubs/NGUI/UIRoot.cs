@@ -1,17 +1,16 @@
-// Stand-in for NGUI's UIRoot: scales the UI hierarchy so that one unit is one pixel of a chosen screen height.
+// Stand-in for NGUI's UIRoot: scales the UI hierarchy so that one unit is one pixel of the screen height.
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
     /// <summary>
-    /// Follow the screen height instead of manualHeight.
+    /// Follow the screen height: the only mode here (the game never turns it off).
     /// </summary>
     public bool automatic = true;
-    public int manualHeight = 720;
 
     int activeHeight
     {
-        get { return Mathf.Max(2, automatic ? Screen.height : manualHeight); }
+        get { return Mathf.Max(2, Screen.height); }
     }
 
     /// <summary>

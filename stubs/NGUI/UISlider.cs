@@ -1,24 +1,9 @@
-// Stand-in for NGUI's UISlider: a 0..1 value shown by stretching (or filling) a foreground and moving a thumb.
+// Stand-in for NGUI's UISlider: a 0..1 value shown by stretching (or filling) a horizontal foreground.
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    public enum Direction
-    {
-        Horizontal,
-        Vertical,
-    }
-
     public Transform foreground;
-    public Transform thumb;
-    public Direction direction = Direction.Horizontal;
-    public GameObject eventReceiver;
-    public string functionName = "OnSliderChange";
-
-    /// <summary>
-    /// Number of distinct values (more than 1 snaps sliderValue to steps); 0 means continuous.
-    /// </summary>
-    public int numberOfSteps = 0;
 
     /// <summary>
     /// Stored value; a direct write is shown on the next Update.
@@ -32,12 +17,7 @@ public class UISlider : MonoBehaviour
 
     public float sliderValue
     {
-        get
-        {
-            float val = rawValue;
-            if (numberOfSteps > 1) val = Mathf.Round(val * (numberOfSteps - 1)) / (numberOfSteps - 1);
-            return val;
-        }
+        get { return rawValue; }
         set { Set(value, false); }
     }
 
@@ -63,8 +43,8 @@ public class UISlider : MonoBehaviour
     }
 
     /// <summary>
-    /// Clamps the value to 0..1 (below 0.001 counts as 0); when forced or when the stepped value
-    /// changed, updates foreground and thumb and tells eventReceiver.
+    /// Clamps the value to 0..1 (below 0.001 counts as 0); when forced or when the value changed,
+    /// updates the foreground.
     /// </summary>
     void Set(float input, bool force)
     {
@@ -80,22 +60,10 @@ public class UISlider : MonoBehaviour
         {
             mShown = rawValue;
             Vector3 scale = mFullSize;
-            if (direction == Direction.Horizontal) scale.x *= nextStep;
-            else scale.y *= nextStep;
+            scale.x *= nextStep;
 
             if (mFGFilled != null) mFGFilled.fillAmount = nextStep;
             else if (foreground != null) foreground.localScale = scale;
-
-            if (thumb != null && foreground != null)
-            {
-                Vector3 pos = thumb.localPosition;
-                if (direction == Direction.Horizontal) pos.x = foreground.localPosition.x + mFullSize.x * nextStep;
-                else pos.y = foreground.localPosition.y + mFullSize.y * nextStep;
-                thumb.localPosition = pos;
-            }
-
-            if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-                eventReceiver.SendMessage(functionName, nextStep, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -16,7 +16,6 @@ public class UISprite : UIWidget
         {
             if (mAtlas == value) return;
             mAtlas = value;
-            mChanged = true;
             if (string.IsNullOrEmpty(mSpriteName) && mAtlas != null && mAtlas.spriteList != null &&
                 mAtlas.spriteList.Count > 0 && mAtlas.spriteList[0] != null)
             {
@@ -31,11 +30,7 @@ public class UISprite : UIWidget
         set
         {
             if (value == null) value = "";
-            if (mSpriteName != value)
-            {
-                mSpriteName = value;
-                mChanged = true;
-            }
+            mSpriteName = value;
         }
     }
 
@@ -48,20 +43,7 @@ public class UISprite : UIWidget
     }
 
     /// <summary>
-    /// The widget's own material, else the atlas's material.
-    /// </summary>
-    public override Material material
-    {
-        get
-        {
-            if (mMat != null) return mMat;
-            return (mAtlas != null) ? mAtlas.spriteMaterial : null;
-        }
-        set { base.material = value; }
-    }
-
-    /// <summary>
-    /// Outer rectangle of the sprite in pixels (converted from texture coordinates when needed).
+    /// Outer rectangle of the sprite in pixels.
     /// </summary>
     protected bool GetPixelRect(out Rect outer)
     {
@@ -70,13 +52,6 @@ public class UISprite : UIWidget
         if (sp == null) return false;
 
         outer = sp.outer;
-        if (mAtlas.coordinates == UIAtlas.Coordinates.TexCoords)
-        {
-            Material mat = material;
-            Texture tex = (mat != null) ? mat.mainTexture : null;
-            if (tex == null) return false;
-            outer = NGUIMath.ConvertToPixels(outer, tex.width, tex.height, true);
-        }
         return true;
     }
 

@@ -6,12 +6,10 @@ public class UISpriteAnimation : MonoBehaviour
 {
     [SerializeField] int mFPS = 30;
     [SerializeField] string mPrefix = "";
-    [SerializeField] bool mLoop = true;
 
     protected UISprite mSprite;
     float mDelta = 0f;
     int mIndex = 0;
-    bool mActive = true;
     List<string> mSpriteNames = new List<string>();
 
     /// <summary>
@@ -19,7 +17,6 @@ public class UISpriteAnimation : MonoBehaviour
     /// </summary>
     public string namePrefix
     {
-        get { return mPrefix; }
         set
         {
             if (mPrefix != value)
@@ -37,23 +34,16 @@ public class UISpriteAnimation : MonoBehaviour
 
     void Update()
     {
-        if (!mActive || mSpriteNames.Count < 2 || mFPS <= 0 || mSprite == null) return;
+        if (mSpriteNames.Count < 2 || mFPS <= 0 || mSprite == null) return;
 
         mDelta += Time.deltaTime;
         float rate = 1f / mFPS;
         if (rate < mDelta)
         {
             mDelta = (rate > 0f) ? mDelta - rate : 0f;
-            if (++mIndex >= mSpriteNames.Count)
-            {
-                mIndex = 0;
-                mActive = mLoop;
-            }
-            if (mActive)
-            {
-                mSprite.spriteName = mSpriteNames[mIndex];
-                mSprite.MakePixelPerfect();
-            }
+            if (++mIndex >= mSpriteNames.Count) mIndex = 0;
+            mSprite.spriteName = mSpriteNames[mIndex];
+            mSprite.MakePixelPerfect();
         }
     }
 
@@ -66,7 +56,6 @@ public class UISpriteAnimation : MonoBehaviour
         if (mSprite == null) mSprite = GetComponent<UISprite>();
         mSpriteNames.Clear();
         mIndex = 0;
-        mActive = true;
 
         if (mSprite != null && mSprite.atlas != null && mSprite.atlas.spriteList != null)
         {

@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// MoveTo adds this component to the target (or reuses it), which moves it in a straight line at
-/// constant speed and disables itself on arrival. Only "position" and "time" are read (time defaults to 1 s);
-/// other keys such as "easetype" are ignored.
+/// constant speed and disables itself on arrival. Only "position" and "time" are read; other keys
+/// such as "easetype" are ignored.
 /// </summary>
 public class iTween : MonoBehaviour
 {
@@ -31,7 +31,7 @@ public class iTween : MonoBehaviour
     public static void MoveTo(GameObject target, Hashtable args)
     {
         Vector3 position = (Vector3)args["position"];
-        float time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
+        float time = Convert.ToSingle(args["time"]);
         if (time <= 0f)
         {
             target.transform.position = position;
