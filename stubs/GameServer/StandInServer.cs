@@ -166,34 +166,22 @@ namespace GameServer
 
         private void AcceptLoop()
         {
-            TcpListener current = listener;
-            while (true)
+            WebApi.AcceptLoop(listener, Accept);
+        }
+
+        private void Accept(TcpClient socket)
+        {
+            socket.NoDelay = true;
+            Client client = new Client();
+            client.Socket = socket;
+            client.Stream = socket.GetStream();
+            lock (clients)
             {
-                TcpClient socket;
-                try
-                {
-                    socket = current.AcceptTcpClient();
-                }
-                catch (SocketException)
-                {
-                    return;
-                }
-                catch (ObjectDisposedException)
-                {
-                    return;
-                }
-                socket.NoDelay = true;
-                Client client = new Client();
-                client.Socket = socket;
-                client.Stream = socket.GetStream();
-                lock (clients)
-                {
-                    client.Id = ++nextClientId;
-                    clients.Add(client);
-                }
-                Write("[" + client.Id + "] connected");
-                StartThread(delegate { ReadLoop(client); });
+                client.Id = ++nextClientId;
+                clients.Add(client);
             }
+            Write("[" + client.Id + "] connected");
+            StartThread(delegate { ReadLoop(client); });
         }
 
         private void ReadLoop(Client client)

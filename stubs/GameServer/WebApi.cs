@@ -53,7 +53,7 @@ namespace GameServer
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             TcpListener current = listener;
-            Thread thread = new Thread(delegate () { AcceptLoop(current); });
+            Thread thread = new Thread(delegate () { AcceptLoop(current, socket => ThreadPool.QueueUserWorkItem(delegate { Serve(socket); })); });
             thread.IsBackground = true;
             thread.Start();
         }
@@ -67,7 +67,8 @@ namespace GameServer
             }
         }
 
-        private void AcceptLoop(TcpListener current)
+        /// <summary>Hands each accepted connection on until the listener stops.</summary>
+        internal static void AcceptLoop(TcpListener current, Action<TcpClient> accepted)
         {
             while (true)
             {
@@ -84,7 +85,7 @@ namespace GameServer
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(delegate { Serve(socket); });
+                accepted(socket);
             }
         }
 
