@@ -6,6 +6,9 @@
 //
 //   on C2S_Login                      a block answering the binary request with this opcode
 //   on text C2S_GetActionNoticeInfo   a block answering the C2S_TextProtocol request of this name
+//   on C2S_UseGoldMoney i16 3         a block answering only the requests whose fields start with
+//                                     these typed values (text: items, "on text NAME int 3"); where
+//                                     several blocks fit, those with the longest such start answer
 //     send S2C_Login u8 1 u8 0        one S2C message: the opcode, then typed fields in order
 //     text S2C_GetActionNoticeInfo int 0
 //                                     one S2C_TextProtocol message: the name, then items
@@ -40,6 +43,8 @@ namespace GameServer
     {
         public readonly List<byte[]> Messages = new List<byte[]>();
         public bool Drop;
+        /// <summary>The bytes the request's fields must start with (empty: any request).</summary>
+        public byte[] Match;
     }
 
     public sealed class ReplyScript
@@ -76,7 +81,7 @@ namespace GameServer
                     {
                         case "on":
                             block = new ReplyBlock();
-                            Add(script.blocks, BlockKey(tokens), block);
+                            Add(script.blocks, BlockKey(tokens, block), block);
                             break;
                         case "send":
                         case "text":
@@ -127,14 +132,35 @@ namespace GameServer
             return BuildMessage(Tokenize(StripComment(line).Trim()));
         }
 
-        /// <summary>The next block for a request key, or null when the script has none.</summary>
-        public ReplyBlock NextBlock(string key)
+        /// <summary>
+        /// The next block for a request key and the request's fields (after the opcode, or after a
+        /// text request's name), or null when no block of the script fits.
+        /// </summary>
+        public ReplyBlock NextBlock(string key, byte[] fields)
         {
             lock (turns)
             {
                 List<ReplyBlock> list;
-                return blocks.TryGetValue(key, out list) ? list[NextTurn(key, list.Count)] : null;
+                if (!blocks.TryGetValue(key, out list))
+                {
+                    return null;
+                }
+                int longest = -1;
+                foreach (ReplyBlock block in list)
+                {
+                    if (block.Match.Length > longest && Starts(fields, block.Match))
+                    {
+                        longest = block.Match.Length;
+                    }
+                }
+                List<ReplyBlock> fit = list.FindAll(block => block.Match.Length == longest && Starts(fields, block.Match));
+                return fit.Count == 0 ? null : fit[NextTurn(key + " " + Convert.ToHexString(fit[0].Match), fit.Count)];
             }
+        }
+
+        private static bool Starts(byte[] fields, byte[] match)
+        {
+            return fields.Length >= match.Length && fields.AsSpan(0, match.Length).SequenceEqual(match);
         }
 
         /// <summary>The next body for an HTTP method and path (no query), or null.</summary>
@@ -166,17 +192,28 @@ namespace GameServer
             return Math.Min(turn, count - 1);
         }
 
-        private static string BlockKey(List<string> tokens)
+        private static string BlockKey(List<string> tokens, ReplyBlock block)
         {
-            if (tokens.Count == 3 && tokens[1] == "text")
+            bool text = tokens.Count > 2 && tokens[1] == "text";
+            int first = text ? 3 : 2;
+            if (tokens.Count < first || (tokens.Count - first) % 2 != 0)
             {
-                return TextKey(tokens[2]);
+                throw new FormatException("usage: on C2S_NAME [fields...] | on text C2S_NAME [items...]");
             }
-            if (tokens.Count == 2)
+            MemoryStream match = new MemoryStream();
+            for (int i = first; i < tokens.Count; i += 2)
             {
-                return BinaryKey(Opcodes.C2S(tokens[1]));
+                if (text)
+                {
+                    WriteItem(match, tokens[i], tokens[i + 1]);
+                }
+                else
+                {
+                    WriteField(match, tokens[i], tokens[i + 1]);
+                }
             }
-            throw new FormatException("usage: on C2S_NAME | on text C2S_NAME");
+            block.Match = match.ToArray();
+            return text ? TextKey(tokens[2]) : BinaryKey(Opcodes.C2S(tokens[1]));
         }
 
         private static int ParsePing(List<string> tokens)

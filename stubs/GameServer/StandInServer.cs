@@ -230,7 +230,8 @@ namespace GameServer
             }
 
             string key = request.IsText ? ReplyScript.TextKey(request.Key) : ReplyScript.BinaryKey(message[0]);
-            ReplyBlock block = script.NextBlock(key);
+            int fields = request.IsText ? 8 + BitConverter.ToInt32(message, 4) : 1;
+            ReplyBlock block = script.NextBlock(key, message[fields..]);
             bool ping = !request.IsText && message[0] == Opcodes.C2SPing;
             if (block == null)
             {

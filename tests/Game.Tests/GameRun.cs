@@ -25,6 +25,22 @@ namespace Game.Tests
         readonly MethodInfo mExecute;
         readonly MethodInfo mQuit;
 
+        /// <summary>The main screen's name label once the role "Hero" is in the city.</summary>
+        internal const string MainName = "MobMainUI/TopLeft/Panel/Name  label \"Hero\"";
+
+        /// <summary>
+        /// The example script with the role already created: every login gets the account. The
+        /// test's own blocks (before) come first, so they answer before the example's.
+        /// </summary>
+        internal static string ExistingRole(string before = "")
+        {
+            string script = ExampleScript;
+            int start = script.IndexOf("  send S2C_GetAccountInfo", StringComparison.Ordinal);
+            string account = script.Substring(start, script.IndexOf('\n', start) - start);
+            string login = "on C2S_Login\n  send S2C_Login u8 1 u8 1\n" + account + "\n";
+            return before + "\n" + login + login + script;
+        }
+
         public GameRun(string script)
         {
             string files = Directory.CreateTempSubdirectory("game-run-").FullName;
@@ -105,6 +121,13 @@ namespace Game.Tests
             Do("type UIResource/LocalLoginUI/Anchor/Panel/Login/NameInput " + name);
             Do("type UIResource/LocalLoginUI/Anchor/Panel/Login/PassWordInput " + password);
             Do("click UIResource/LocalLoginUI/Anchor/Panel/Login/btnLogin");
+        }
+
+        /// <summary>Logs in with the role already created (ExistingRole) and waits for the main screen.</summary>
+        public string ToMainScreen()
+        {
+            LogIn("hero01", "secret1");
+            return Until(MainName);
         }
 
         public void Dispose()

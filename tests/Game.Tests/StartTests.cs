@@ -11,18 +11,8 @@ namespace Game.Tests
     /// </summary>
     public class StartTests
     {
-        const string MainName = "MobMainUI/TopLeft/Panel/Name  label \"Hero\"";
+        const string MainName = GameRun.MainName;
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
-
-        /// <summary>The example script with the role already created: every login gets the account.</summary>
-        static string ExistingRole()
-        {
-            string script = GameRun.ExampleScript;
-            int start = script.IndexOf("  send S2C_GetAccountInfo", StringComparison.Ordinal);
-            string account = script.Substring(start, script.IndexOf('\n', start) - start);
-            string login = "on C2S_Login\n  send S2C_Login u8 1 u8 1\n" + account + "\n";
-            return login + login + script;
-        }
 
         static string Text(byte[] data, int offset, int length)
         {
@@ -136,7 +126,7 @@ namespace Game.Tests
         [Fact]
         public void OtherPlayersWalkInAndOutOfTheCity()
         {
-            using (GameRun run = new GameRun(ExistingRole()))
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
                 run.LogIn("hero01", "secret1");
                 run.Until(MainName);
@@ -152,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void DroppedConnectionShowsReconnectingAndLogsInAgain()
         {
-            using (GameRun run = new GameRun(ExistingRole()))
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
                 run.LogIn("hero01", "secret1");
                 run.Until(MainName);
