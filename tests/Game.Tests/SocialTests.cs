@@ -1,0 +1,78 @@
+using System;
+using System.Text;
+using GameServer;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs 31-35 from the main screen: guild, family offering, friends and PK, chat, rankings.
+    /// </summary>
+    public class SocialTests
+    {
+        const string Rankings = "UIResource/MobRankingUI/Anchor/Panel/";
+        const string Friends = "UIResource/MobFriendUI/Anchor/Panel/";
+        const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
+
+        /// <summary>The request's UTF-8 text from offset on, up to its first zero byte.</summary>
+        static string Text(ReceivedRequest request, int offset)
+        {
+            int end = Array.IndexOf(request.Data, (byte)0, offset);
+            return Encoding.UTF8.GetString(request.Data, offset, (end < 0 ? request.Data.Length : end) - offset);
+        }
+
+        static bool Holds(ReceivedRequest request, string text)
+        {
+            return Encoding.UTF8.GetString(request.Data).Contains(text);
+        }
+
+        [Fact]
+        public void RankingsAskForEachBoardAndShowItsRows()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/TopRight/Panel/RightUp/1RankingBtn");
+                ReceivedRequest level = run.Request("C2S_GetTopSystemData");
+                Assert.Equal(0, BitConverter.ToInt16(level.Data, 1));
+                Assert.Equal(50, BitConverter.ToInt32(level.Data, 7));
+                string screen = run.Until("Tiger");
+                Assert.Contains("45级(+37%)", screen);
+                Assert.Contains("SelfRank  label", screen);
+                run.Do("click " + Rankings + "Total/btn_total_credit");
+                Assert.Equal(1, BitConverter.ToInt16(run.Request("C2S_GetTopSystemData", 2).Data, 1));
+                run.Until("您尚未进入该榜单");
+            }
+        }
+    
+        [Fact]
+        public void FriendsListAddRemoveAndChallenge()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/1friend");
+                run.Request("C2S_GetFriendList");
+                string screen = run.Until("Sel/Name  label \"Tiger\"");
+                Assert.Contains("2/20", screen);
+                run.Do("click " + Friends + "List/Grid/1/bg");
+                run.Until("状态: [-][ffd130]离线");
+                run.Do("type " + Friends + "Add/textbg Wolf");
+                run.Do("click " + Friends + "Add/addBtn");
+                Assert.Equal("Wolf", Text(run.Request("C2S_AddFriend"), 1));
+                run.Until("你已成功关注了Wolf");
+                run.Request("C2S_GetFriendList", 2);
+                run.Do("click " + Friends + "List/Grid/1/Btns/deleteBtn");
+                run.Until("您是否取消对[ffd130]Lion[-]的关注？");
+                run.Do(OkButton);
+                Assert.Equal("Lion", Text(run.Request("C2S_RemoveFriend"), 1));
+                run.Request("C2S_GetFriendList", 3);
+                run.Do("wait 0.5");
+                run.Do("click " + Friends + "Sel/pkBtn");
+                run.Until("进行切磋？");
+                run.Do(OkButton);
+                Assert.True(Holds(run.Request("C2S_PK_Friend"), "Tiger"));
+            }
+        }
+    }
+}
