@@ -12,6 +12,7 @@ namespace Game.Tests
     {
         const string Rankings = "UIResource/MobRankingUI/Anchor/Panel/";
         const string Friends = "UIResource/MobFriendUI/Anchor/Panel/";
+        const string Chat = "UIResource/MobChatUI/Anchor/Panel/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         /// <summary>The request's UTF-8 text from offset on, up to its first zero byte.</summary>
@@ -19,6 +20,12 @@ namespace Game.Tests
         {
             int end = Array.IndexOf(request.Data, (byte)0, offset);
             return Encoding.UTF8.GetString(request.Data, offset, (end < 0 ? request.Data.Length : end) - offset);
+        }
+
+        /// <summary>A chat request's message: an i16 byte count after the channel, then UTF-8.</summary>
+        static string Message(ReceivedRequest chat)
+        {
+            return Encoding.UTF8.GetString(chat.Data, 4, BitConverter.ToInt16(chat.Data, 2));
         }
 
         static bool Holds(ReceivedRequest request, string text)
@@ -72,6 +79,37 @@ namespace Game.Tests
                 run.Until("进行切磋？");
                 run.Do(OkButton);
                 Assert.True(Holds(run.Request("C2S_PK_Friend"), "Tiger"));
+            }
+        }
+    
+        [Fact]
+        public void ChatSendsOnTheChannelShowsLinesAndNameLinksAndServerNotices()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Bottom/Panel/ChatObj/chatBtn");
+                run.Until(Chat + "Channel  label \"[e5f3f2]当前:[-][ffd130]世界频道\"");
+                run.Do("type " + Chat + "textbg 你好");
+                run.Do("click " + Chat + "enterBtn");
+                ReceivedRequest world = run.Request("C2S_Chat");
+                Assert.Equal(0, world.Data[1]);
+                Assert.Equal("你好", Message(world));
+                string screen = run.Until(Chat + "Chat/nguilink(Clone)  label \"[ffd130]Tiger[-]\"");
+                Assert.Contains("ChatObj/Chat/nguilabel(Clone)  label \"[e5f3f2][e5f3f2]<世界>[-][ffd130]Hero[-] 大家好[-]\"", screen);
+                // The sender's name is a link: its card, then a private line to it.
+                run.Do("click " + Chat + "Chat/nguilink(Clone)");
+                run.Until("PlayerInfo/Info  label \"[ffd130]Tiger[-]\\n[ffd130]45[-][e5f3f2]级[-][ff7f32]<VIP5>\"");
+                run.Do("click " + Chat + "PlayerInfo/chatBtn");
+                run.Until(Chat + "Channel  label \"Tiger\"");
+                run.Do("type " + Chat + "textbg 嗨");
+                run.Do("click " + Chat + "enterBtn");
+                Assert.Equal("/Tiger 嗨", Message(run.Request("C2S_Chat", 2)));
+                // Type 2 is a floating message, type 3 a message box.
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_Chat i32 0 i32 0 i32 0 u8 2 u8 0 str64 \"\" s16 \"活动开始\""));
+                run.Until("MobMessageLabelUI/Anchor/Panel/Label/Text  label \"[FFFFFF]活动开始[-]\"");
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_Chat i32 0 i32 0 i32 0 u8 3 u8 0 str64 \"\" s16 \"服务器维护\""));
+                run.Until("MobMessageBoxUI/Anchor/Panel/Text  label \"服务器维护\"");
             }
         }
     }
