@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using GameServer;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs 29-30: the trade caravan with its escort and intercepts (MobBuddhistUI, MobGoToWestUI), and
+    /// the manor (MobGardenUI), own and a friend's; then their refusals.
+    /// </summary>
+    public class CaravanManorTests
+    {
+        const string Ok = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
+        const string Trade = "UIResource/MobBuddhistUI/Anchor/Panel/";
+        const string West = "UIResource/MobGoToWestUI/Anchor/Panel/";
+        const string Garden = "UIResource/MobGardenUI/Anchor/Panel/";
+        /// <summary>The main screen's manor button, in the social group.</summary>
+        const string ManorButton = "click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/4zhuangyuan";
+        /// <summary>The push that the start of a trade sends: it opens MobBuddhistUI.</summary>
+        const string Started = "text S2C_StartBuddhistSutra string Start int 1";
+
+        /// <summary>The items of a text request (ints and strings), after its name.</summary>
+        static List<object> Items(ReceivedRequest request)
+        {
+            byte[] data = request.Data;
+            int i = 4 + BitConverter.ToInt32(data, 4) + 4;
+            List<object> items = new List<object>();
+            while (i < data.Length)
+            {
+                byte tag = data[i++];
+                int value = BitConverter.ToInt32(data, i);
+                i += 4;
+                if (tag == 2)
+                {
+                    items.Add(Encoding.UTF8.GetString(data, i, value));
+                    i += value;
+                }
+                else
+                {
+                    items.Add(value);
+                }
+            }
+            return items;
+        }
+
+        /// <summary>The existing role, logged in at level 45 (the manor opens from 30).</summary>
+        static string Level45()
+        {
+            string script = GameRun.ExistingRole();
+            int start = script.IndexOf("  send S2C_GetAccountInfo", StringComparison.Ordinal);
+            string account = script.Substring(start, script.IndexOf('\n', start) - start).Replace("u8 1 i16 1 i32 1001", "u8 1 i16 45 i32 1001");
+            return "on C2S_Login\n  send S2C_Login u8 1 u8 1\n" + account + "\n" + script;
+        }
+
+        static void Push(GameRun run, string message)
+        {
+            run.Server.Push(ReplyScript.BuildMessage(message));
+        }
+
+        [Fact]
+        public void CaravanInterceptsClearsTheCooldownInvitesAnEscortRefreshesTheEnvoyAndStartsATrade()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                Push(run, Started);
+                run.Until("Infos/Qujing  label \"今天还可以贸易[ffd130]2[-]次\"");
+                Assert.Equal(new object[] { "Info" }, Items(run.Request("C2S_GetBuddhistSutraInfo")));
+
+                run.Do("click " + Trade + "Road/picElement_0");
+                Assert.Equal(new object[] { "RobList", "Tang" }, Items(run.Request("C2S_GetRobPlayerList")));
+                string screen = run.Until("Grid/0/nameLabel  label \"玩家:[ffd130]Tang\"");
+                Assert.Contains("Grid/0/escortorLabel  label \"护送好友:[ffd130]Lion\"", screen);
+                Assert.Contains("Grid/0/rewardLabel  label \"拦截奖励:金币 [ffd130]4000  [-]声望 [ffd130]200\"", screen);
+                run.Do("click " + Trade + "Rob/Pages/Grid/0/Rob/robBtn");
+                Assert.Equal(new object[] { "Rob", "Tang" }, Items(run.Request("C2S_RobBuddhistSutra")));
+                screen = run.Until("Infos/LanjieGold  label \"[ff7200]10钻石\"");
+                Assert.Contains("Infos/Lanjie  label \"今天还可以拦截[ffd130]2[-]次\"", screen);
+
+                run.Do("click " + Trade + "Infos/lanjieClearBtn");
+                run.Until("您确定要花费[ff7200]10钻石[-]清除拦截冷却时间？");
+                run.Do(Ok);
+                Assert.Empty(Items(run.Request("C2S_ClearRobColdDown")));
+                run.Until("清除拦截冷却时间成功");
+
+                run.Do("click " + Trade + "Rob/childCloseBtn");
+                run.Do("click " + Trade + "Infos/qujingBtn");
+                Assert.Equal(new object[] { "Envoy" }, Items(run.Request("C2S_GetEnvoyInfo")));
+                screen = run.Until("Grid/0/info  label \"Tiger\\n剩余护送次数：3/5\"");
+                Assert.Contains("RefreshCost  label \"花费[ff7200]20钻石[-]刷新[15f158]金霹\"", screen);
+                Assert.Contains("Envoys/4/Reward  label \"[FF7200]甘道夫[-]  奖励：\\n金币:[ffd130]10000 [-]声望:[ffd130]500\"", screen);
+                Assert.DoesNotContain("UIResource/MobBuddhistUI", screen);
+
+                run.Do("click " + West + "Friends/Grid/0/elementbg");
+                run.Do("click " + West + "applyBtn");
+                Assert.Equal(new object[] { "Apply", "Tiger" }, Items(run.Request("C2S_ApplyToEscort")));
+                run.Until("邀请已发送");
+                run.Do("click " + West + "refreshBtn");
+                run.Until("您确定要花费[ff7200]20钻石[-]刷新[15f158]金霹[-]？");
+                run.Do(Ok);
+                Assert.Equal(new object[] { "Refresh" }, Items(run.Request("C2S_RefreshEnvoy")));
+                screen = run.Until("RefreshCost  label \"花费[ff7200]40钻石[-]刷新[16d8e1]勒苟拉斯\"");
+                Assert.Contains("Envoys/1/Sel  sprite Mob_Sel", screen);
+                run.Do("click " + West + "GoToWest");
+                Assert.Equal(new object[] { "Start" }, Items(run.Request("C2S_StartBuddhistSutra")));
+                screen = run.Until("Infos/QujingCD  label \"贸易剩余时间：");
+                Assert.Contains("Road/picElement_1  sprite Mob_Husong1", screen);
+                Assert.DoesNotContain("UIResource/MobGoToWestUI", screen);
+
+                Push(run, "text S2C_ApplyToEscort string Invite string Tiger");
+                run.Until("Tiger邀请你护送贸易，是否接受邀请？");
+                run.Do(Ok);
+                Assert.Equal(new object[] { "Agree", "Tiger", 1 }, Items(run.Request("C2S_AgreeToEscort")));
+                run.Until("你接受了Tiger的邀请");
+            }
+        }
+
+        [Fact]
+        public void ManorHarvestsSpeedsUpUpgradesTradesRaisesQualityAndHelpsAFriend()
+        {
+            using (GameRun run = new GameRun(Level45()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Social");
+                run.Do(ManorButton);
+                Assert.Equal(1001, BitConverter.ToInt32(run.Request("C2S_GetManorInfo").Data, 1));
+                string screen = run.Until("Main/SpeedUpTimes  label \"今天剩余加速生产次数：[ffd130]3\"");
+                Assert.Contains("Title  label \"[ffd130]我的庄园[-]\"", screen);
+                Assert.Contains("iron/Num  label \"[e5f3f2]可收获[-][ffd130]120[-][e5f3f2]秘银\"", screen);
+                Assert.Contains("feather/Num  label \"[e5f3f2]炎核制造中[-][ffd130](30%)[-]\\n[ffd130]45/150[-]\\n\"", screen);
+                Assert.Contains("Grid/f0/NameLabel  label \"Tiger\"", screen);
+                Assert.DoesNotContain("Main/returnBtn", screen);
+
+                run.Do("click " + Garden + "Main/iron/ironGetBtn");
+                byte[] pickup = run.Request("C2S_PickupManorProductivity").Data;
+                Assert.Equal(1001, BitConverter.ToInt32(pickup, 1));
+                Assert.Equal(0, pickup[5]);
+                run.Until("收获秘银成功！");
+
+                run.Do("click " + Garden + "Main/feather/speedUpBtn");
+                run.Until("您是否花费[ff7f32]10[-]钻石，加速完成当前建筑的资源生产？\\n\\n今日剩余加速生产次数：[ffd130]3");
+                run.Do(Ok);
+                byte[] speedUp = run.Request("C2S_UseGoldMoney").Data;
+                Assert.Equal(12, BitConverter.ToInt16(speedUp, 1));
+                Assert.Equal(2, BitConverter.ToInt32(speedUp, 3));
+
+                run.Do("click " + Garden + "Main/iron/ironEnterBtn");
+                screen = run.Until("Detail/GoldCost  label \"消耗5000金币\"");
+                Assert.Contains("Detail/BuildTitle  label \"矮人矿脉信息\"", screen);
+                Assert.Contains("Detail/upgradeBtn/Label  label \"升 级\"", screen);
+                run.Do("click " + Garden + "Detail/upgradeBtn");
+                run.Until("升级需要花费[ffd130]5000金币[-]，是否升级？");
+                run.Do(Ok);
+                byte[] upgrade = run.Request("C2S_UpgradeManor").Data;
+                Assert.Equal(new byte[] { 0, 1 }, new[] { upgrade[1], upgrade[2] });
+                run.Until("矮人矿脉升级成功");
+
+                run.Do("click " + Garden + "Detail/tradeBtn");
+                run.Until("Grid/t-1/NameLabel  label \"黑市商人\"");
+                run.Do("click " + Garden + "Trade/Pages/Grid/t-1/bg");
+                run.Until("您是否确定以300金币的价格，出售150个秘银给黑市商人？");
+                run.Do(Ok);
+                byte[] sale = run.Request("C2S_ManorTrade").Data;
+                Assert.Equal(1, sale[1]);
+                Assert.Equal(-1, BitConverter.ToInt32(sale, 2));
+                Assert.Equal(150, BitConverter.ToInt32(sale, 6));
+                Assert.Equal(new byte[] { 0, 0 }, new[] { sale[18], sale[19] });
+                run.Until("出售秘银成功，获得750金币");
+
+                run.Do("click " + Garden + "Trade/tradeCloseBtn");
+                run.Do("click " + Garden + "closeBtn");
+                run.Until("Main/SelfUpgrade/iron/upLevelBtn");
+                run.Do("click " + Garden + "Main/SelfUpgrade/iron/upLevelBtn");
+                run.Until("您是否花费[ff7f32]30[-]钻石，大幅提高当前建筑的产量？");
+                int infos = Array.FindAll(run.Server.Requests, r => r.Key == "C2S_GetManorInfo").Length;
+                run.Do(Ok);
+                Assert.Equal(0, run.Request("C2S_UpgradeManorQuality").Data[1]);
+                run.Request("C2S_GetManorInfo", infos + 1);
+                run.Do("wait 0.3");
+
+                run.Do("click " + Garden + "Friends/Pages/Grid/f0/bg");
+                screen = run.Until("Title  label \"[ffd130]Tiger的庄园[-]\"");
+                Assert.Contains("Main/StealTime  label \"剩余协助次数:3\"", screen);
+                Assert.Contains("iron/Quality  label \"[16d8e1]大师入驻[-]\\n产量：[16d8e1]150\"", screen);
+                Assert.Contains("Main/returnBtn", screen);
+                run.Do("click " + Garden + "Main/iron/ironGetBtn");
+                run.Until("您协助好友并额外获得了30个秘银！");
+                Assert.Contains(run.Server.Requests, r => r.Key == "C2S_PickupManorProductivity" && BitConverter.ToInt32(r.Data, 1) == 1002);
+            }
+        }
+    }
+}
