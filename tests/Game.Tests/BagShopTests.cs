@@ -14,6 +14,7 @@ namespace Game.Tests
         const string Slot = Role + "spacePanel/Spaces/space";
         const string Equip = Role + "rolePanel/Equips/space0/equip";
         const string Tip = "UIResource/MobTipsUI/Anchor/Panel/Btns/";
+        const string Shop = "UIResource/MobShopUI/Anchor/Panel/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         static int Int(ReceivedRequest request, int offset)
@@ -82,6 +83,39 @@ namespace Game.Tests
                 run.Until("Text  label \"获得新手礼包\"");
                 run.Do("click UIResource/MobNoticeUI/Anchor/Panel/btnicon");
                 Assert.Equal(105, Int(run.Request("C2S_UseItem", 2), 1));
+            }
+        }
+
+        [Fact]
+        public void ShopSellsBuysBackAndTheMoneyFollowsTheServer()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                OpenBag(run);
+                Push(run, "send S2C_NotifyModified i16 9 i32 9 i32 10");
+                run.Until("TopLeft/Panel/Level  label \"10\"");
+                run.Do("click " + Role + "Btns/shopBtn");
+                Assert.Equal(1, BitConverter.ToInt16(run.Request("C2S_OpenShop").Data, 1));
+                run.Until(Shop + "Goods/Grid/0goods/name  label \"[16d8e1]玄铁剑\"");
+                Assert.Contains(Shop + "Goods/Grid/2goods/price  label \"[ff7f32]钻石:[-][ffd130]10\"", run.Do("show"));
+                run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
+                ReceivedRequest buy = run.Request("C2S_BuyItem");
+                Assert.Equal(1, Int(buy, 1));
+                Assert.Equal(0, BitConverter.ToInt16(buy.Data, 5));
+                run.Until("MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]200[-]\"");
+
+                run.Do("click " + Shop + "Packets/Grid/3item/item");
+                run.Until("售价 25金币");
+                run.Do("click " + Tip + "5sell/5sellbtn");
+                run.Until("您确定要出售此物品？");
+                run.Do(OkButton);
+                Assert.Equal(104, Int(run.Request("C2S_SellItem"), 1));
+                run.Request("C2S_GetRepurchaseList");
+                run.Do("click " + Shop + "huigou");
+                run.Until(Shop + "Goods/Grid/0goods/price  label \"金币:[ffd130]25\"");
+                run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
+                Assert.Equal(0, run.Request("C2S_RepurchaseItem").Data[1]);
+                run.Until("MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]175[-]\"");
             }
         }
     }
