@@ -35,6 +35,17 @@ namespace Game.Tests
             run.Until(Slot + "5/pic  sprite l1");
         }
 
+        /// <summary>Sells the bag's 精铁 (item 104) from its slot through the tip and the box.</summary>
+        static void Sell(GameRun run, string slot)
+        {
+            run.Do("click " + slot);
+            run.Until("售价 25金币");
+            run.Do("click " + Tip + "5sell/5sellbtn");
+            run.Until("您确定要出售此物品？");
+            run.Do(OkButton);
+            Assert.Equal(104, Int(run.Request("C2S_SellItem"), 1));
+        }
+
         [Fact]
         public void BagItemsAreEquippedUsedSoldAndTheRoleShowsItsEquipment()
         {
@@ -57,12 +68,7 @@ namespace Game.Tests
                 run.Do("click " + Tip + "8use/8usebtn");
                 Assert.Equal(105, Int(run.Request("C2S_UseItem"), 1));
 
-                run.Do("click " + Slot + "3/pic");
-                run.Until("售价 25金币");
-                run.Do("click " + Tip + "5sell/5sellbtn");
-                run.Until("您确定要出售此物品？");
-                run.Do(OkButton);
-                Assert.Equal(104, Int(run.Request("C2S_SellItem"), 1));
+                Sell(run, Slot + "3/pic");
                 run.Until("出售成功！");
 
                 run.Do("click " + Role + "Btns/sortBtn");
@@ -104,12 +110,7 @@ namespace Game.Tests
                 Assert.Equal(0, BitConverter.ToInt16(buy.Data, 5));
                 run.Until("MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]200[-]\"");
 
-                run.Do("click " + Shop + "Packets/Grid/3item/item");
-                run.Until("售价 25金币");
-                run.Do("click " + Tip + "5sell/5sellbtn");
-                run.Until("您确定要出售此物品？");
-                run.Do(OkButton);
-                Assert.Equal(104, Int(run.Request("C2S_SellItem"), 1));
+                Sell(run, Shop + "Packets/Grid/3item/item");
                 run.Request("C2S_GetRepurchaseList");
                 run.Do("click " + Shop + "huigou");
                 run.Until(Shop + "Goods/Grid/0goods/price  label \"金币:[ffd130]25\"");
