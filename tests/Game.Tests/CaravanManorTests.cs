@@ -16,6 +16,7 @@ namespace Game.Tests
         const string Trade = "UIResource/MobBuddhistUI/Anchor/Panel/";
         const string West = "UIResource/MobGoToWestUI/Anchor/Panel/";
         const string Garden = "UIResource/MobGardenUI/Anchor/Panel/";
+        const string Friends = "UIResource/MobFriendUI/Anchor/Panel/";
         /// <summary>The main screen's manor button, in the social group.</summary>
         const string ManorButton = "click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/4zhuangyuan";
         /// <summary>The push that the start of a trade sends: it opens MobBuddhistUI.</summary>
@@ -174,7 +175,7 @@ namespace Game.Tests
                 run.Until("Main/SelfUpgrade/iron/upLevelBtn");
                 run.Do("click " + Garden + "Main/SelfUpgrade/iron/upLevelBtn");
                 run.Until("您是否花费[ff7f32]30[-]钻石，大幅提高当前建筑的产量？");
-                int infos = Array.FindAll(run.Server.Requests, r => r.Key == "C2S_GetManorInfo").Length;
+                int infos = Count(run, "C2S_GetManorInfo");
                 run.Do(Ok);
                 Assert.Equal(0, run.Request("C2S_UpgradeManorQuality").Data[1]);
                 run.Request("C2S_GetManorInfo", infos + 1);
@@ -188,6 +189,132 @@ namespace Game.Tests
                 run.Do("click " + Garden + "Main/iron/ironGetBtn");
                 run.Until("您协助好友并额外获得了30个秘银！");
                 Assert.Contains(run.Server.Requests, r => r.Key == "C2S_PickupManorProductivity" && BitConverter.ToInt32(r.Data, 1) == 1002);
+
+                // The friend list opens the selected friend's manor by the friend's index.
+                run.Do("click " + Garden + "closeBtn");
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/1friend");
+                run.Until("Sel/Name  label \"Tiger\"");
+                run.Do("click " + Friends + "List/Grid/0/bg");
+                infos = Count(run, "C2S_GetManorInfo");
+                run.Do("click " + Friends + "Sel/gardenBtn");
+                Assert.Equal(1002, BitConverter.ToInt32(run.Request("C2S_GetManorInfo", infos + 2).Data, 1));
+                run.Until("Main/StealTime  label \"剩余协助次数:3\"");
+            }
+        }
+
+        /// <summary>Refusals first: the caravan's and the manor's first replies are the script's refusals.</summary>
+        const string Refusals = @"
+on text C2S_GetBuddhistSutraInfo
+  text S2C_GetBuddhistSutraInfo string Info int 0 int 0 int 0 int 0 int 0 int 10 int 20 int 1 string Tang int 300 int 2
+on text C2S_GetRobPlayerList
+  text S2C_GetRobPlayerList string RobList int 15
+on text C2S_RobBuddhistSutra
+  text S2C_RobBuddhistSutra string Rob int 5
+on text C2S_ClearRobColdDown
+  text S2C_ClearRobColdDown int 12
+on text C2S_GetEnvoyInfo
+  text S2C_GetEnvoyInfo string Envoy int 4 int 0 int 1000 int 50
+on text C2S_GetEscortorList
+  text S2C_GetEscortorList int 1 int 0
+on text C2S_StartBuddhistSutra
+  text S2C_StartBuddhistSutra string Start int 3
+on C2S_GetManorInfo i32 1001
+  send S2C_GetManorInfo u8 0 u8 1 i32 1001 i16 0 i16 0 i32 0 i32 0 i32 0 i32 0
+on C2S_PickupManorProductivity i32 1001
+  send S2C_PickupManorProductivity u8 0 u8 2 i32 1001 i32 0
+on C2S_UpgradeManor
+  send S2C_UpgradeManor u8 2 u8 0 u8 1
+on C2S_ManorTrade
+  send S2C_ManorTrade u8 9 i32 0 i32 0 i32 0 i32 0
+";
+
+        static int Count(GameRun run, string key)
+        {
+            return Array.FindAll(run.Server.Requests, r => r.Key == key).Length;
+        }
+
+        [Fact]
+        public void CaravanAndManorRefusalsShowTheirMessagesAndTheClientChecksSendNothing()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole(Refusals)))
+            {
+                run.ToMainScreen();
+                Push(run, Started);
+                string screen = run.Until("Infos/Husong  label \"今天的护送次数已用尽\"");
+                Assert.Contains("Infos/Qujing  label \"今天还可以贸易[ffd130]0[-]次\"", screen);
+                Assert.DoesNotContain("Infos/qujingBtn", screen);
+                run.Do("click " + Trade + "Road/picElement_0");
+                run.Until("目标贸易已结束");
+                run.Do("click " + Trade + "Road/picElement_0");
+                run.Until("Grid/0/nameLabel");
+                run.Do("click " + Trade + "Rob/Pages/Grid/0/Rob/robBtn");
+                run.Until("今日的拦截次数已用尽");
+                Push(run, "text S2C_GetBuddhistSutraInfo string Info int 1 int 2 int 4 int 300 int 0 int 10 int 20 int 1 string Tang int 300 int 2");
+                run.Until("Infos/LanjieGold  label \"[ff7200]10钻石\"");
+                run.Do("click " + Trade + "Rob/Pages/Grid/0/Rob/robBtn");
+                run.Until("拦截冷却中");
+                Assert.Equal(0, Count(run, "C2S_RobBuddhistSutra"));
+                run.Do("click " + Trade + "Infos/lanjieClearBtn");
+                run.Until("清除拦截冷却时间？");
+                run.Do(Ok);
+                run.Until("钻石不足");
+                Push(run, "text S2C_GetBuddhistSutraInfo string Info int 1 int 2 int 4 int 0 int 0 int 10 int 20 int 1 string Tang int 300 int 2");
+                run.Until("Infos/qujingBtn");
+                run.Do("click " + Trade + "Rob/Pages/Grid/0/Rob/robBtn");
+                run.Until("目标已被抢光了");
+
+                run.Do("click " + Trade + "Infos/qujingBtn");
+                run.Until("RefreshCost  label \"已到最高\"");
+                run.Do("click " + West + "refreshBtn");
+                run.Until("使者已是[FF7200]唐僧[-]，无法继续刷新");
+                run.Do("click " + West + "applyBtn");
+                run.Until("请先选择邀请护送的好友");
+                run.Do("click " + West + "GoToWest");
+                screen = run.Until("今日的贸易次数已用尽");
+                Assert.Contains("UIResource/MobGoToWestUI", screen);
+                Assert.Equal(0, Count(run, "C2S_RefreshEnvoy") + Count(run, "C2S_ApplyToEscort"));
+                run.Do("click " + West + "closeBtn");
+
+                // The manor opens from level 30; after the refusal the window is listed as open, so
+                // the next click closes it and the one after opens it.
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Social");
+                run.Do(ManorButton);
+                run.Until("农庄尚未开放");
+                Push(run, "send S2C_NotifyModified i16 9 i32 44 i32 45");
+                run.Until("TopLeft/Panel/Level  label \"45\"");
+                run.Do(ManorButton);
+                run.Do(ManorButton);
+                run.Until("获取庄园信息失败！");
+                Assert.DoesNotContain(Garden + "Main", run.Do("show"));
+                run.Do(ManorButton);
+                run.Do(ManorButton);
+                run.Until("Main/iron/ironGetBtn");
+                run.Do("click " + Garden + "Main/iron/ironGetBtn");
+                run.Until("还未完成生产，请稍后再来吧。");
+                run.Do("click " + Garden + "Main/iron/ironEnterBtn");
+                run.Until("Detail/upgradeBtn");
+                run.Do("click " + Garden + "Detail/upgradeBtn");
+                run.Until("是否升级？");
+                run.Do(Ok);
+                run.Until("金币不足");
+                run.Do("click " + Garden + "Detail/tradeBtn");
+                run.Do("click " + Garden + "Trade/Pages/Grid/t0/bg");
+                run.Until("您是否确定以750金币的价格，出售150个秘银给Tiger？");
+                run.Do(Ok);
+                Assert.Equal(1, run.Request("C2S_ManorTrade").Data[19]);
+                run.Until("您卖出的材料并不是热卖，是否继续？");
+                run.Do(Ok);
+                byte[] again = run.Request("C2S_ManorTrade", 2).Data;
+                Assert.Equal(0, again[1]);
+                Assert.Equal(1002, BitConverter.ToInt32(again, 2));
+                Assert.Equal(0, again[19]);
+                run.Until("出售秘银成功，获得750金币");
+
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/1friend");
+                run.Until("Sel/Name  label \"Tiger\"");
+                run.Do("click " + Friends + "List/Grid/1/bg");
+                run.Do("click " + Friends + "Sel/gardenBtn");
+                run.Until("[ffd130]Lion[-][e5f3f2]的庄园还未开启");
             }
         }
     }
