@@ -15,6 +15,7 @@ namespace Game.Tests
         const string Equip = Role + "rolePanel/Equips/space0/equip";
         const string Tip = "UIResource/MobTipsUI/Anchor/Panel/Btns/";
         const string Shop = "UIResource/MobShopUI/Anchor/Panel/";
+        const string Magic = "UIResource/MobMagicShopUI/Anchor/Panel/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         static int Int(ReceivedRequest request, int offset)
@@ -117,6 +118,43 @@ namespace Game.Tests
                 run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
                 Assert.Equal(0, run.Request("C2S_RepurchaseItem").Data[1]);
                 run.Until("MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]175[-]\"");
+            }
+        }
+
+        [Fact]
+        public void MysteryShopSellsGivesTheFreeItemAndRefreshes()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                Push(run, "send S2C_NotifyModified i16 9 i32 29 i32 30");
+                run.Until("TopLeft/Panel/Level  label \"30\"");
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Normal");
+                run.Until("UIResource/MobDailyUI/Anchor/Panel/Sel4/Obj4");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/Sel4/Obj4");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/enterBtn");
+                run.Request("C2S_OpenMagicShop");
+                run.Until(Magic + "Goods/1/info  label \"[16d8e1]寻宝卡[-]\\n3000金币\"");
+                Assert.Contains(Magic + "Refresh/vip  label \"[f08519]VIP0[-]享有\\n免费刷新剩:[ffd130]1[-]次", run.Do("show"));
+
+                run.Do("click " + Magic + "Goods/0/rect");
+                run.Until("玄铁剑");
+                run.Do("click " + Tip + "10buy/10buybtn");
+                run.Until("确定花费:[f08519]50钻石[-]购买");
+                run.Do(OkButton);
+                ReceivedRequest buy = run.Request("C2S_MagicShopBuyItem");
+                Assert.Equal(1, Int(buy, buy.Data.Length - 9));
+                Assert.Equal(501, Int(buy, buy.Data.Length - 4));
+                run.Until(Magic + "Goods/0/info  label \"[16d8e1]寻宝卡");
+
+                run.Do("click " + Magic + "Free/receive");
+                run.Request("C2S_GetFreeItem");
+                run.Do("click " + Magic + "Refresh/refresh");
+                run.Until("确定刷新吗?");
+                run.Do(OkButton);
+                run.Request("C2S_RefreshMagicShop");
+                run.Until(Magic + "Goods/0/info  label \"[FFFFFF]精铁[-]\\n200金币\"");
+                Assert.Contains(Magic + "Goods/0/num  label \"X10\"", run.Do("show"));
             }
         }
     }
