@@ -217,7 +217,8 @@ namespace PlayerHost
 
         /// <summary>
         /// A tap as NGUI's UICamera delivers it: OnPress(true), a frame later OnPress(false) and
-        /// OnClick. Only an object with an enabled collider takes touches.
+        /// OnClick; on a scene object (a TouchHandler) OnMouseDown and OnMouseUp instead. Only an
+        /// object with an enabled collider takes touches.
         /// </summary>
         string Click(string path)
         {
@@ -230,6 +231,18 @@ namespace PlayerHost
             if (collider == null || !collider.enabled)
             {
                 return "error: " + path + " has no enabled collider, so it takes no touch";
+            }
+            if (go.GetComponent<TouchHandler>() != null)
+            {
+                // A scene object: the touch reaches it as TouchHandler's hit on its collider does.
+                if (ObneTra.UIManager.Instance.m_bSceneWhirl)
+                {
+                    go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+                    RunFrame();
+                    go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+                    RunFrame();
+                }
+                return "ok";
             }
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             RunFrame();
