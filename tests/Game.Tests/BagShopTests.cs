@@ -16,6 +16,7 @@ namespace Game.Tests
         const string Tip = "UIResource/MobTipsUI/Anchor/Panel/Btns/";
         const string Shop = "UIResource/MobShopUI/Anchor/Panel/";
         const string Magic = "UIResource/MobMagicShopUI/Anchor/Panel/";
+        const string Combine = "UIResource/MobCombineUI/Anchor/Panel/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         static int Int(ReceivedRequest request, int offset)
@@ -155,6 +156,77 @@ namespace Game.Tests
                 run.Request("C2S_RefreshMagicShop");
                 run.Until(Magic + "Goods/0/info  label \"[FFFFFF]精铁[-]\\n200金币\"");
                 Assert.Contains(Magic + "Goods/0/num  label \"X10\"", run.Do("show"));
+            }
+        }
+
+        [Fact]
+        public void FusionShowsWhatItNeedsAndFusesTheWornItemWithThePaper()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                OpenBag(run);
+                run.Do("click " + Slot + "2/pic");
+                run.Do("click " + Tip + "3combine/3combinebtn");
+                ReceivedRequest info = run.Request("C2S_GetCombineItemInfo");
+                Assert.Equal(-1, Int(info, 1));
+                Assert.Equal(103, Int(info, 5));
+                string screen = run.Until(Combine + "Materials/item0/text  label \"[FFFFFF]精铁[-]\\n[ffcf00]5/[-][ffcff0]5[-]\"");
+                Assert.Contains(Combine + "Equip/item/itemname  label \"[15f158]青铜剑[-]\\n[ffcf00]1/1[-]\"", screen);
+                Assert.Contains(Combine + "Target/text  label \"[16d8e1]玄铁剑", screen);
+                run.Do("click " + Combine + "comBtn");
+                ReceivedRequest combine = run.Request("C2S_CombineItem");
+                Assert.Equal(5001, Int(combine, 1));
+                Assert.Equal(103, Int(combine, 5));
+                Assert.Equal(1, combine.Data[9]);
+                run.Until("恭喜您成功合成了玄铁剑！");
+            }
+        }
+
+        [Fact]
+        public void RefusalsOfTheBagFusionAndShops()
+        {
+            string refusals = "on C2S_CombineItem\n  send S2C_CombineItem i32 5001 i32 103 u8 5\n"
+                + "on C2S_BuyItem i32 1 i16 0\n  send S2C_BuyItem u8 2\n";
+            using (GameRun run = new GameRun(GameRun.ExistingRole(refusals)))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Normal");
+                run.Until("UIResource/MobDailyUI/Anchor/Panel/Sel4/Obj4");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/Sel4/Obj4");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/enterBtn");
+                run.Until("等级不足30级");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/closeBtn");
+
+                run.Do("click UIResource/MobMainUI/TopLeft/Panel/HeadImg");
+                run.Until(Slot + "5/pic  sprite l1");
+                run.Do("click " + Slot + "1/pic");
+                run.Do("click " + Tip + "0equip/0equipbtn");
+                run.Until("等级不足！该装备30级才能装备");
+                run.Do("click " + Equip + "2/pic");
+                run.Do("click " + Tip + "1unequip/1unequipbtn");
+                run.Until("等级不足4级，无法卸下装备");
+                run.Do("click " + Role + "Btns/shopBtn");
+                run.Until("等级不足7级，商店还未开启");
+
+                run.Do("click " + Slot + "2/pic");
+                run.Do("click " + Tip + "3combine/3combinebtn");
+                run.Until(Combine + "Materials/item0/text");
+                run.Do("click " + Combine + "comBtn");
+                run.Until("材料不足，合成失败！");
+                run.Until("您的材料不足，你是否花费[-][15f158]0钻石");
+                run.Do(OkButton);
+                Assert.Equal(2, run.Request("C2S_CombineItem", 2).Data[9]);
+                run.Until("恭喜您成功合成了玄铁剑！");
+
+                Push(run, "send S2C_OpenShop i32 1 u8 3 i32 0 i32 2 i32 800 u8 1 i32 -1 i32 -1 i32 1 i32 12 i32 1 i32 20 u8 1 i32 -1 i32 -1 i32 5 i32 15 i32 1 i32 10 u8 2 i32 -1 i32 -1 i32 1");
+                run.Until(Shop + "Goods/Grid/2goods/Buy/btnbuy");
+                run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
+                run.Until("金币不足，首次充值100钻石即可马上升级到VIP1");
+                run.Do(OkButton);
+                run.Do("click " + Shop + "Goods/Grid/2goods/Buy/btnbuy");
+                run.Until("钻石不足，是否进入充值界面获取钻石？");
+                Assert.Contains(Shop + "MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]1000[-]\"", run.Do("show"));
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_OpenMagicShop" || r.Key == "C2S_UnequipItem" || r.Key == "C2S_OpenShop");
             }
         }
     }
