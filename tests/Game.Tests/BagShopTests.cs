@@ -119,6 +119,13 @@ namespace Game.Tests
                 run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
                 Assert.Equal(0, run.Request("C2S_RepurchaseItem").Data[1]);
                 run.Until("MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]175[-]\"");
+
+                run.Do("click " + Shop + "close");
+                Push(run, "send S2C_TaskNotify i32 0 u8 0 s16 \"{OpenShop:1}去商店买把剑{}\"");
+                run.Until("TaskLabel  label \"去商店买把剑\"");
+                run.Do("click UIResource/MobMainUI/TopRight/Panel/TaskTrace/TaskBtn/Task");
+                Assert.Equal(1, BitConverter.ToInt16(run.Request("C2S_OpenShop", 2).Data, 1));
+                run.Until(Shop + "Goods/Grid/0goods/name");
             }
         }
 
@@ -186,7 +193,8 @@ namespace Game.Tests
         public void RefusalsOfTheBagFusionAndShops()
         {
             string refusals = "on C2S_CombineItem\n  send S2C_CombineItem i32 5001 i32 103 u8 5\n"
-                + "on C2S_BuyItem i32 1 i16 0\n  send S2C_BuyItem u8 2\n";
+                + "on C2S_BuyItem i32 1 i16 0\n  send S2C_BuyItem u8 2\n"
+                + "on C2S_UnequipItem\n  send S2C_UnequipItem u8 0 i32 1 u8 0\n";
             using (GameRun run = new GameRun(GameRun.ExistingRole(refusals)))
             {
                 run.ToMainScreen();
@@ -207,6 +215,12 @@ namespace Game.Tests
                 run.Until("等级不足4级，无法卸下装备");
                 run.Do("click " + Role + "Btns/shopBtn");
                 run.Until("等级不足7级，商店还未开启");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_UnequipItem" || r.Key == "C2S_OpenShop");
+                Push(run, "send S2C_NotifyModified i16 9 i32 9 i32 10");
+                run.Until("TopLeft/Panel/Level  label \"10\"");
+                run.Do("click " + Equip + "2/pic");
+                run.Do("click " + Tip + "1unequip/1unequipbtn");
+                run.Until("背包已满！");
 
                 run.Do("click " + Slot + "2/pic");
                 run.Do("click " + Tip + "3combine/3combinebtn");
@@ -226,7 +240,7 @@ namespace Game.Tests
                 run.Do("click " + Shop + "Goods/Grid/2goods/Buy/btnbuy");
                 run.Until("钻石不足，是否进入充值界面获取钻石？");
                 Assert.Contains(Shop + "MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]1000[-]\"", run.Do("show"));
-                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_OpenMagicShop" || r.Key == "C2S_UnequipItem" || r.Key == "C2S_OpenShop");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_OpenMagicShop");
             }
         }
     }
