@@ -99,7 +99,7 @@ public class MobTongApplyUI : UiBase {
                     // ms_info; rows at or past mMaxNum are never drawn.
                     for (int n = 0; n < ms_info.mFamilies.Count && (ms_info.mBeginIndex + n) < ms_info.mMaxNum; ++n)
                     {
-                        GameObject itemObj = mGrid.AddChildFromTemplate(mElementTemplate.gameObject, (ms_info.mBeginIndex + n).ToString());
+                        GameObject itemObj = mGrid.AddChildFromTemplate(mElementTemplate.gameObject, (ms_info.mBeginIndex + n).ToString(), false);
 
                         itemObj.transform.FindChild("memberline").GetComponent<UILabel>().text
                             = ms_info.mFamilies[n].ToString();

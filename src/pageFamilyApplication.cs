@@ -73,7 +73,7 @@ public class pageFamilyApplication : UIPage {
                 // to index ms_infoList.
                 for (int n = 0; n < ms_infoList.Count && (ms_beginIndex + n) < ms_MaxNum; ++n)
                 {
-                    GameObject itemObj = mListGrid.AddChildFromTemplate(listtemplate, (ms_beginIndex + n).ToString());
+                    GameObject itemObj = mListGrid.AddChildFromTemplate(listtemplate, (ms_beginIndex + n).ToString(), false);
 
                     itemObj.transform.FindChild("memberline").GetComponent<UILabel>().text = ms_infoList[n].ToString();
 

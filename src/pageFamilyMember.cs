@@ -68,7 +68,7 @@ public class pageFamilyMember : UIPage
         {
           // Rows are named by absolute index so a later page can replace them and surplus rows can
           // be removed by name.
-          GameObject lineobj = mListGrid.AddChildFromTemplate(lineTemplate.gameObject, (ms_beginIndex + i).ToString());
+          GameObject lineobj = mListGrid.AddChildFromTemplate(lineTemplate.gameObject, (ms_beginIndex + i).ToString(), false);
           lineobj.transform.FindChild("memberline").GetComponent<UILabel>().text = ms_infoList[i].ToString();
           TongUIOperation operateControler =
             lineobj.transform.FindChild("operate").FindChild("operateUI").GetComponent<TongUIOperation>();

@@ -13,6 +13,8 @@ namespace Game.Tests
         const string Rankings = "UIResource/MobRankingUI/Anchor/Panel/";
         const string Friends = "UIResource/MobFriendUI/Anchor/Panel/";
         const string Chat = "UIResource/MobChatUI/Anchor/Panel/";
+        const string TongApply = "UIResource/MobTongApplyUI/Anchor/Panel/";
+        const string Tong = "UIResource/MobTongUI/Anchor/Panel/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         /// <summary>The request's UTF-8 text from offset on, up to its first zero byte.</summary>
@@ -110,6 +112,58 @@ namespace Game.Tests
                 run.Until("MobMessageLabelUI/Anchor/Panel/Label/Text  label \"[FFFFFF]活动开始[-]\"");
                 run.Server.Push(ReplyScript.BuildMessage("send S2C_Chat i32 0 i32 0 i32 0 u8 3 u8 0 str64 \"\" s16 \"服务器维护\""));
                 run.Until("MobMessageBoxUI/Anchor/Panel/Text  label \"服务器维护\"");
+            }
+        }
+    
+        [Fact]
+        public void GuildListApplyCreateAndItsPages()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/0tong");
+                string screen = run.Until("Grid/1/applyInBtn/Label  label \"申请中\"");
+                Assert.Contains("Dragons", screen);
+                Assert.Contains("需要等级达到[ffff00]10[-]级", screen);
+                run.Do("click " + TongApply + "List/Grid/0/applyInBtn/applyInBtn");
+                run.Until("Desc  label \"加入军团:[80f080]Dragons[-] 等级:3\\n请输入留言：\"");
+                run.Do("type UIResource/MobTongUIAlterAnnounce/Anchor/Panel/Edit 请收下我");
+                run.Do("click UIResource/MobTongUIAlterAnnounce/Anchor/Panel/Ok/ok");
+                ReceivedRequest apply = run.Request("C2S_ApplyJoinFamily");
+                Assert.Equal("Dragons", Text(apply, 1));
+                Assert.Equal("请收下我", Encoding.UTF8.GetString(apply.Data, 69, BitConverter.ToInt32(apply.Data, 65)));
+                run.Until("申请已提交");
+                run.Do("click " + TongApply + "Prompt/createBtn");
+                run.Do("type " + TongApply + "Create/name Dragons");
+                run.Do("click " + TongApply + "Create/moneyCreateBtn");
+                run.Until("是否花费[ffff00]10000金币[-]创建军团");
+                run.Do(OkButton);
+                ReceivedRequest create = run.Request("C2S_CreateFamily");
+                Assert.Equal("Dragons", Text(create, 1));
+                Assert.Equal(0, create.Data[65]);
+                // The guild's pages: its info, members, applications and construction.
+                screen = run.Until(Tong + "Info/Announce  label \"团结就是力量\"");
+                Assert.Contains("Info/Events/Text  label \"[ffff00]Tiger[-]加入了军团\\n\"", screen);
+                run.Do("click " + Tong + "Titles/memberTitle");
+                screen = run.Until("Grid/1/operate/operateUI/kick");
+                Assert.DoesNotContain("Grid/0/operate/operateUI", screen);
+                run.Do("click " + Tong + "Member/List/Grid/1/operate/operateUI/kick");
+                run.Until("您确定将[ffff00]Tiger[-]请出军团吗");
+                run.Do(OkButton);
+                Assert.Equal("Tiger", Text(run.Request("C2S_DismissFamilyMember"), 1));
+                run.Do("click " + Tong + "Titles/applicationTitle");
+                run.Until("words  label \"请收下我\"");
+                run.Do("click " + Tong + "Application/List/Grid/0/operate/operateUI/agree");
+                ReceivedRequest approval = run.Request("C2S_ApprovalFamilyApplication");
+                Assert.Equal("Wolf", Text(approval, 1));
+                Assert.Equal(1, approval.Data[65]);
+                run.Do("click " + Tong + "Titles/buildTitle");
+                run.Until("总计：5250");
+                run.Do("click " + Tong + "Build/Offers/1offer/Btn/btnOffer");
+                run.Until("您确定花费[ff0000]1000金币[-]提升[ffff00]10[-]点贡献度吗");
+                run.Do(OkButton);
+                Assert.Equal(10, BitConverter.ToInt32(run.Request("C2S_DonateFamily").Data, 1));
+                run.Until("捐献成功");
             }
         }
     }
