@@ -903,7 +903,7 @@ public class MobMainUi : MainUIBase
                     UIManager.Instance.OpenUi("MobBuyVitalityUI");
                 break;
             case "7mailBtn":
-                UIManager.Instance.OpenUi("MobMailUI");
+                UIManager.Instance.OpenUi("MobOfflineMsgUI");
                 break;
             default:
                 break;

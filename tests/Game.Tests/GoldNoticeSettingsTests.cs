@@ -9,6 +9,12 @@ namespace Game.Tests
     {
         const string Main = "click UIResource/MobMainUI/TopLeft/Panel/";
 
+        /// <summary>A text request's first item, an integer: after the name, its type tag.</summary>
+        static int FirstItem(ReceivedRequest request)
+        {
+            return BitConverter.ToInt32(request.Data, 8 + BitConverter.ToInt32(request.Data, 4) + 1);
+        }
+
         static void Push(GameRun run, string line)
         {
             run.Server.Push(ReplyScript.BuildMessage(line));
@@ -53,6 +59,76 @@ namespace Game.Tests
                 run.Do(Main + "tili");
                 run.Until("剩余购买次数 [-][ffd130]5次");
                 Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_UseGoldMoney");
+            }
+        }
+
+        [Fact]
+        public void OfflineMessagesAnnouncementAndMarqueeShowTheServersTexts()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                // The announcement opens by itself at login; its button opens it again later.
+                const string Content = "MobAnnounUI/Anchor/Panel/Content  label \"欢迎来到游戏！周末双倍经验。\"";
+                run.Until(Content);
+                run.Do("click UIResource/MobAnnounUI/Anchor/Panel/close");
+                run.Until("RightUp/NoticeMail/noticemailBtn");
+                run.Do(Main + "7mailBtn");
+                const string Rows = "UIResource/MobOfflineMsgUI/Anchor/Panel/Grid/";
+                string screen = run.Until(Rows + "0/Info  label \"[系统][15f158]<新>[-]贸易完成");
+                Assert.Contains(Rows + "1/Info  label \"[系统][ffd130]Tiger[-]拦截了你", screen);
+                run.Do("click " + Rows + "0/Btns/okBtn");
+                Assert.Equal(0, FirstItem(run.Request("C2S_ReadActionNoticeInfo")));
+                run.Until(Rows + "0/Info  label \"[系统]贸易完成");
+                run.Until("UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                run.Do("click " + Rows + "1/Btns/cancelBtn");
+                Assert.Equal(1, FirstItem(run.Request("C2S_DeleteActionNoticeInfo")));
+                run.Do("wait 0.5");
+                Assert.DoesNotContain(Rows + "1", run.Do("show"));
+                Assert.DoesNotContain("NoticeMail/noticemailBtn", run.Do("show"));
+                run.Do("click UIResource/MobOfflineMsgUI/Anchor/Panel/closeBtn");
+                run.Do("wait 0.5");
+
+                run.Do(Main + "AnnounBtn");
+                run.Until(Content);
+                Push(run, "send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 4 str64 \"\" s16 \"服务器将于今晚维护\"");
+                run.Until("MobMessageHorseLampUI/Anchor/Panel/Label  label \"服务器将于今晚维护\"");
+            }
+        }
+
+        [Fact]
+        public void SettingsToggleSavedSwitchesSendFeedbackAndReconnect()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do(Main + "2settingsBtn");
+                const string Btns = "UIResource/MobSettingsUI/Anchor/Panel/Btns/";
+                run.Until(Btns + "changeAccount");
+                Assert.DoesNotContain("soundselboard/hook  sprite", run.Do("show"));
+                run.Do("click " + Btns + "soundselboard");
+                run.Do("click " + Btns + "screenselboard");
+                string screen = run.Do("show");
+                Assert.Contains("soundselboard/hook  sprite", screen);
+                Assert.Contains("screenselboard/hook  sprite", screen);
+
+                // The feedback window opens from a server notice whose button names it.
+                Push(run, "send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"欢迎提出意见|反馈|||MobFeedbackBugUI\"");
+                run.Until("MobNoticeUI/Anchor/Panel/btnicon/Label  label \"反馈\"");
+                run.Do("click UIResource/MobNoticeUI/Anchor/Panel/btnicon");
+                run.Until("UIResource/MobFeedbackBugUI/Anchor/Panel/enterBtn");
+                run.Do("click UIResource/MobFeedbackBugUI/Anchor/Panel/enterBtn");
+                run.Do("type UIResource/MobFeedbackBugUI/Anchor/Panel/textbg 任务无法完成");
+                run.Do("click UIResource/MobFeedbackBugUI/Anchor/Panel/enterBtn");
+                byte[] chat = run.Request("C2S_Chat").Data;
+                Assert.Equal(5, chat[1]);
+                Assert.Equal("任务无法完成", System.Text.Encoding.UTF8.GetString(chat, 4, chat.Length - 4));
+                Assert.Single(run.Server.Requests, r => r.Key == "C2S_Chat");
+
+                run.Do("click " + Btns + "changeAccount");
+                run.Until("UIResource/MobReConnecting");
+                run.Request("C2S_Login", 2);
             }
         }
     }
