@@ -47,13 +47,74 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StonesInlayRemoveCombineSellAndRecast()
+        {
+            const string Stone = "UIResource/MobStoneUI/Anchor/Panel/";
+            const string Combine = "UIResource/MobStoneCombineUI/Anchor/Panel/";
+            const string Recast = "UIResource/MobStoneRecastUI/Anchor/Panel/";
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Role/3Stone");
+                run.Until("Hole0/desc  label \"普攻\\n插槽\"");
+                Assert.Equal(5001, Int(run.Request("C2S_GetEquipStoneInfo"), 1));
+
+                // Inlay: the empty slot opens the picker of the stones that fit.
+                run.Do("click " + Stone + "Holes/Hole0/hole0");
+                run.Until("Child/row1/name  label \"一级力量星石\"");
+                run.Do("click " + Stone + "Child/row0/selHole0");
+                ReceivedRequest equip = run.Request("C2S_EquipStone");
+                Assert.Equal(new byte[] { 0x89, 0x13, 0, 0, 0x59, 0x1b, 0, 0, 0, 0 }, equip.Data[1..]);
+                run.Until("Hole0/attriname  label \"[ffcf00]一级力量星石[-]\\n普通攻击[ffd130]+30[-]([15f158]+10[-])\"");
+
+                // Remove, after the confirmation.
+                run.Do("click " + Stone + "Holes/Hole0/hole0");
+                run.Until("你确定要卸下星石？");
+                run.Do(OkButton);
+                Assert.Equal(new byte[] { 0x89, 0x13, 0, 0, 0, 0 }, run.Request("C2S_UnequipStone").Data[1..]);
+                run.Until("Hole0/desc  label \"普攻\\n插槽\"");
+
+                // Combine two stones, then sell one.
+                run.Do("click " + Stone + "combineBtn");
+                run.Until("page0/space1/name  label \"[ffcf00]一级力量星石\"");
+                run.Do("click " + Combine + "Bag/Pages/page0/space0/bg");
+                run.Do("click " + Combine + "Bag/Pages/page0/space1/bg");
+                run.Until("已选星石数量：[ffd130]2[-]");
+                Assert.Equal(new byte[] { 2, 0, 0, 0, 0x59, 0x1b, 0, 0, 0x5a, 0x1b, 0, 0 }, run.Request("C2S_GetStoneComposeInfo", 2).Data[1..]);
+                run.Do("click " + Combine + "combineBtn");
+                Assert.Equal(2, Int(run.Request("C2S_ComposeStone"), 1));
+                run.Until("Desc  label \"[15f158]二级力量星石\"");
+                run.Do("wait 1");
+                run.Do("click " + Combine + "Bag/Pages/page0/space0/bg");
+                run.Do("click " + Combine + "sellBtn");
+                run.Until("[ffd130]10000[-]金币");
+                run.Do(OkButton);
+                Assert.Equal(new byte[] { 1, 0, 0, 0, 0x59, 0x1b, 0, 0 }, run.Request("C2S_SellStone").Data[1..]);
+                run.Until("出售成功");
+
+                // Recast a stone for free.
+                run.Do("click " + Combine + "stoneRecastBtn");
+                run.Until("MobStoneRecastUI/Anchor/Panel/Bag/Pages/page0/space0/name  label \"[ffcf00]一级力量星石\"");
+                run.Do("click " + Recast + "Bag/Pages/page0/space0/bg");
+                run.Until("免费重铸次数：[ffd130]1");
+                run.Do("click " + Recast + "RecastInfo/recastBtn");
+                Assert.Equal(new byte[] { 0x59, 0x1b, 0, 0, 1 }, run.Request("C2S_RecastingStone").Data[1..]);
+                string screen = run.Until("星石重铸成功");
+                Assert.Contains("ItemName  label \"[ffcf00]一级绝技星石\"", screen);
+            }
+        }
+
+        [Fact]
         public void RefusalsShowTheirMessages()
         {
             string before =
                 "on C2S_GetStrengthenItemInfo\n  send S2C_GetStrengthenItemInfo i32 0 i32 -1 i32 0 i32 0 i16 0 u8 9 i32 0 u8 9\n" +
                 "on C2S_StrengthenItem\n  send S2C_StrengthenItem u8 6\n" +
                 "on C2S_StrengthenItem\n  send S2C_StrengthenItem u8 8\n  send S2C_GetStrengthenItemColddown i32 60 u8 0\n" +
-                "on C2S_UseGoldMoney i16 6\n  send S2C_UseGoldMoney i16 6 u8 2\n";
+                "on C2S_UseGoldMoney i16 6\n  send S2C_UseGoldMoney i16 6 u8 2\n" +
+                "on C2S_EquipStone\n  send S2C_EquipStone u8 7 i32 5001\n" +
+                "on C2S_ComposeStone\n  send S2C_ComposeStone u8 3 i32 0 i32 0 i32 0\n" +
+                "on C2S_RecastingStone\n  send S2C_RecastingStone u8 2 i32 0 i32 0 i32 0\n";
             using (GameRun run = new GameRun(GameRun.ExistingRole(before)))
             {
                 run.ToMainScreen();
@@ -68,6 +129,25 @@ namespace Game.Tests
                 run.Until("清除强化冷却时间？");
                 run.Do(OkButton);
                 run.Until("钻石不足，是否进入充值界面获取钻石？");
+                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Cancel/cancelBtn");
+                run.Do("click " + Strength + "btn_close");
+
+                const string Stone = "UIResource/MobStoneUI/Anchor/Panel/";
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Role/3Stone");
+                run.Until("Hole0/desc  label \"普攻\\n插槽\"");
+                run.Do("click " + Stone + "Holes/Hole0/hole0");
+                run.Do("click " + Stone + "Child/row0/selHole0");
+                run.Until("插槽错误");
+                run.Do("click " + Stone + "combineBtn");
+                run.Until("page0/space1/name  label \"[ffcf00]一级力量星石\"");
+                run.Do("click UIResource/MobStoneCombineUI/Anchor/Panel/Bag/Pages/page0/space0/bg");
+                run.Do("click UIResource/MobStoneCombineUI/Anchor/Panel/combineBtn");
+                run.Until("金币不足，无法合成");
+                run.Do("click UIResource/MobStoneCombineUI/Anchor/Panel/stoneRecastBtn");
+                run.Until("MobStoneRecastUI/Anchor/Panel/Bag/Pages/page0/space0/name");
+                run.Do("click UIResource/MobStoneRecastUI/Anchor/Panel/Bag/Pages/page0/space0/bg");
+                run.Do("click UIResource/MobStoneRecastUI/Anchor/Panel/RecastInfo/recastBtn");
+                run.Until("钻石不足[-]");
             }
         }
     }
