@@ -51,7 +51,7 @@ public class MobFestivalUI : UiBase
 		mAtlas = this.GetComponentInChildren<UISprite>().atlas;
 	}
 	
-	void DisplayEntry(GameObject container, EntryInfo entry)
+	void DisplayEntry(GameObject container, MobActiveUI.EntryInfo entry)
 	{
 		DungeonIcon iconScript = container.transform.FindChild("icon").GetComponent<DungeonIcon>();
 		
@@ -95,9 +95,9 @@ public class MobFestivalUI : UiBase
 	
 	void Display()
 	{
-		mTitleName.text = mFestivalName;
+		mTitleName.text = MobActiveUI.mFestivalName;
 		int key = 0;
-		foreach (EntryInfo entry in mEntryGather)
+		foreach (MobActiveUI.EntryInfo entry in MobActiveUI.mEntryGather)
 		{
 			GameObject container = mEntryGrid.AddChildFromTemplate(mEntryTemplate, key.ToString(), false);
 			DisplayEntry(container, entry);
@@ -121,11 +121,11 @@ public class MobFestivalUI : UiBase
 	// Update is called once per frame
 	void Update ()
 	{
-		if (mEntryDataArrive)
+		if (MobActiveUI.mEntryDataArrive)
 		{
-			mEntryDataArrive = false;
+			MobActiveUI.mEntryDataArrive = false;
 			// Rounds up to whole pages of three: 7 entries give 3 pages, and 0 gives 0.
-			int temp = (mEntryNum % 3) == 0 ? mEntryNum / 3 : mEntryNum / 3 + 1;
+			int temp = (MobActiveUI.mEntryNum % 3) == 0 ? MobActiveUI.mEntryNum / 3 : MobActiveUI.mEntryNum / 3 + 1;
 			mUITauch.PageCount = temp;
 			Display();
 		}
@@ -152,10 +152,10 @@ public class MobFestivalUI : UiBase
 				mOpenRewardUI = true;
 				// The selected ID is stored before the request so the reward window's exchange
 				// button sends the right entry.
-				MobFestivalRewardUI.mCurSelect = mEntryGather[parentname].sEntryID;
+				MobFestivalRewardUI.mCurSelect = MobActiveUI.mEntryGather[parentname].sEntryID;
 				
 				//request festival info
-				GameClient.Instance.FestivalRewardOpen(mEntryGather[parentname].sEntryID);
+				GameClient.Instance.FestivalRewardOpen(MobActiveUI.mEntryGather[parentname].sEntryID);
 				
 				
 			break;
