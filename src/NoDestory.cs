@@ -142,7 +142,7 @@ public class NoDestory : MonoBehaviour
                 MapTable.Instance.loadMapTable(txt);
                 break;
             case "passiveskills":
-
+                MagicAttributeConverter.init();
                 string[] szString1 = txt.Split(new char[] { '\n' });
                 nLen = szString1.Length;
                 i = 0;

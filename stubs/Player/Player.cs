@@ -174,7 +174,7 @@ namespace PlayerHost
         // --- commands -----------------------------------------------------------------------------
 
         /// <summary>
-        /// click PATH | type PATH TEXT | show | wait SECONDS | quit. Returns the output: "ok", the
+        /// click PATH | drag PATH PATH | type PATH TEXT | show | wait SECONDS | quit. Returns the output: "ok", the
         /// tree for show, or an "error: ..." line.
         /// </summary>
         public string Execute(string command)
@@ -185,6 +185,8 @@ namespace PlayerHost
             {
                 case "click":
                     return Click(line);
+                case "drag":
+                    return Drag(line);
                 case "type":
                     return Type(line);
                 case "show":
@@ -203,7 +205,7 @@ namespace PlayerHost
                 case "":
                     return "";
                 default:
-                    return "error: unknown command " + verb + " (click PATH | type PATH TEXT | show | wait SECONDS | quit)";
+                    return "error: unknown command " + verb + " (click PATH | drag PATH PATH | type PATH TEXT | show | wait SECONDS | quit)";
             }
         }
 
@@ -248,6 +250,37 @@ namespace PlayerHost
             RunFrame();
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            RunFrame();
+            return "ok";
+        }
+
+        /// <summary>
+        /// A drag as NGUI's UICamera delivers it: OnPress(true) and OnDrag to the first object, then
+        /// at the release over the second OnPress(false) to the first and OnDrop(first) to the second.
+        /// </summary>
+        string Drag(string args)
+        {
+            string path = Word(ref args);
+            GameObject from = GameObject.Find(path);
+            GameObject to = GameObject.Find(args);
+            if (from == null || to == null)
+            {
+                return "error: no object at " + (from == null ? path : args);
+            }
+            foreach (GameObject go in new[] { from, to })
+            {
+                Collider collider = go.GetComponent<Collider>();
+                if (collider == null || !collider.enabled)
+                {
+                    return "error: " + go.name + " has no enabled collider, so it takes no touch";
+                }
+            }
+            from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            RunFrame();
+            from.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
+            RunFrame();
+            from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
             RunFrame();
             return "ok";
         }

@@ -1,0 +1,114 @@
+using System;
+using GameServer;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs 17-21 from the main screen: formation, recruit, hero training, skills and tech,
+    /// meditation; and their refusals.
+    /// </summary>
+    public class HeroTests
+    {
+        const string Menu = "click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Role/";
+        const string Train = "UIResource/MobPeiYangUI/Anchor/Panel/";
+        const string Sit = "UIResource/MobXiuXingUI/Anchor/Panel/";
+        const string Form = "UIResource/MobFormationUI/Anchor/Panel/";
+        const string Employ = "UIResource/MobEmployUI/Anchor/Panel/";
+
+        [Fact]
+        public void FormationShowsTheSlotsAndMovesAndSwitches()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do(Menu + "6buzhen");
+                run.Request("C2S_GetFormationInfo", 2);
+                string screen = run.Until(Form + "ForFirstNum  label \"[e5f3f2]先手值 [-][ffd130]100[-]\"");
+                Assert.Contains(Form + "ForName  label \"[ffd130]锋矢阵 [-][e5f3f2]普通攻击增加[ffd130]2.5％[-]\\n\"", screen);
+                Assert.Contains(Form + "Slots/pos4/hero/pic  sprite 1_0", screen);
+                Assert.Contains(Form + "Slots/pos0/hero/bg  sprite lock", screen);
+                Assert.Contains(Form + "Formations/for1/name  label \"鹤翼阵\"", screen);
+                run.Do("drag " + Form + "Slots/pos4/hero " + Form + "Slots/pos3/hero");
+                byte[] place = run.Request("C2S_PlaceRoleInFormation").Data;
+                Assert.Equal(new[] { 1, 1, 3 }, new[] { BitConverter.ToInt32(place, 1), BitConverter.ToInt32(place, 5), BitConverter.ToInt32(place, 9) });
+                run.Request("C2S_GetFormationInfo", 3);
+                run.Until(Form + "Slots/pos3/hero/pic  sprite 1_0");
+                run.Do("click " + Form + "Formations/for1/formatbg");
+                Assert.Equal(2, BitConverter.ToInt32(run.Request("C2S_SetCurFormation").Data, 1));
+                screen = run.Until("使用【鹤翼阵】成功！");
+                Assert.Contains(Form + "ForFirstNum  label \"[e5f3f2]先手值 [-][ffd130]80[-]\"", screen);
+                Assert.Contains(Form + "Slots/pos1/hero/pic  sprite 1_0", screen);
+            }
+        }
+
+        [Fact]
+        public void RecruitListsTheHeroesAndAddsTheSelectedOne()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do(Menu + "5zhaomu");
+                run.Request("C2S_GetTavernInfo");
+                string screen = run.Until(Employ + "Roles/MoveObj/1/Name  label \"[ffd130]弓手\"");
+                Assert.Contains(Employ + "shengwang  label \"[e5f3f2]声望 [-][ffd130]50\"", screen);
+                Assert.Contains(Employ + "NeedMoney  label \"金币:[ffd130]500\"", screen);
+                run.Do("click " + Employ + "Roles/MoveObj/1/sBg");
+                Assert.Contains(Employ + "NeedCredit  label \"声望:[DC143C]100[-](还需50声望)\"", run.Do("show"));
+                run.Do("click " + Employ + "Roles/MoveObj/0/sBg");
+                run.Do("click " + Employ + "Roles/MoveObj/0/Recruit/Ok_101");
+                byte[] recruit = run.Request("C2S_RecruitRole").Data;
+                Assert.Equal(new[] { 101, 0 }, new[] { BitConverter.ToInt32(recruit, 1), BitConverter.ToInt32(recruit, 5) });
+                run.Until("【刀客】加入了您的队伍！");
+                run.Request("C2S_GetTavernInfo", 2);
+                run.Until(Employ + "Roles/MoveObj/0/has  sprite");
+            }
+        }
+
+        [Fact]
+        public void TrainingShowsTheRolledValuesAndKeepsThem()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do(Menu + "1Train");
+                Assert.Equal(-1, BitConverter.ToInt32(run.Request("C2S_GetCTrainInfo").Data, 1));
+                string screen = run.Until("Attr0/curnum  label \"[ffd130]15\"");
+                Assert.Contains("btn1/costlabel  label \"[ff7f32]VIP1[-] [e5f3f2]10钻石\"", screen);
+                run.Do("click " + Train + "DownBtns/btn0/btn");
+                byte[] train = run.Request("C2S_CTrain").Data;
+                Assert.Equal(1, BitConverter.ToInt32(train, 1));
+                Assert.Equal(new byte[] { 0, 255 }, train[5..7]);
+                screen = run.Until("Attr0/curnum  label \"[ffd130]15[-]  [15f158]+4\"");
+                Assert.Contains("Attr1/curnum  label \"[ffd130]13[-]  [f3390d]-2\"", screen);
+                run.Do("click " + Train + "DownBtns/OkBtns/btnok");
+                run.Request("C2S_ApplyCTrainResult");
+                screen = run.Until("0grid/left0label  label \"[e5f3f2]力量 [-][ffd130]19\"");
+                Assert.Contains("Attr1/curnum  label \"[ffd130]11\"", screen);
+            }
+        }
+
+        [Fact]
+        public void MeditationOpensWithTheTimeLeftAndSpeedsUpWithGold()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/TopRight/Panel/RightUp/Group_Right_Up/3sit");
+                run.Request("C2S_Practice");
+                string screen = run.Until(Sit + "Exp  label \"[e5f3f2]获得经验:[-][ffd130]120\"");
+                Assert.Matches(@"打坐剩余时间:\[-\]\[00ff00\](01:00:00|00:59:5\d)", screen);
+                run.Do("click " + Sit + "btnspeed");
+                Assert.Equal(3, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
+                run.Until("购买成功！");
+                screen = run.Until("获得经验:[-][ffd130]480");
+                Assert.Matches(@"打坐剩余时间:\[-\]\[00ff00\](00:30:00|00:29:5\d)", screen);
+                run.Do("click " + Sit + "btnspeed");
+                run.Until("没有剩余加速次数了！");
+                Assert.Single(run.Server.Requests, r => r.Key == "C2S_UseGoldMoney");
+                run.Do("click " + Sit + "close");
+                Assert.DoesNotContain("MobXiuXingUI", run.Do("show"));
+            }
+        }
+    }
+}
