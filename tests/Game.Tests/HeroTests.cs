@@ -15,6 +15,7 @@ namespace Game.Tests
         const string Sit = "UIResource/MobXiuXingUI/Anchor/Panel/";
         const string Form = "UIResource/MobFormationUI/Anchor/Panel/";
         const string Employ = "UIResource/MobEmployUI/Anchor/Panel/";
+        const string Keji = "UIResource/MobKejiUI/Anchor/Panel/";
 
         [Fact]
         public void FormationShowsTheSlotsAndMovesAndSwitches()
@@ -85,6 +86,91 @@ namespace Game.Tests
                 run.Request("C2S_ApplyCTrainResult");
                 screen = run.Until("0grid/left0label  label \"[e5f3f2]力量 [-][ffd130]19\"");
                 Assert.Contains("Attr1/curnum  label \"[ffd130]11\"", screen);
+            }
+        }
+
+        [Fact]
+        public void SkillsUpgradeAndTheCooldownClearsWithGold()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do(Menu + "1keji");
+                Assert.Equal(-1, BitConverter.ToInt32(run.Request("C2S_GetPassiveSkillInfo").Data, 1));
+                run.Request("C2S_GetSkillInfo");
+                string screen = run.Until(Keji + "Skills/Grid/1/desc  label \"[00ff00]生命上限 + 100点[-]\"");
+                Assert.Contains(Keji + "Skills/Grid/0/name  label \"横扫\"", screen);
+                Assert.Contains(Keji + "Desc1  label \"[ffdd8b]技能名称 横扫\\n技能等级 1[-]\"", screen);
+                run.Do("click " + Keji + "btnlvlup");
+                run.Request("C2S_UpgradeSkill");
+                run.Until(Keji + "Skills/Grid/0/lvl  label \"[ffd130]2级[-]\"");
+                run.Do("click " + Keji + "Skills/Grid/1/bg");
+                run.Do("click " + Keji + "btnlvlup");
+                Assert.Equal(2001, BitConverter.ToInt32(run.Request("C2S_UpgradePassiveSkill").Data, 1));
+                run.Until(Keji + "Skills/Grid/1/desc  label \"[00ff00]生命上限 + 200点[-]\"");
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_GetUpgradeSkillColddown i32 600 u8 0"));
+                run.Until(Keji + "SkillCD  label \"[ff0000]00:10:00\"");
+                run.Until("MobMainUI/TopRight/Panel/CD/SkillCD  label \"[ff0000]00:0");
+                run.Do("click " + Keji + "btnlvlup");
+                run.Until("您确定要花费[ff7200]5钻石[-]清除升级冷却时间？");
+                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                Assert.Equal(7, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
+                run.Until("清理成功！");
+                run.Until(Keji + "SkillCD  label \"升 级\"");
+                Assert.Single(run.Server.Requests, r => r.Key == "C2S_UpgradeSkill");
+            }
+        }
+
+        [Fact]
+        public void RefusalsShowTheirMessages()
+        {
+            string refusals = "on C2S_Practice\n  send S2C_Practice u8 2\n"
+                + "on C2S_CTrain\n  send S2C_CTrain u8 4 i32 1 i32 0 i32 0 i32 0\n"
+                + "on C2S_RecruitRole\n  send S2C_RecruitRole u8 2 i32 101\non C2S_RecruitRole\n  send S2C_RecruitRole u8 4 i32 101\n"
+                + "on C2S_SetCurFormation\n  send S2C_SetCurFormation u8 0 i32 2\n"
+                + "on C2S_UpgradeSkill\n  send S2C_UpgradeSkill u8 2 i32 1001 i32 1001\n";
+            using (GameRun run = new GameRun(GameRun.ExistingRole(refusals)))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/TopRight/Panel/RightUp/Group_Right_Up/3sit");
+                run.Until("副本中不能打坐");
+                Assert.DoesNotContain("MobXiuXingUI", run.Do("show"));
+
+                run.Do(Menu + "1Train");
+                run.Until(Train + "DownBtns/btn0/btn");
+                run.Do("click " + Train + "DownBtns/btn0/btn");
+                run.Until("VIP等级不足");
+                Assert.DoesNotContain("OkBtns/btnok", run.Do("show"));
+                run.Do("click " + Train + "DownBtns/btn0/btn");
+                run.Request("C2S_CTrain", 2);
+                run.Do("click " + Train + "close");
+
+                run.Do(Menu + "5zhaomu");
+                run.Until(Employ + "Roles/MoveObj/0/Recruit/Ok_101");
+                run.Do("click " + Employ + "Roles/MoveObj/0/Recruit/Ok_101");
+                run.Until("招募失败，携带伙伴数量已达上限！");
+                run.Do("click " + Employ + "Roles/MoveObj/0/Recruit/Ok_101");
+                run.Until("声望不足，招募失败！");
+                Assert.Single(run.Server.Requests, r => r.Key == "C2S_GetTavernInfo");
+                run.Do("click " + Employ + "exit");
+
+                run.Do(Menu + "6buzhen");
+                string first = Form + "ForFirstNum  label \"[e5f3f2]先手值 [-][ffd130]100[-]\"";
+                run.Until(first);
+                run.Do("click " + Form + "Formations/for1/formatbg");
+                run.Request("C2S_SetCurFormation");
+                run.Do("wait 0.5");
+                Assert.Contains(first, run.Do("show"));
+                run.Do("click " + Form + "Formations/for1/formatbg");
+                Assert.Equal(2, BitConverter.ToInt32(run.Request("C2S_SetCurFormation", 2).Data, 1));
+                run.Until("使用【鹤翼阵】成功！");
+                run.Do("click " + Form + "closeBtn");
+
+                run.Do(Menu + "1keji");
+                run.Until(Keji + "Skills/Grid/0/name");
+                run.Do("click " + Keji + "btnlvlup");
+                run.Until("功勋不足！");
+                Assert.Contains(Keji + "Skills/Grid/0/lvl  label \"[ffd130]1级[-]\"", run.Do("show"));
             }
         }
 
