@@ -17,6 +17,13 @@ namespace Game.Tests
             return BitConverter.ToInt32(request.Data, offset);
         }
 
+        /// <summary>The server raises the main role to level 25, where summoning opens.</summary>
+        static void ReachLevel25(GameRun run)
+        {
+            run.Server.Push(ReplyScript.BuildMessage("send S2C_NotifyModified i16 9 i32 24 i32 25"));
+            run.Until("Level  label \"25\"");
+        }
+
         [Fact]
         public void StrengthenShowsTheNextLevelThenTheNewLevelMoneyAndCooldownWhichGoldClears()
         {
@@ -105,6 +112,64 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DestinyEquipUpgradeRemoveConvertAndSummon()
+        {
+            const string Bag = "UIResource/MobDestinyBagUI/Anchor/Panel/";
+            const string Slot = Bag + "Roles/Pages/space0/equip0/pic";
+            const string Tips = "click UIResource/MobTipsUI/Anchor/Panel/Btns/";
+            const string Summon = "UIResource/MobGetDestinyUI/Anchor/Panel/";
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Role/2Destiny");
+                run.Until("space0/space1/name  label \"[15f158]星尘石[-]\"");
+                Assert.Equal(-1, Int(run.Request("C2S_GetRoleDestinyDetail"), 1));
+                Assert.Contains("equip2/equiplevel  label \"[cd1926]30级\\n开启\"", run.Do("show"));
+
+                // Equip the bag's 白羊之星 from its tip.
+                run.Do("click " + Bag + "Bag/Pages/space0/space0/pic");
+                run.Until("Btns/4change/Label  label \"转化\"");
+                run.Do(Tips + "0equip/0equipbtn");
+                Assert.Equal(new byte[] { 0x41, 0x1f, 0, 0, 1, 0, 0, 0, 255 }, run.Request("C2S_EquipDestiny").Data[1..]);
+                run.Until("equip0/pic  sprite 7211");
+
+                // Upgrade it, then take it off.
+                run.Do("click " + Slot);
+                run.Until("Btns/2upgrade/Label  label \"升级\"");
+                run.Do(Tips + "2upgrade/2upgradebtn");
+                Assert.Equal(8001, Int(run.Request("C2S_UpgradeDestiny"), 1));
+                run.Until("升级成功");
+                run.Do("click " + Slot);
+                run.Until("白羊之星\\n2星");
+                run.Do(Tips + "1unequip/1unequipbtn");
+                Assert.Equal(new byte[] { 1, 0, 0, 0, 0 }, run.Request("C2S_UnequipDestiny").Data[1..]);
+                run.Until("equip0/pic  sprite Mob_SpaceBoard");
+
+                // Convert the 星尘石 into star power.
+                run.Until("space0/space1/name  label \"[15f158]星尘石[-]\"");
+                run.Do("click " + Bag + "Bag/Pages/space0/space1/pic");
+                run.Until("Btns/4change/Label");
+                run.Do(Tips + "4change/4changebtn");
+                Assert.Equal(new byte[] { 0x42, 0x1f, 0, 0, 1 }, run.Request("C2S_DestroyDestiny").Data[1..]);
+                run.Until("转化成功，获得20点星力");
+                run.Until("numberLabel  label \"[ff7200]星力 20[-]\"");
+
+                // Summon, from level 25; closing the window picks the summoned destinies up.
+                ReachLevel25(run);
+                run.Do("click " + Bag + "getBtn");
+                run.Until("Npc  label \"[daeaee]白羊座[-]\\n[daeaee]费用：[-][15f158]1000[-]\"");
+                run.Do("click " + Summon + "npcBtn");
+                run.Request("C2S_ComposeDestiny");
+                run.Until("你获得了[15f158]白羊之星");
+                string screen = run.Until("Npc  label \"[15f158]金牛座");
+                Assert.Contains("Spaces/Pages/space0/space0/name  label \"[15f158]白羊之星[-]\"", screen);
+                run.Do("click " + Summon + "closeBtn");
+                Assert.Equal(new byte[] { 255, 255, 255, 255, 0 }, run.Request("C2S_PickupDestiny").Data[1..]);
+                run.Until("MobDestinyBagUI/Anchor/Panel/getBtn");
+            }
+        }
+
+        [Fact]
         public void RefusalsShowTheirMessages()
         {
             string before =
@@ -114,7 +179,11 @@ namespace Game.Tests
                 "on C2S_UseGoldMoney i16 6\n  send S2C_UseGoldMoney i16 6 u8 2\n" +
                 "on C2S_EquipStone\n  send S2C_EquipStone u8 7 i32 5001\n" +
                 "on C2S_ComposeStone\n  send S2C_ComposeStone u8 3 i32 0 i32 0 i32 0\n" +
-                "on C2S_RecastingStone\n  send S2C_RecastingStone u8 2 i32 0 i32 0 i32 0\n";
+                "on C2S_RecastingStone\n  send S2C_RecastingStone u8 2 i32 0 i32 0 i32 0\n" +
+                "on C2S_GetRoleDestinyDetail i32 -1\n  send S2C_GetRoleDestinyDetail u8 1 i32 1 u8 2 u8 4 u8 1 i32 8001 i32 7 i32 101 u16 1 u16 0 u16 0 u8 0 u8 0 u8 1 u8 1 u8 30 u8 40\n" +
+                "on C2S_EquipDestiny\n  send S2C_EquipDestiny u8 2\n" +
+                "on C2S_UpgradeDestiny\n  send S2C_UpgradeDestiny u8 2 i32 8001\n" +
+                "on C2S_ComposeDestiny\n  send S2C_ComposeDestiny u8 2 i32 0 u8 0 i32 0\n";
             using (GameRun run = new GameRun(GameRun.ExistingRole(before)))
             {
                 run.ToMainScreen();
@@ -148,6 +217,27 @@ namespace Game.Tests
                 run.Do("click UIResource/MobStoneRecastUI/Anchor/Panel/Bag/Pages/page0/space0/bg");
                 run.Do("click UIResource/MobStoneRecastUI/Anchor/Panel/RecastInfo/recastBtn");
                 run.Until("钻石不足[-]");
+
+                const string Bag = "UIResource/MobDestinyBagUI/Anchor/Panel/";
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Role/2Destiny");
+                run.Until("equip0/pic  sprite 7211");
+                run.Do("click " + Bag + "changegreenbtn");
+                run.Until("一键转化需要VIP1或者40级以上才能使用");
+                run.Do("click " + Bag + "getBtn");
+                run.Until("等级不足25级，无法占卜。");
+                run.Do("click " + Bag + "Bag/Pages/space0/space0/pic");
+                run.Do("click UIResource/MobTipsUI/Anchor/Panel/Btns/0equip/0equipbtn");
+                run.Until("你已经装备了此类命格！");
+                run.Do("click " + Bag + "Roles/Pages/space0/equip0/pic");
+                run.Do("click UIResource/MobTipsUI/Anchor/Panel/Btns/2upgrade/2upgradebtn");
+                run.Until("星力不足");
+                ReachLevel25(run);
+                run.Do("click " + Bag + "getBtn");
+                run.Until("MobGetDestinyUI/Anchor/Panel/npcBtn");
+                run.Do("click UIResource/MobGetDestinyUI/Anchor/Panel/onekeyStar");
+                run.Until("需要VIP4或者50级以上才能使用");
+                run.Do("click UIResource/MobGetDestinyUI/Anchor/Panel/npcBtn");
+                run.Until("金币不足，首次充值100钻石");
             }
         }
     }
