@@ -153,6 +153,61 @@ namespace Game.Tests
                 run.Do("click UIResource/UIRoulette/Anchor/Panel/Wheel/01/iconbg");
                 Assert.Equal(1, BitConverter.ToInt32(run.Request("C2S_GetGiftInfo").Data, 1));
                 run.Until("内含金币和精铁。");
+
+                // An activation code from the settings window.
+                run.Do("click UIResource/MobMainUI/TopLeft/Panel/2settingsBtn");
+                run.Until("UIResource/MobSettingsUI/Anchor/Panel/Btns/code");
+                run.Do("click UIResource/MobSettingsUI/Anchor/Panel/Btns/code");
+                run.Until("MobTongUIAlterAnnounce/Anchor/Panel/Edit");
+                run.Do("type UIResource/MobTongUIAlterAnnounce/Anchor/Panel/Edit GIFT2024");
+                run.Do("click UIResource/MobTongUIAlterAnnounce/Anchor/Panel/Ok/ok");
+                Assert.Equal("GIFT2024", StringField(run.Request("C2S_ActiveCode")));
+                run.Until("MobTongUIAlterAnnounce/Anchor/Panel/Title  label \"激活码兑换\"");
+            }
+        }
+
+        [Fact]
+        public void RefusalsLevelChecksAndAnEmptyCode()
+        {
+            string refusals = "on text C2S_GetDailyLoginAward\n  text S2C_GetDailyLoginAward int 0 int 2\n"
+                + "on text C2S_GetGameGoalAward\n  text S2C_GetGameGoalAward int 0 int 1\n"
+                + "on C2S_GetGift\n  send S2C_GetGift u8 3\n";
+            using (GameRun run = new GameRun(GameRun.ExistingRole(refusals).Replace("u8 0 u8 1 i16 1 i32 1001", "u8 0 u8 1 i16 10 i32 1001")))
+            {
+                run.ToMainScreen();
+                // Level 10: the activity awards (15) stay shut, the login reward opens.
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Normal");
+                run.Until("UIResource/MobDailyUI/Anchor/Panel/enterBtn");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/enterBtn");
+                run.Until("等级不足15级");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_GetDailyAwardInfo");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/Sel1/Obj1");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/enterBtn");
+                run.Until(Gift + "Days/2/btn/btnget");
+                run.Do("click " + Gift + "Days/2/btn/btnget");
+                run.Until("获得每日奖励失败");
+                Assert.Contains(Gift + "Days/2/btn/daytxt  label \"\"", run.Do("show"));
+                run.Do("click " + Gift + "btnTarget");
+                run.Until(Goals + "0/Target/Btn/getBtn");
+                run.Do("click " + Goals + "0/Target/Btn/getBtn");
+                run.Until("获得目标奖励失败");
+                run.Do("click UIResource/MobTargetSystemUI/Anchor/Panel/closeBtn");
+
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_HasGift u8 1"));
+                run.Until("RightUp/GiftBag/giftbagBtn");
+                run.Do("click UIResource/MobMainUI/TopRight/Panel/RightUp/GiftBag/giftbagBtn");
+                run.Until("没有礼包");
+                run.Server.Push(ReplyScript.BuildMessage("text S2C_LotteryStart int 4"));
+                run.Until("背包空间不足");
+
+                // An empty code is sent as it is; the answer opens the code window again.
+                run.Do("click UIResource/MobMainUI/TopLeft/Panel/2settingsBtn");
+                run.Until("UIResource/MobSettingsUI/Anchor/Panel/Btns/code");
+                run.Do("click UIResource/MobSettingsUI/Anchor/Panel/Btns/code");
+                run.Until("MobTongUIAlterAnnounce/Anchor/Panel/Title  label \"礼包领取\"");
+                run.Do("click UIResource/MobTongUIAlterAnnounce/Anchor/Panel/Ok/ok");
+                Assert.Equal("", StringField(run.Request("C2S_ActiveCode")));
+                run.Until("MobTongUIAlterAnnounce/Anchor/Panel/Title  label \"激活码兑换\"");
             }
         }
 
