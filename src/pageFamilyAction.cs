@@ -73,7 +73,7 @@ public class pageFamilyAction : UIPage {
             {
                 // Slots are named by their list position; the btnbook handler parses that name
                 // back as the index into mMembers.
-                GameObject item = GridMember.AddChildFromTemplate(LearnTemplate, n.ToString());
+                GameObject item = GridMember.AddChildFromTemplate(LearnTemplate, n.ToString(), false);
                 DungeonIcon dungeonIcon = item.transform.FindChild("head").GetComponent<DungeonIcon>();
                 if (dungeonIcon.icon != null)
                 {
@@ -161,7 +161,7 @@ public class pageFamilyAction : UIPage {
                 // Names are zero-padded to "000", "001" so that they stay in order when sorted as
                 // text; int.Parse in btnadd turns them back into the list index.
                 szName = szName.PadLeft(3, '0');
-                GameObject tempObj = GrowGrid.AddChildFromTemplate(GrowTemplate, szName);
+                GameObject tempObj = GrowGrid.AddChildFromTemplate(GrowTemplate, szName, false);
                 szColor = UIManager.Instance.mColorDict[++nColorIndex];
                 tempObj.transform.FindChild("btnname").GetComponent<UILabel>().text = szColor + waterInfo.mName + "[-]";
 

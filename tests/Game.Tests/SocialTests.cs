@@ -30,6 +30,23 @@ namespace Game.Tests
             return Encoding.UTF8.GetString(chat.Data, 4, BitConverter.ToInt16(chat.Data, 2));
         }
 
+        /// <summary>Integer item n of a text request whose items are all integers.</summary>
+        static int Item(ReceivedRequest request, int n)
+        {
+            return BitConverter.ToInt32(request.Data, 8 + BitConverter.ToInt32(request.Data, 4) + n * 5 + 1);
+        }
+
+        /// <summary>In MobTongApplyUI: founds the guild Dragons for gold, which opens MobTongUI.</summary>
+        static void CreateGuild(GameRun run)
+        {
+            run.Until(TongApply + "Prompt/createBtn");
+            run.Do("click " + TongApply + "Prompt/createBtn");
+            run.Do("type " + TongApply + "Create/name Dragons");
+            run.Do("click " + TongApply + "Create/moneyCreateBtn");
+            run.Until("是否花费[ffff00]10000金币[-]创建军团");
+            run.Do(OkButton);
+        }
+
         static bool Holds(ReceivedRequest request, string text)
         {
             return Encoding.UTF8.GetString(request.Data).Contains(text);
@@ -53,7 +70,7 @@ namespace Game.Tests
                 run.Until("您尚未进入该榜单");
             }
         }
-    
+
         [Fact]
         public void FriendsListAddRemoveAndChallenge()
         {
@@ -83,7 +100,7 @@ namespace Game.Tests
                 Assert.True(Holds(run.Request("C2S_PK_Friend"), "Tiger"));
             }
         }
-    
+
         [Fact]
         public void ChatSendsOnTheChannelShowsLinesAndNameLinksAndServerNotices()
         {
@@ -114,7 +131,7 @@ namespace Game.Tests
                 run.Until("MobMessageBoxUI/Anchor/Panel/Text  label \"服务器维护\"");
             }
         }
-    
+
         [Fact]
         public void GuildListApplyCreateAndItsPages()
         {
@@ -133,11 +150,7 @@ namespace Game.Tests
                 Assert.Equal("Dragons", Text(apply, 1));
                 Assert.Equal("请收下我", Encoding.UTF8.GetString(apply.Data, 69, BitConverter.ToInt32(apply.Data, 65)));
                 run.Until("申请已提交");
-                run.Do("click " + TongApply + "Prompt/createBtn");
-                run.Do("type " + TongApply + "Create/name Dragons");
-                run.Do("click " + TongApply + "Create/moneyCreateBtn");
-                run.Until("是否花费[ffff00]10000金币[-]创建军团");
-                run.Do(OkButton);
+                CreateGuild(run);
                 ReceivedRequest create = run.Request("C2S_CreateFamily");
                 Assert.Equal("Dragons", Text(create, 1));
                 Assert.Equal(0, create.Data[65]);
@@ -164,6 +177,57 @@ namespace Game.Tests
                 run.Do(OkButton);
                 Assert.Equal(10, BitConverter.ToInt32(run.Request("C2S_DonateFamily").Data, 1));
                 run.Until("捐献成功");
+                run.Do("click " + Tong + "Titles/actionTitle");
+                run.Until("Action/Grow/001/desc  label \"[15f158]20[FF7200]钻石[-]\\n生长度+50[-]\"");
+                run.Do("click " + Tong + "Action/Grow/001/btnadd");
+                Assert.Equal(20, Item(run.Request("C2S_FamilyWater"), 0));
+                run.Until("浇灌成功");
+                run.Do("click " + Tong + "Action/Learn/1/btnbook");
+                ReceivedRequest learn = run.Request("C2S_FamilyLearn");
+                Assert.Equal(new[] { 1, 0, 0 }, new[] { Item(learn, 0), Item(learn, 1), Item(learn, 2) });
+                run.Until("Action/Learn/1/Label  label \"Hero\"");
+            }
+        }
+    
+        [Fact]
+        public void FamilyOfferingDrawsSkipsTheCountdownAndShowsItsRanking()
+        {
+            const string Offer = "UIResource/MobFamilyOffer/Anchor/Panel/";
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/0tong");
+                CreateGuild(run);
+                run.Until(Tong + "Info/Name  label \"Dragons\"");
+                run.Do("click " + Tong + "Titles/actionTitle");
+                run.Until(Tong + "Action/btnoffer");
+                run.Do("click " + Tong + "Action/btnoffer");
+                run.Request("C2S_OpenFamilyOffer");
+                string screen = run.Until("LuckNum  label \"幸运数字 [87CEEB]4， 0， 7[-]\"");
+                Assert.Contains("Remain  label \"您本周剩余抽奖次数：[DA70D6]5/5[-]\"", screen);
+                run.Do("click " + Offer + "offer");
+                run.Request("C2S_FamilyOffer");
+                run.Until("本次抽奖获得国王好感:\\n[00ff00]300(100X3)[-]");
+                run.Do(OkButton);
+                run.Until("Remain  label \"您本周剩余抽奖次数：[DA70D6]4/5[-]\"");
+                // The countdown after a draw: the button skips it for diamonds.
+                run.Until("offer/Label  label \"加速\"");
+                run.Do("click " + Offer + "offer");
+                Assert.Equal(1, Item(run.Request("C2S_FamilyAccelerateByGold"), 0));
+                run.Until("本次刷新花费[f08519]10钻石[-]");
+                run.Do(OkButton);
+                Assert.Equal(0, Item(run.Request("C2S_FamilyAccelerateByGold", 2), 0));
+                run.Until("offer/Label  label \"抽奖\"");
+                run.Do("click " + Offer + "rank_btn");
+                run.Request("C2S_OpenFamilyRankUI");
+                screen = run.Until("CurReward  label \"当前军团好感度：[F0FFFF]300[-]\\n奖励：[ffff00]1000金币 20声望[-]\"");
+                Assert.Contains("Tiger", screen);
+                // The week's settlement: joining the ranking when the draws close, then the result.
+                run.Server.Push(ReplyScript.BuildMessage("text S2C_FamilyOfferJoinSettledTime int 1 int 2"));
+                run.Request("C2S_JoinRank");
+                run.Request("C2S_OpenFamilyOffer", 2);
+                run.Server.Push(ReplyScript.BuildMessage("text S2C_FamilySettleResult string 本周军团排名第1"));
+                run.Until("MobMessageBoxUI/Anchor/Panel/Text  label \"本周军团排名第1\"");
             }
         }
     }
