@@ -16,6 +16,7 @@ namespace Game.Tests
         const string Form = "UIResource/MobFormationUI/Anchor/Panel/";
         const string Employ = "UIResource/MobEmployUI/Anchor/Panel/";
         const string Keji = "UIResource/MobKejiUI/Anchor/Panel/";
+        const string Role = "UIResource/MobRoleUI/Anchor/Panel/";
 
         [Fact]
         public void FormationShowsTheSlotsAndMovesAndSwitches()
@@ -44,7 +45,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RecruitListsTheHeroesAndAddsTheSelectedOne()
+        public void RecruitListsTheHeroesAddsTheSelectedOneAndDismissRemovesIt()
         {
             using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
@@ -63,6 +64,16 @@ namespace Game.Tests
                 run.Until("【刀客】加入了您的队伍！");
                 run.Request("C2S_GetTavernInfo", 2);
                 run.Until(Employ + "Roles/MoveObj/0/has  sprite");
+                run.Do("click " + Employ + "exit");
+                run.Do(Menu + "7Equipment");
+                run.Until(Role + "rolePanel/Equips/space1/rolename  label \"[FFFFFF]刀客[-]\"");
+                run.Do("click " + Role + "Btns/nextPage");
+                run.Do("click " + Role + "rolePanel/Equips/space1/fire/fireBtn");
+                run.Until("您确定要让[-][ffd130]刀客[-][e5f3f2]离队吗？");
+                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                Assert.Equal(101, BitConverter.ToInt32(run.Request("C2S_DismissRole").Data, 1));
+                run.Until("离队成功！");
+                Assert.DoesNotContain(Role + "rolePanel/Equips/space1", run.Do("show"));
             }
         }
 
@@ -126,7 +137,7 @@ namespace Game.Tests
         {
             string refusals = "on C2S_Practice\n  send S2C_Practice u8 2\n"
                 + "on C2S_CTrain\n  send S2C_CTrain u8 4 i32 1 i32 0 i32 0 i32 0\n"
-                + "on C2S_RecruitRole\n  send S2C_RecruitRole u8 2 i32 101\non C2S_RecruitRole\n  send S2C_RecruitRole u8 4 i32 101\n"
+                + "on C2S_RecruitRole\n  send S2C_RecruitRole u8 2 i32 101\non C2S_RecruitRole\n  send S2C_RecruitRole u8 4 i32 101\non C2S_RecruitRole\n  send S2C_RecruitRole u8 3 i32 101\n"
                 + "on C2S_SetCurFormation\n  send S2C_SetCurFormation u8 0 i32 2\n"
                 + "on C2S_UpgradeSkill\n  send S2C_UpgradeSkill u8 2 i32 1001 i32 1001\n";
             using (GameRun run = new GameRun(GameRun.ExistingRole(refusals)))
@@ -151,6 +162,9 @@ namespace Game.Tests
                 run.Until("招募失败，携带伙伴数量已达上限！");
                 run.Do("click " + Employ + "Roles/MoveObj/0/Recruit/Ok_101");
                 run.Until("声望不足，招募失败！");
+                run.Do("click " + Employ + "Roles/MoveObj/0/Recruit/Ok_101");
+                run.Until("金币不足，首次充值100钻石即可马上升级到VIP1");
+                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
                 Assert.Single(run.Server.Requests, r => r.Key == "C2S_GetTavernInfo");
                 run.Do("click " + Employ + "exit");
 
