@@ -163,6 +163,17 @@ namespace Game.Tests
                 run.Until("你获得了[15f158]白羊之星");
                 string screen = run.Until("Npc  label \"[15f158]金牛座");
                 Assert.Contains("Spaces/Pages/space0/space0/name  label \"[15f158]白羊之星[-]\"", screen);
+
+                // At VIP 4 gold summons 狮子座 at once.
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_NotifyModified i16 22 i32 4 i32 4"));
+                run.Do("click " + Summon + "npcBtn");
+                run.Until(Summon + "Ib/ibBtn");
+                run.Do("click " + Summon + "Ib/ibBtn");
+                run.Until("您是否确定使用200点钻石召唤 狮子座?");
+                run.Do(OkButton);
+                Assert.Equal(11, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
+                run.Until("召唤成功");
+                run.Until("Npc  label \"[ff7200]狮子座");
                 run.Do("click " + Summon + "closeBtn");
                 Assert.Equal(new byte[] { 255, 255, 255, 255, 0 }, run.Request("C2S_PickupDestiny").Data[1..]);
                 run.Until("MobDestinyBagUI/Anchor/Panel/getBtn");
