@@ -19,7 +19,7 @@ namespace Game.Tests
         const string Friends = "UIResource/MobFriendUI/Anchor/Panel/";
         /// <summary>The main screen's manor button, in the social group.</summary>
         const string ManorButton = "click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/4zhuangyuan";
-        /// <summary>The push that the start of a trade sends: it opens MobBuddhistUI.</summary>
+        /// <summary>The reply to a trade's start, pushed: it opens MobBuddhistUI at any level.</summary>
         const string Started = "text S2C_StartBuddhistSutra string Start int 1";
 
         /// <summary>The items of a text request (ints and strings), after its name.</summary>
@@ -55,6 +55,15 @@ namespace Game.Tests
             return "on C2S_Login\n  send S2C_Login u8 1 u8 1\n" + account + "\n" + script;
         }
 
+        /// <summary>The daily hub's trade entry (level 42 and up): the hub, its seventh entry, enter.</summary>
+        static void OpenTrade(GameRun run)
+        {
+            run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Normal");
+            run.Until("UIResource/MobDailyUI/Anchor/Panel/Sel6/Obj6");
+            run.Do("click UIResource/MobDailyUI/Anchor/Panel/Sel6/Obj6");
+            run.Do("click UIResource/MobDailyUI/Anchor/Panel/enterBtn");
+        }
+
         static void Push(GameRun run, string message)
         {
             run.Server.Push(ReplyScript.BuildMessage(message));
@@ -63,10 +72,10 @@ namespace Game.Tests
         [Fact]
         public void CaravanInterceptsClearsTheCooldownInvitesAnEscortRefreshesTheEnvoyAndStartsATrade()
         {
-            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            using (GameRun run = new GameRun(Level45()))
             {
                 run.ToMainScreen();
-                Push(run, Started);
+                OpenTrade(run);
                 run.Until("Infos/Qujing  label \"今天还可以贸易[ffd130]2[-]次\"");
                 Assert.Equal(new object[] { "Info" }, Items(run.Request("C2S_GetBuddhistSutraInfo")));
 
@@ -239,6 +248,9 @@ on C2S_ManorTrade
             using (GameRun run = new GameRun(GameRun.ExistingRole(Refusals)))
             {
                 run.ToMainScreen();
+                OpenTrade(run);
+                run.Until("等级不足42级");
+                run.Do("click UIResource/MobDailyUI/Anchor/Panel/closeBtn");
                 Push(run, Started);
                 string screen = run.Until("Infos/Husong  label \"今天的护送次数已用尽\"");
                 Assert.Contains("Infos/Qujing  label \"今天还可以贸易[ffd130]0[-]次\"", screen);
