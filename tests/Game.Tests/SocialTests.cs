@@ -119,6 +119,10 @@ namespace Game.Tests
                 // The sender's name is a link: its card, then a private line to it.
                 run.Do("click " + Chat + "Chat/nguilink(Clone)");
                 run.Until("PlayerInfo/Info  label \"[ffd130]Tiger[-]\\n[ffd130]45[-][e5f3f2]级[-][ff7f32]<VIP5>\"");
+                run.Do("click " + Chat + "PlayerInfo/addTongBtn");
+                Assert.Equal("Tiger", Text(run.Request("C2S_InviteJoinFamily"), 1));
+                run.Do("click " + Chat + "Chat/nguilink(Clone)");
+                run.Until(Chat + "PlayerInfo/chatBtn");
                 run.Do("click " + Chat + "PlayerInfo/chatBtn");
                 run.Until(Chat + "Channel  label \"Tiger\"");
                 run.Do("type " + Chat + "textbg 嗨");
@@ -157,6 +161,7 @@ namespace Game.Tests
                 // The guild's pages: its info, members, applications and construction.
                 screen = run.Until(Tong + "Info/Announce  label \"团结就是力量\"");
                 Assert.Contains("Info/Events/Text  label \"[ffff00]Tiger[-]加入了军团\\n\"", screen);
+                Assert.Contains("Info/alterannounce", screen);
                 run.Do("click " + Tong + "Titles/memberTitle");
                 screen = run.Until("Grid/1/operate/operateUI/kick");
                 Assert.DoesNotContain("Grid/0/operate/operateUI", screen);
@@ -186,6 +191,19 @@ namespace Game.Tests
                 ReceivedRequest learn = run.Request("C2S_FamilyLearn");
                 Assert.Equal(new[] { 1, 0, 0 }, new[] { Item(learn, 0), Item(learn, 1), Item(learn, 2) });
                 run.Until("Action/Learn/1/Label  label \"Hero\"");
+                run.Do("click " + Tong + "Titles/fightTitle");
+                run.Until("Fight/BossName  label \"[aa5500]山贼\"");
+                run.Do("click " + Tong + "Fight/jxTop");
+                run.Until("Top/Content  label \"第1名  Tiger  祭血3次\\n第2名  Hero  祭血1次\\n\"");
+                // Guild notices: an invitation asks, a new member shows in the chat.
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_FamilyNotice u8 6 str64 Tiger str64 Eagles"));
+                run.Until("[ffcf00]Tiger[-]邀请你加入[ffcf00]Eagles[-]");
+                run.Do(OkButton);
+                ReceivedRequest reply = run.Request("C2S_ReplyInviteJoinFamily");
+                Assert.Equal(1, reply.Data[1]);
+                Assert.Equal("Eagles", Text(reply, 66));
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_FamilyNotice u8 1 str64 Wolf str64 Dragons"));
+                run.Until("Wolf加入军团");
             }
         }
     
@@ -228,6 +246,66 @@ namespace Game.Tests
                 run.Request("C2S_OpenFamilyOffer", 2);
                 run.Server.Push(ReplyScript.BuildMessage("text S2C_FamilySettleResult string 本周军团排名第1"));
                 run.Until("MobMessageBoxUI/Anchor/Panel/Text  label \"本周军团排名第1\"");
+            }
+        }
+    
+        [Fact]
+        public void EmptyNamesRefusalsAndPermissionsShowTheirMessagesAndSendNothing()
+        {
+            // The guild as a plain member (post 1); a refused follow; a refused founding (too little gold).
+            string script = GameRun.ExampleScript;
+            int start = script.IndexOf("  send S2C_GetFamilyInfo", StringComparison.Ordinal);
+            string info = script.Substring(start, script.IndexOf('\n', start) - start).Replace(" u8 4 bytes ", " u8 1 bytes ");
+            string before = "on C2S_GetFamilyInfo\n" + info + "\non C2S_AddFriend\n  send S2C_AddFriend u8 4 str64 Nobody\n"
+                + "on C2S_CreateFamily\n  send S2C_CreateFamily u8 9\n";
+            using (GameRun run = new GameRun(GameRun.ExistingRole(before)))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/1friend");
+                run.Until(Friends + "Sel/Name  label \"Tiger\"");
+                run.Do("click " + Friends + "Add/addBtn");
+                run.Do("type " + Friends + "Add/textbg Nobody");
+                run.Do("click " + Friends + "Add/addBtn");
+                run.Until("未找到你要关注的玩家！");
+                Assert.Single(run.Server.Requests, r => r.Key == "C2S_AddFriend");
+                run.Do("click " + Friends + "closeBtn");
+
+                // Chat: an empty line, and a whisper with no one chosen, are not sent.
+                run.Do("click UIResource/MobMainUI/Bottom/Panel/ChatObj/chatBtn");
+                run.Until(Chat + "enterBtn");
+                run.Do("click " + Chat + "enterBtn");
+                run.Do("click " + Chat + "Tabs/friendchannel");
+                run.Until(Chat + "Channel  label \"[e5f3f2]选择密聊玩家\"");
+                run.Do("type " + Chat + "textbg 嗨");
+                run.Do("click " + Chat + "enterBtn");
+                run.Do("wait 0.5");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_Chat");
+                run.Do("click " + Chat + "closeBtn");
+
+                // The guild: the name check, the refused founding, then as a plain member.
+                run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/0tong");
+                run.Until(TongApply + "Prompt/createBtn");
+                run.Do("click " + TongApply + "Prompt/createBtn");
+                run.Do("click " + TongApply + "Create/moneyCreateBtn");
+                run.Until("要求军团名长度为[ffff00]1-8个汉字或1-24个字符[-]");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_CreateFamily");
+                run.Do("click " + TongApply + "Create/createcancelBtn");
+                CreateGuild(run);
+                run.Until("[ff0000]金币不足[-]");
+                run.Do("click " + TongApply + "Create/createcancelBtn");
+                CreateGuild(run);
+                string screen = run.Until(Tong + "Info/Name  label \"Dragons\"");
+                Assert.DoesNotContain("Info/alterannounce", screen);
+                run.Do("click " + Tong + "Info/btnLeaveTong");
+                run.Until("您确定要离开军团吗");
+                run.Do(OkButton);
+                run.Request("C2S_QuitFamily");
+                run.Until("[ff0000]团长不能退出[-]");
+                run.Do("click " + Tong + "Titles/fightTitle");
+                run.Until("Fight/BossName");
+                run.Do("click " + Tong + "Fight/jxbtn");
+                run.Until("对不起，此操作需要35级。");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_FamilyFight" && Holds(r, "getJx"));
             }
         }
     }
