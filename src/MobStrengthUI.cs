@@ -127,7 +127,7 @@ public class MobStrengthUI : UiBase
         // Builds one grid page per role from the template, named "<index>equipgrid".
         for (nCount = 0; nCount < GameClient.Instance.MyPlayer.mRoles.Count; ++nCount)
         {
-            GameObject go = mGridAllEquipments.AddChildFromTemplate(mGridEquipmentTemplate.gameObject, nCount + "equipgrid");			
+            GameObject go = mGridAllEquipments.AddChildFromTemplate(mGridEquipmentTemplate.gameObject, nCount + "equipgrid", false);			
             go.SetActiveRecursively(true);
             tempGrid = go.GetComponent<UIGrid>();
 

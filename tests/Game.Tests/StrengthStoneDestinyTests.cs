@@ -41,6 +41,7 @@ namespace Game.Tests
                 Assert.Equal(new byte[] { 0x89, 0x13, 0, 0, 0, 0 }, strengthen.Data[1..]);
                 screen = run.Until("青铜剑\\n普通2星[-]");
                 Assert.Contains("RoleMoney  label \"[daeaee]金币：800[-]\"", screen);
+                Assert.DoesNotContain("普通1星", screen);
                 run.Until("StrengthLabel  label \"[ff0000]00:0");
 
                 // No strengthen left: the button offers to clear the cooldown with gold.
