@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WorldMapShowsTheOpenAreasAndTravelLoadsTheChosenCity()
+        public void WorldMapTravelsToTheChosenCityAndTheTrackerLinkWalksBack()
         {
             using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
@@ -70,6 +70,14 @@ namespace Game.Tests
                 screen = run.Until(GameRun.MainName);
                 Assert.DoesNotContain("MobWorldMap", screen);
                 Assert.DoesNotContain(Npc, screen);
+
+                // The tracker's link to the NPC of map 1: the world map walks back there, then the hero to the NPC.
+                Push(run, LevelUp);
+                run.Until("TaskLabel  label \"回复王老汉\"");
+                run.Do("click " + Main + "TopRight/Panel/TaskTrace/TaskBtn/Task");
+                Assert.Equal(1, Int(run.Request("C2S_EnterMap", 2), 1));
+                Assert.Equal(1001, Int(run.Request("C2S_GetMenu"), 1));
+                run.Until(Menu + "Talk");
             }
         }
 
@@ -91,6 +99,16 @@ namespace Game.Tests
                 screen = run.Until("\\n村外的狼妖已经被赶走了。\"");
                 Assert.Contains(Menu + "task1  label \"[e6bc00]告辞[-]\"", screen);
                 Assert.DoesNotContain(Menu + "task2", screen);
+
+                // A task mark over the NPC takes the touch too; the second item opens the shop.
+                Push(run, "send S2C_NotifyTaskCanAccept i32 201 i32 1001 str64 \"除狼妖\" u8 2");
+                run.Until("NpcMarkRoot/NpcMark_0_1001_201");
+                run.Do("click " + Menu + "closeBtn");
+                run.Do("click NpcMarkRoot/NpcMark_0_1001_201");
+                run.Until(Menu + "task2");
+                run.Do("click " + Menu + "task2");
+                Assert.Equal(1, BitConverter.ToInt16(run.Request("C2S_ClickMenu", 2).Data, 1));
+                run.Until("UIResource/MobShopUI/");
             }
         }
     
@@ -147,6 +165,10 @@ namespace Game.Tests
                 screen = run.Until("CurRing  label \"正在进行");
                 Assert.Contains("Grid/0/acquiretxt  label \"放弃\"", screen);
                 Assert.Contains("Limit  label \"今日可接取：[ffff00]4[-]个任务", screen);
+                run.Do("click " + Nine + "Grid/0/towardbtn");
+                Assert.Equal(1001, Int(run.Request("C2S_GetMenu"), 1));
+                run.Until(Menu + "Talk");
+                run.Do("click " + Menu + "closeBtn");
 
                 run.Do("click " + Nine + "Region/promptbtn");
                 run.Until("提升星级花费[f08519]20钻石[-]");
