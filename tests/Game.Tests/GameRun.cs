@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using GameServer;
@@ -121,6 +122,12 @@ namespace Game.Tests
             Do("type UIResource/LocalLoginUI/Anchor/Panel/Login/NameInput " + name);
             Do("type UIResource/LocalLoginUI/Anchor/Panel/Login/PassWordInput " + password);
             Do("click UIResource/LocalLoginUI/Anchor/Panel/Login/btnLogin");
+        }
+
+        /// <summary>The game's assembly as this run loaded it (for a test's own call into the game).</summary>
+        public Assembly Game
+        {
+            get { return AssemblyLoadContext.GetLoadContext(mPlayer.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Game"); }
         }
 
         /// <summary>Logs in with the role already created (ExistingRole) and waits for the main screen.</summary>

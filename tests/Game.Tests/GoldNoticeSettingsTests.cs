@@ -131,5 +131,53 @@ namespace Game.Tests
                 run.Request("C2S_Login", 2);
             }
         }
+
+        [Fact]
+        public void RechargeShowsTheVipBoardsAndTheUnpaidStoresRefusal()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Do(Main + "chongzhi");
+                string screen = run.Until("Vips/Grid/12/infoLabel  label \"[FFFF00]VIP12礼包[-]\\n1200钻石\"");
+                Assert.Contains("MobActionUI/Anchor/Panel/VipNow  label \"您当前的级别是VIP0\"", screen);
+                Assert.Contains("Grid/1/Rules/ruledesc  label \"[FFFF00]VIP1特权[-]\\nVIP1：每日购买体力次数3", screen);
+                run.Do("click UIResource/MobActionUI/Anchor/Panel/chongzhi");
+                run.Until("您好，充值功能暂时未开放。您可以查看VIP等级特权。");
+                Assert.DoesNotContain("Grid/0iap", run.Do("show"));
+
+                // A game notice naming MobTempVip opens that window at once.
+                Push(run, "send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"临时VIP|查看|||MobTempVip\"");
+                run.Until("UIResource/MobTempVip/Anchor/Panel/okBtn");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_IAPGetOrderSerial");
+            }
+        }
+
+        [Fact]
+        public void RechargeWithATestStoreBuysTheProductAndSendsItsReceipt()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.Until("LoginUI/Anchor/Panel/NewGame/NewGameBtn");
+                object client = run.Game.GetType("ObneTra.GameClient").GetProperty("Instance").GetValue(null);
+                object store = client.GetType().GetField("ntModule").GetValue(client);
+                store.GetType().GetMethod("EnableTestPayments").Invoke(store, null);
+                run.ToMainScreen();
+                run.Do(Main + "chongzhi");
+                run.Until("UIResource/MobActionUI/Anchor/Panel/chongzhi");
+                run.Do("click UIResource/MobActionUI/Anchor/Panel/chongzhi");
+                const string Row = "UIResource/MobIapUI/Anchor/Panel/List/Grid/0iap/";
+                run.Until(Row + "realmoneylabel  label \"6\"");
+                run.Do("click " + Row + "Btns/buyBtn");
+                run.Until("您确定花费6购买“diamond60”吗？");
+                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                byte[] order = run.Request("C2S_IAPGetOrderSerial").Data;
+                Assert.Equal("diamond60", System.Text.Encoding.ASCII.GetString(order, 6, order.Length - 6));
+                byte[] purchase = run.Request("C2S_IAPPurchaseProduct").Data;
+                Assert.EndsWith("ORD001TEST:diamond60:ORD001", System.Text.Encoding.ASCII.GetString(purchase));
+                run.Until("充值成功！");
+                run.Until("TopLeft/Panel/Gold  label \"160\"");
+            }
+        }
     }
 }
