@@ -177,7 +177,7 @@ namespace Game.Tests
                 Assert.Equal(-1, BitConverter.ToInt32(sale, 2));
                 Assert.Equal(150, BitConverter.ToInt32(sale, 6));
                 Assert.Equal(new byte[] { 0, 0 }, new[] { sale[18], sale[19] });
-                run.Until("出售秘银成功，获得750金币");
+                run.Until("出售秘银成功，获得300金币");
 
                 run.Do("click " + Garden + "Trade/tradeCloseBtn");
                 run.Do("click " + Garden + "closeBtn");
@@ -320,7 +320,7 @@ on C2S_ManorTrade
                 Assert.Equal(0, again[1]);
                 Assert.Equal(1002, BitConverter.ToInt32(again, 2));
                 Assert.Equal(0, again[19]);
-                run.Until("出售秘银成功，获得750金币");
+                run.Until("出售秘银成功，获得300金币");
 
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/1friend");
                 run.Until("Sel/Name  label \"Tiger\"");
