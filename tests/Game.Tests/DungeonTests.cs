@@ -54,8 +54,9 @@ namespace Game.Tests
                 run.Do("click " + Story + "btnnext");
                 run.Request("C2S_DoDungeonAction");
 
-                // The enemy's fight is automatic: the hero walks up to it and asks for the fight.
+                // A tap on the enemy walks the hero up to it, and there the fight is asked for.
                 run.Until("RoleRoot/E_DungeonNpc1/E_DungeonNpc_name_1");
+                run.Do("click RoleRoot/E_DungeonNpc1");
                 run.Request("C2S_DoDungeonAction", 2);
                 run.Until("MobChangeBan2/Panel/Ban1");
             }
