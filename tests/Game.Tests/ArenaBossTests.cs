@@ -20,15 +20,10 @@ namespace Game.Tests
         const string DailyButton = "click UIResource/MobMainUI/TopRight/Panel/RightUp/DailyAct/dailyActBtn";
         const string JoinHeroes = "UIResource/MobDailyActionUI/Anchor/Panel/Actions/Grid/4/Btns/actionBtn";
 
-        static void Push(GameRun run, string message)
-        {
-            run.Server.Push(GameServer.ReplyScript.BuildMessage(message));
-        }
-
         /// <summary>The server raises the level (the sky temple opens from 45).</summary>
         static void Level(GameRun run, int level)
         {
-            Push(run, "send S2C_NotifyModified i16 9 i32 " + (level - 1) + " i32 " + level);
+            run.Push("send S2C_NotifyModified i16 9 i32 " + (level - 1) + " i32 " + level);
             run.Until("MobMainUI/TopLeft/Panel/Level  label \"" + level + "\"");
         }
 
@@ -129,7 +124,7 @@ namespace Game.Tests
             {
                 run.ToMainScreen();
                 Level(run, 20);
-                Push(run, "text S2C_ActivityIdentifyID int 1");
+                run.Push("text S2C_ActivityIdentifyID int 1");
                 run.Until("DailyAct/dailyActBtn  sprite Mob_DefendBossBtn");
                 run.Do(DailyButton);
                 Assert.EndsWith("Join", Encoding.UTF8.GetString(run.Request("C2S_BossFightTime").Data));
@@ -173,7 +168,7 @@ namespace Game.Tests
                 Assert.Equal(1001, LastInt(run.Request("C2S_SetupFightSoul")));
                 run.Until(Heroes + "CurSoul  label \"[e5f3f2]当前战魂  [15f158]狂战魂[-]  普攻[ffd130]+10%[-]剩余 [ffd130]3回合[-]");
 
-                Push(run, "text S2C_HeroesFightOver string Over int 500 int 20");
+                run.Push("text S2C_HeroesFightOver string Over int 500 int 20");
                 screen = run.Until(Box + "\"[e5f3f2]王者之战结束，你获得了[ffd130]500[-]金币,[ffd130]20[-]点声望\"");
                 Assert.DoesNotContain("MobHeroesFightUI", screen);
             }

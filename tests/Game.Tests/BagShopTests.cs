@@ -19,15 +19,6 @@ namespace Game.Tests
         const string Combine = "UIResource/MobCombineUI/Anchor/Panel/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
-        static int Int(ReceivedRequest request, int offset)
-        {
-            return BitConverter.ToInt32(request.Data, offset);
-        }
-
-        static void Push(GameRun run, string send)
-        {
-            run.Server.Push(ReplyScript.BuildMessage(send));
-        }
 
         /// <summary>From the main screen to the role window with the scripted bag drawn.</summary>
         static void OpenBag(GameRun run)
@@ -45,7 +36,7 @@ namespace Game.Tests
             run.Do("click " + Tip + "5sell/5sellbtn");
             run.Until("您确定要出售此物品？");
             run.Do(OkButton);
-            Assert.Equal(104, Int(run.Request("C2S_SellItem"), 1));
+            Assert.Equal(104, GameRun.Int(run.Request("C2S_SellItem"), 1));
         }
 
         [Fact]
@@ -59,16 +50,16 @@ namespace Game.Tests
                 run.Until("青铜剑");
                 run.Do("click " + Tip + "0equip/0equipbtn");
                 ReceivedRequest equip = run.Request("C2S_EquipItem");
-                Assert.Equal(101, Int(equip, 1));
-                Assert.Equal(1, Int(equip, 5));
+                Assert.Equal(101, GameRun.Int(equip, 1));
+                Assert.Equal(1, GameRun.Int(equip, 5));
                 run.Until("装备成功！");
                 run.Request("C2S_GetRoleDetailInfo");
 
                 run.Do("click " + Slot + "4/pic");
-                Assert.Equal(1, Int(run.Request("C2S_GetGiftInfo"), 1));
+                Assert.Equal(1, GameRun.Int(run.Request("C2S_GetGiftInfo"), 1));
                 run.Until("内含金币和精铁。");
                 run.Do("click " + Tip + "8use/8usebtn");
-                Assert.Equal(105, Int(run.Request("C2S_UseItem"), 1));
+                Assert.Equal(105, GameRun.Int(run.Request("C2S_UseItem"), 1));
 
                 Sell(run, Slot + "3/pic");
                 run.Until("出售成功！");
@@ -76,21 +67,21 @@ namespace Game.Tests
                 run.Do("click " + Role + "Btns/sortBtn");
                 Assert.Equal(0, run.Request("C2S_SortBag").Data[1]);
 
-                Push(run, "send S2C_NotifyModified i16 9 i32 9 i32 10");
+                run.Push("send S2C_NotifyModified i16 9 i32 9 i32 10");
                 run.Until("TopLeft/Panel/Level  label \"10\"");
                 run.Do("click " + Equip + "2/pic");
                 run.Do("click " + Tip + "1unequip/1unequipbtn");
                 ReceivedRequest unequip = run.Request("C2S_UnequipItem");
-                Assert.Equal(1, Int(unequip, 1));
+                Assert.Equal(1, GameRun.Int(unequip, 1));
                 Assert.Equal(0, unequip.Data[5]);
 
                 run.Do("click " + Role + "rolePanel/Equips/space0/attrBtn");
                 run.Until("Grid/0/job  label \"职业:巫师\"");
 
-                Push(run, "send S2C_NotifyAddItem i32 13 i32 1 i32 105 i32 1 i32 4");
+                run.Push("send S2C_NotifyAddItem i32 13 i32 1 i32 105 i32 1 i32 4");
                 run.Until("Text  label \"获得新手礼包\"");
                 run.Do("click UIResource/MobNoticeUI/Anchor/Panel/btnicon");
-                Assert.Equal(105, Int(run.Request("C2S_UseItem", 2), 1));
+                Assert.Equal(105, GameRun.Int(run.Request("C2S_UseItem", 2), 1));
             }
         }
 
@@ -100,7 +91,7 @@ namespace Game.Tests
             using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
                 OpenBag(run);
-                Push(run, "send S2C_NotifyModified i16 9 i32 9 i32 10");
+                run.Push("send S2C_NotifyModified i16 9 i32 9 i32 10");
                 run.Until("TopLeft/Panel/Level  label \"10\"");
                 run.Do("click " + Role + "Btns/shopBtn");
                 Assert.Equal(1, BitConverter.ToInt16(run.Request("C2S_OpenShop").Data, 1));
@@ -108,7 +99,7 @@ namespace Game.Tests
                 Assert.Contains(Shop + "Goods/Grid/2goods/price  label \"[ff7f32]钻石:[-][ffd130]10\"", run.Do("show"));
                 run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
                 ReceivedRequest buy = run.Request("C2S_BuyItem");
-                Assert.Equal(1, Int(buy, 1));
+                Assert.Equal(1, GameRun.Int(buy, 1));
                 Assert.Equal(0, BitConverter.ToInt16(buy.Data, 5));
                 run.Until("MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]200[-]\"");
 
@@ -121,7 +112,7 @@ namespace Game.Tests
                 run.Until("MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]175[-]\"");
 
                 run.Do("click " + Shop + "close");
-                Push(run, "send S2C_TaskNotify i32 0 u8 0 s16 \"{OpenShop:1}去商店买把剑{}\"");
+                run.Push("send S2C_TaskNotify i32 0 u8 0 s16 \"{OpenShop:1}去商店买把剑{}\"");
                 run.Until("TaskLabel  label \"去商店买把剑\"");
                 run.Do("click UIResource/MobMainUI/TopRight/Panel/TaskTrace/TaskBtn/Task");
                 Assert.Equal(1, BitConverter.ToInt16(run.Request("C2S_OpenShop", 2).Data, 1));
@@ -135,7 +126,7 @@ namespace Game.Tests
             using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
                 run.ToMainScreen();
-                Push(run, "send S2C_NotifyModified i16 9 i32 29 i32 30");
+                run.Push("send S2C_NotifyModified i16 9 i32 29 i32 30");
                 run.Until("TopLeft/Panel/Level  label \"30\"");
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Normal");
                 run.Until("UIResource/MobDailyUI/Anchor/Panel/Sel4/Obj4");
@@ -151,8 +142,8 @@ namespace Game.Tests
                 run.Until("确定花费:[f08519]50钻石[-]购买");
                 run.Do(OkButton);
                 ReceivedRequest buy = run.Request("C2S_MagicShopBuyItem");
-                Assert.Equal(1, Int(buy, buy.Data.Length - 9));
-                Assert.Equal(501, Int(buy, buy.Data.Length - 4));
+                Assert.Equal(1, GameRun.Int(buy, buy.Data.Length - 9));
+                Assert.Equal(501, GameRun.Int(buy, buy.Data.Length - 4));
                 run.Until(Magic + "Goods/0/info  label \"[16d8e1]寻宝卡");
 
                 run.Do("click " + Magic + "Free/receive");
@@ -175,15 +166,15 @@ namespace Game.Tests
                 run.Do("click " + Slot + "2/pic");
                 run.Do("click " + Tip + "3combine/3combinebtn");
                 ReceivedRequest info = run.Request("C2S_GetCombineItemInfo");
-                Assert.Equal(-1, Int(info, 1));
-                Assert.Equal(103, Int(info, 5));
+                Assert.Equal(-1, GameRun.Int(info, 1));
+                Assert.Equal(103, GameRun.Int(info, 5));
                 string screen = run.Until(Combine + "Materials/item0/text  label \"[FFFFFF]精铁[-]\\n[ffcf00]5/[-][ffcff0]5[-]\"");
                 Assert.Contains(Combine + "Equip/item/itemname  label \"[15f158]青铜剑[-]\\n[ffcf00]1/1[-]\"", screen);
                 Assert.Contains(Combine + "Target/text  label \"[16d8e1]玄铁剑", screen);
                 run.Do("click " + Combine + "comBtn");
                 ReceivedRequest combine = run.Request("C2S_CombineItem");
-                Assert.Equal(5001, Int(combine, 1));
-                Assert.Equal(103, Int(combine, 5));
+                Assert.Equal(5001, GameRun.Int(combine, 1));
+                Assert.Equal(103, GameRun.Int(combine, 5));
                 Assert.Equal(1, combine.Data[9]);
                 run.Until("恭喜您成功合成了玄铁剑！");
             }
@@ -216,7 +207,7 @@ namespace Game.Tests
                 run.Do("click " + Role + "Btns/shopBtn");
                 run.Until("等级不足7级，商店还未开启");
                 Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_UnequipItem" || r.Key == "C2S_OpenShop");
-                Push(run, "send S2C_NotifyModified i16 9 i32 9 i32 10");
+                run.Push("send S2C_NotifyModified i16 9 i32 9 i32 10");
                 run.Until("TopLeft/Panel/Level  label \"10\"");
                 run.Do("click " + Equip + "2/pic");
                 run.Do("click " + Tip + "1unequip/1unequipbtn");
@@ -232,7 +223,7 @@ namespace Game.Tests
                 Assert.Equal(2, run.Request("C2S_CombineItem", 2).Data[9]);
                 run.Until("恭喜您成功合成了玄铁剑！");
 
-                Push(run, "send S2C_OpenShop i32 1 u8 3 i32 0 i32 2 i32 800 u8 1 i32 -1 i32 -1 i32 1 i32 12 i32 1 i32 20 u8 1 i32 -1 i32 -1 i32 5 i32 15 i32 1 i32 10 u8 2 i32 -1 i32 -1 i32 1");
+                run.Push("send S2C_OpenShop i32 1 u8 3 i32 0 i32 2 i32 800 u8 1 i32 -1 i32 -1 i32 1 i32 12 i32 1 i32 20 u8 1 i32 -1 i32 -1 i32 5 i32 15 i32 1 i32 10 u8 2 i32 -1 i32 -1 i32 1");
                 run.Until(Shop + "Goods/Grid/2goods/Buy/btnbuy");
                 run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
                 run.Until("金币不足，首次充值100钻石即可马上升级到VIP1");

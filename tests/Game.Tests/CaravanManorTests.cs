@@ -64,11 +64,6 @@ namespace Game.Tests
             run.Do("click UIResource/MobDailyUI/Anchor/Panel/enterBtn");
         }
 
-        static void Push(GameRun run, string message)
-        {
-            run.Server.Push(ReplyScript.BuildMessage(message));
-        }
-
         [Fact]
         public void CaravanInterceptsClearsTheCooldownInvitesAnEscortRefreshesTheEnvoyAndStartsATrade()
         {
@@ -119,7 +114,7 @@ namespace Game.Tests
                 Assert.Contains("Road/picElement_1  sprite Mob_Husong1", screen);
                 Assert.DoesNotContain("UIResource/MobGoToWestUI", screen);
 
-                Push(run, "text S2C_ApplyToEscort string Invite string Tiger");
+                run.Push("text S2C_ApplyToEscort string Invite string Tiger");
                 run.Until("Tiger邀请你护送贸易，是否接受邀请？");
                 run.Do(Ok);
                 Assert.Equal(new object[] { "Agree", "Tiger", 1 }, Items(run.Request("C2S_AgreeToEscort")));
@@ -251,7 +246,7 @@ on C2S_ManorTrade
                 OpenTrade(run);
                 run.Until("等级不足42级");
                 run.Do("click UIResource/MobDailyUI/Anchor/Panel/closeBtn");
-                Push(run, Started);
+                run.Push(Started);
                 string screen = run.Until("Infos/Husong  label \"今天的护送次数已用尽\"");
                 Assert.Contains("Infos/Qujing  label \"今天还可以贸易[ffd130]0[-]次\"", screen);
                 Assert.DoesNotContain("Infos/qujingBtn", screen);
@@ -261,7 +256,7 @@ on C2S_ManorTrade
                 run.Until("Grid/0/nameLabel");
                 run.Do("click " + Trade + "Rob/Pages/Grid/0/Rob/robBtn");
                 run.Until("今日的拦截次数已用尽");
-                Push(run, "text S2C_GetBuddhistSutraInfo string Info int 1 int 2 int 4 int 300 int 0 int 10 int 20 int 1 string Tang int 300 int 2");
+                run.Push("text S2C_GetBuddhistSutraInfo string Info int 1 int 2 int 4 int 300 int 0 int 10 int 20 int 1 string Tang int 300 int 2");
                 run.Until("Infos/LanjieGold  label \"[ff7200]10钻石\"");
                 run.Do("click " + Trade + "Rob/Pages/Grid/0/Rob/robBtn");
                 run.Until("拦截冷却中");
@@ -270,7 +265,7 @@ on C2S_ManorTrade
                 run.Until("清除拦截冷却时间？");
                 run.Do(Ok);
                 run.Until("钻石不足");
-                Push(run, "text S2C_GetBuddhistSutraInfo string Info int 1 int 2 int 4 int 0 int 0 int 10 int 20 int 1 string Tang int 300 int 2");
+                run.Push("text S2C_GetBuddhistSutraInfo string Info int 1 int 2 int 4 int 0 int 0 int 10 int 20 int 1 string Tang int 300 int 2");
                 run.Until("Infos/qujingBtn");
                 run.Do("click " + Trade + "Rob/Pages/Grid/0/Rob/robBtn");
                 run.Until("目标已被抢光了");
@@ -292,7 +287,7 @@ on C2S_ManorTrade
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Social");
                 run.Do(ManorButton);
                 run.Until("农庄尚未开放");
-                Push(run, "send S2C_NotifyModified i16 9 i32 44 i32 45");
+                run.Push("send S2C_NotifyModified i16 9 i32 44 i32 45");
                 run.Until("TopLeft/Panel/Level  label \"45\"");
                 run.Do(ManorButton);
                 run.Do(ManorButton);

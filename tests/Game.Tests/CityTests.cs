@@ -18,15 +18,6 @@ namespace Game.Tests
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
         const string LevelUp = "send S2C_NotifyModified i16 9 i32 1 i32 2";
 
-        static int Int(ReceivedRequest request, int offset)
-        {
-            return BitConverter.ToInt32(request.Data, offset);
-        }
-
-        static void Push(GameRun run, string send)
-        {
-            run.Server.Push(ReplyScript.BuildMessage(send));
-        }
 
         [Fact]
         public void MainScreenFollowsTheNotifiesAndItsMenuAndHeadOpen()
@@ -37,10 +28,10 @@ namespace Game.Tests
                 run.Do("click " + Main + "Left/Panel/Menu/Role");
                 Assert.Contains("Menu/Role/Sel\n", run.Do("show"));
 
-                Push(run, "send S2C_NotifyModified i16 1 i32 500 i32 1500");
-                Push(run, "send S2C_NotifyModified i16 2 i32 -20 i32 80");
-                Push(run, "send S2C_NotifyModified i16 4 i32 -10 i32 90");
-                Push(run, LevelUp);
+                run.Push("send S2C_NotifyModified i16 1 i32 500 i32 1500");
+                run.Push("send S2C_NotifyModified i16 2 i32 -20 i32 80");
+                run.Push("send S2C_NotifyModified i16 4 i32 -10 i32 90");
+                run.Push(LevelUp);
                 string screen = run.Until("TopLeft/Panel/Level  label \"2\"");
                 Assert.Contains("TopLeft/Panel/Silver  label \"1500\"", screen);
                 Assert.Contains("TopLeft/Panel/Gold  label \"80\"", screen);
@@ -61,10 +52,10 @@ namespace Game.Tests
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Team/0worldmap");
                 string screen = run.Until("map_world/btn_2/Name  label \"长安城\"");
                 Assert.Contains("map_world/btn_1/Name  label \"新手村\"", screen);
-                Assert.Equal(1, Int(run.Request("C2S_GetMapList"), 1));
+                Assert.Equal(1, GameRun.Int(run.Request("C2S_GetMapList"), 1));
 
                 run.Do("click UIResource/MobWorldMap/Anchor/Panel/map_world/btn_2");
-                Assert.Equal(2, Int(run.Request("C2S_EnterMap"), 1));
+                Assert.Equal(2, GameRun.Int(run.Request("C2S_EnterMap"), 1));
                 // The city of map 2 has no NPC: map 1's is gone once it is loaded.
                 run.Do("wait 3");
                 screen = run.Until(GameRun.MainName);
@@ -72,11 +63,11 @@ namespace Game.Tests
                 Assert.DoesNotContain(Npc, screen);
 
                 // The tracker's link to the NPC of map 1: the world map walks back there, then the hero to the NPC.
-                Push(run, LevelUp);
+                run.Push(LevelUp);
                 run.Until("TaskLabel  label \"回复王老汉\"");
                 run.Do("click " + Main + "TopRight/Panel/TaskTrace/TaskBtn/Task");
-                Assert.Equal(1, Int(run.Request("C2S_EnterMap", 2), 1));
-                Assert.Equal(1001, Int(run.Request("C2S_GetMenu"), 1));
+                Assert.Equal(1, GameRun.Int(run.Request("C2S_EnterMap", 2), 1));
+                Assert.Equal(1001, GameRun.Int(run.Request("C2S_GetMenu"), 1));
                 run.Until(Menu + "Talk");
             }
         }
@@ -92,7 +83,7 @@ namespace Game.Tests
                 string screen = run.Until(Menu + "task2  label \"[e6bc00]装备商店[-]\"");
                 Assert.Contains("Talk  label \"[814c02]王老汉[-]\\nHero，村外的妖怪越来越多了。\"", screen);
                 Assert.Contains(Menu + "task1  label \"[e6bc00]打听消息[-]\"", screen);
-                Assert.Equal(1001, Int(run.Request("C2S_GetMenu"), 1));
+                Assert.Equal(1001, GameRun.Int(run.Request("C2S_GetMenu"), 1));
 
                 run.Do("click " + Menu + "task1");
                 Assert.Equal(0, BitConverter.ToInt16(run.Request("C2S_ClickMenu").Data, 1));
@@ -101,7 +92,7 @@ namespace Game.Tests
                 Assert.DoesNotContain(Menu + "task2", screen);
 
                 // A task mark over the NPC takes the touch too; the second item opens the shop.
-                Push(run, "send S2C_NotifyTaskCanAccept i32 201 i32 1001 str64 \"除狼妖\" u8 2");
+                run.Push("send S2C_NotifyTaskCanAccept i32 201 i32 1001 str64 \"除狼妖\" u8 2");
                 run.Until("NpcMarkRoot/NpcMark_0_1001_201");
                 run.Do("click " + Menu + "closeBtn");
                 run.Do("click NpcMarkRoot/NpcMark_0_1001_201");
@@ -120,7 +111,7 @@ namespace Game.Tests
             {
                 run.ToMainScreen();
                 run.Until(Npc + "/sprite");
-                Push(run, LevelUp);
+                run.Push(LevelUp);
                 Assert.Equal(0, run.Request("C2S_GetTaskList").Data[1]);
                 Assert.Equal(1, run.Request("C2S_GetTaskList", 2).Data[1]);
                 run.Until("TaskTrace/TaskLabel  label \"回复王老汉\"");
@@ -129,21 +120,21 @@ namespace Game.Tests
                 string screen = run.Until("0-101/taskdesc  label \"任务描述：把消息带给王老汉。\"");
                 Assert.Contains("0-101/taskname  label \"[ffdd8b][主]初入江湖\"", screen);
                 Assert.Contains("0-101/taskaward  label \"[e5f3f2]任务奖励：经验 [ffd130]50[-]  金币 [ffd130]100[-]  \"", screen);
-                Assert.Equal(101, Int(run.Request("C2S_GetTaskExtraInfo"), 1));
+                Assert.Equal(101, GameRun.Int(run.Request("C2S_GetTaskExtraInfo"), 1));
 
                 // The acceptable task becomes the tracked one, and its link walks to the NPC.
                 run.Do("click " + Tasks + "Tabs/canacctaskBtn");
                 run.Until("2-201/taskname  label \"[ffdd8b][支]除狼妖\"");
                 run.Do("click " + Tasks + "List/Grid/2-201/Go/autoBtn");
                 run.Until("TaskLabel  label \"除狼妖\\n去找王老汉\"");
-                Assert.Equal(1001, Int(run.Request("C2S_GetMenu"), 1));
+                Assert.Equal(1001, GameRun.Int(run.Request("C2S_GetMenu"), 1));
                 run.Until(Menu + "Talk");
 
-                Push(run, "send S2C_NotifyTaskAccepted i32 201 str64 \"除狼妖\" u8 2 i32 1001");
+                run.Push("send S2C_NotifyTaskAccepted i32 201 str64 \"除狼妖\" u8 2 i32 1001");
                 run.Until("领取任务成功！");
-                Push(run, "send S2C_NotifyTaskCompleted i32 101");
+                run.Push("send S2C_NotifyTaskCompleted i32 101");
                 run.Until("Marks/Sign  sprite yellowwenhao");
-                Push(run, "send S2C_NotifyTaskOver i32 101");
+                run.Push("send S2C_NotifyTaskOver i32 101");
                 run.Until("Font/Text  label \"任务完成\"");
             }
         }
@@ -166,7 +157,7 @@ namespace Game.Tests
                 Assert.Contains("Grid/0/acquiretxt  label \"放弃\"", screen);
                 Assert.Contains("Limit  label \"今日可接取：[ffff00]4[-]个任务", screen);
                 run.Do("click " + Nine + "Grid/0/towardbtn");
-                Assert.Equal(1001, Int(run.Request("C2S_GetMenu"), 1));
+                Assert.Equal(1001, GameRun.Int(run.Request("C2S_GetMenu"), 1));
                 run.Until(Menu + "Talk");
                 run.Do("click " + Menu + "closeBtn");
 
@@ -185,7 +176,7 @@ namespace Game.Tests
                 run.Do("click " + Nine + "Grid/0/acquirebtn");
                 run.Request("C2S_NineAccept", 2);
                 run.Until("Grid/0/acquiretxt  label \"放弃\"");
-                Push(run, "text S2C_NineTaskProgress int 3 int 9001 int 1");
+                run.Push("text S2C_NineTaskProgress int 3 int 9001 int 1");
                 run.Until("Grid/0/acquiretxt  label \"完成\"");
                 run.Do("click " + Nine + "Grid/0/acquirebtn");
                 run.Request("C2S_NineCommit");
@@ -221,7 +212,7 @@ namespace Game.Tests
                 run.Do("click " + Main + "Left/Panel/Menu/lvl2_Team/0worldmap");
                 run.Until("map_world/btn_2");
                 run.Do("click UIResource/MobWorldMap/Anchor/Panel/map_world/btn_2");
-                Assert.Equal(2, Int(run.Request("C2S_EnterMap"), 1));
+                Assert.Equal(2, GameRun.Int(run.Request("C2S_EnterMap"), 1));
                 run.Do("wait 1");
                 Assert.Single(run.Server.Requests, r => r.Key == "C2S_EnterMap");
                 string screen = run.Until("map_world/btn_2");
@@ -229,7 +220,7 @@ namespace Game.Tests
                 run.Do("click UIResource/MobWorldMap/Anchor/Panel/exit");
 
                 // A main task above the player's level: the tracker says so and Task opens the limit window.
-                Push(run, LevelUp);
+                run.Push(LevelUp);
                 run.Until("TaskLabel  label \"拜师学艺\\n[cd1926]需要5级[-]\"");
                 run.Do("click " + Main + "TopRight/Panel/TaskTrace/TaskBtn/Task");
                 run.Until("Tip  label \"当前等级不足，无法接取任务。你可以试试：\"");

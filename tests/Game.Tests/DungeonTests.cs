@@ -18,15 +18,10 @@ namespace Game.Tests
         const string Hero = "UIResource/MobYXFBUI/Anchor/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
-        static void Push(GameRun run, string send)
-        {
-            run.Server.Push(ReplyScript.BuildMessage(send));
-        }
-
         /// <summary>The game notice that links to the board, and its button.</summary>
         static void OpenBoard(GameRun run)
         {
-            Push(run, "send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"黑风洞开放了|前往|||MobDungeonBoardUI\"");
+            run.Push("send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"黑风洞开放了|前往|||MobDungeonBoardUI\"");
             run.Until("MobNoticeUI/Anchor/Panel/btnicon/Label  label \"前往\"");
             run.Do("click UIResource/MobNoticeUI/Anchor/Panel/btnicon");
             run.Until(Board + "name  label \"[ddc800]黑风洞[-]\"");
@@ -91,7 +86,7 @@ namespace Game.Tests
             using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
                 run.ToMainScreen();
-                Push(run, "send S2C_NotifyModified i16 9 i32 17 i32 20");
+                run.Push("send S2C_NotifyModified i16 9 i32 17 i32 20");
                 OpenBoard(run);
                 run.Do("click " + Board + "Sweep/Button_1_1");
                 string screen = run.Until(Sweep + "lab_enemys  label \"怪物：\\n山贼x1\\n\"");
@@ -110,7 +105,7 @@ namespace Game.Tests
             using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
                 run.ToMainScreen();
-                Push(run, "send S2C_NotifyModified i16 9 i32 21 i32 22");
+                run.Push("send S2C_NotifyModified i16 9 i32 21 i32 22");
                 run.Until("TopLeft/Panel/Level  label \"22\"");
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Normal");
                 run.Until("MobDailyUI/Anchor/Panel/Shortcuts/herodungeonBtn");
@@ -141,7 +136,7 @@ namespace Game.Tests
             using (GameRun run = new GameRun(GameRun.ExistingRole(refusals)))
             {
                 run.ToMainScreen();
-                Push(run, "send S2C_NotifyModified i16 9 i32 21 i32 22");
+                run.Push("send S2C_NotifyModified i16 9 i32 21 i32 22");
                 // The server's refusal: too little stamina.
                 EnterDungeon1(run);
                 run.Until("体力不足挑战失败！");
@@ -151,7 +146,7 @@ namespace Game.Tests
                 OpenBoard(run);
                 run.Do("click " + Board + "Sweep/Button_1_1");
                 run.Until(Sweep + "Sao3/caption  label \"扫荡\"");
-                Push(run, "send S2C_GetDungeonColddown i32 600 i32 0");
+                run.Push("send S2C_GetDungeonColddown i32 600 i32 0");
                 run.Until(Sweep + "cd  label");
                 run.Do("click " + Sweep + "Sao3/btn_sao_3");
                 run.Until("清除扫荡冷却时间？");
@@ -162,7 +157,7 @@ namespace Game.Tests
                 run.Do("click " + Sweep + "btn_exit");
 
                 // No stamina: a dungeon offers no entry, only the note that the buys are used up.
-                Push(run, "send S2C_NotifyModified i16 4 i32 -100 i32 0");
+                run.Push("send S2C_NotifyModified i16 4 i32 -100 i32 0");
                 OpenBoard(run);
                 run.Do("click " + Board + "Icon_1_0");
                 run.Until("今天的购买次数已用尽");

@@ -112,6 +112,18 @@ namespace Game.Tests
             return found[count - 1];
         }
 
+        /// <summary>A message the server sends at once ("send ..." or "text ...", as the console's push takes it).</summary>
+        public void Push(string line)
+        {
+            Server.Push(ReplyScript.BuildMessage(line));
+        }
+
+        /// <summary>The i32 of a request at this byte offset (the opcode is byte 0).</summary>
+        internal static int Int(ReceivedRequest request, int offset)
+        {
+            return BitConverter.ToInt32(request.Data, offset);
+        }
+
         /// <summary>From the start to the local login: opens it, types the account and logs in.</summary>
         public void LogIn(string name, string password)
         {

@@ -15,19 +15,14 @@ namespace Game.Tests
             return BitConverter.ToInt32(request.Data, 8 + BitConverter.ToInt32(request.Data, 4) + 1);
         }
 
-        static void Push(GameRun run, string line)
-        {
-            run.Server.Push(ReplyScript.BuildMessage(line));
-        }
-
         [Fact]
         public void SpendingGoldBuysStaminaAndSilverWithTheScriptedPrices()
         {
             using (GameRun run = new GameRun(GameRun.ExistingRole()))
             {
                 run.ToMainScreen();
-                Push(run, "send S2C_NotifyModified i16 16 i32 5 i32 5");       // 5 stamina buys left
-                Push(run, "send S2C_NotifyModified i16 9 i32 20 i32 21");      // level 21
+                run.Push("send S2C_NotifyModified i16 16 i32 5 i32 5");       // 5 stamina buys left
+                run.Push("send S2C_NotifyModified i16 9 i32 20 i32 21");      // level 21
                 run.Until("MobLevelUpUI/Anchor/Panel/Show/Num/Ones  sprite LvN01");
                 run.Do(Main + "addtili");
                 Assert.Equal(1, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
@@ -36,7 +31,7 @@ namespace Game.Tests
 
                 run.Do(Main + "buymoneyBtn");
                 run.Until("暴击获得3000金币");
-                Push(run, "send S2C_NotifyModified i16 17 i32 5 i32 5");       // 5 silver buys left
+                run.Push("send S2C_NotifyModified i16 17 i32 5 i32 5");       // 5 silver buys left
                 run.Do("wait 0.5");
                 run.Do("click UIResource/MobBuyMoneyUI/Anchor/Panel/buyBtn");
                 Assert.Equal(2, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney", 2).Data, 1));
@@ -92,7 +87,7 @@ namespace Game.Tests
 
                 run.Do(Main + "AnnounBtn");
                 run.Until(Content);
-                Push(run, "send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 4 str64 \"\" s16 \"服务器将于今晚维护\"");
+                run.Push("send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 4 str64 \"\" s16 \"服务器将于今晚维护\"");
                 run.Until("MobMessageHorseLampUI/Anchor/Panel/Label  label \"服务器将于今晚维护\"");
             }
         }
@@ -114,7 +109,7 @@ namespace Game.Tests
                 Assert.Contains("screenselboard/hook  sprite", screen);
 
                 // The feedback window opens from a server notice whose button names it.
-                Push(run, "send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"欢迎提出意见|反馈|||MobFeedbackBugUI\"");
+                run.Push("send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"欢迎提出意见|反馈|||MobFeedbackBugUI\"");
                 run.Until("MobNoticeUI/Anchor/Panel/btnicon/Label  label \"反馈\"");
                 run.Do("click UIResource/MobNoticeUI/Anchor/Panel/btnicon");
                 run.Until("UIResource/MobFeedbackBugUI/Anchor/Panel/enterBtn");
@@ -147,7 +142,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("Grid/0iap", run.Do("show"));
 
                 // A game notice naming MobTempVip opens that window at once.
-                Push(run, "send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"临时VIP|查看|||MobTempVip\"");
+                run.Push("send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"临时VIP|查看|||MobTempVip\"");
                 run.Until("UIResource/MobTempVip/Anchor/Panel/okBtn");
                 Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_IAPGetOrderSerial");
             }

@@ -12,11 +12,6 @@ namespace Game.Tests
         const string Strength = "UIResource/MobStrengthUI/Anchor/Panel/";
         const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
-        static int Int(ReceivedRequest request, int offset)
-        {
-            return BitConverter.ToInt32(request.Data, offset);
-        }
-
         /// <summary>The server raises the main role to level 25, where summoning opens.</summary>
         static void ReachLevel25(GameRun run)
         {
@@ -34,7 +29,7 @@ namespace Game.Tests
                 string screen = run.Until("[ffd130]200 金币");
                 Assert.Contains("0equipgrid/0eq/name  label \"[15f158]青铜剑\\n普通1星[-]\"", screen);
                 Assert.Contains("普通攻击[-][d4d532]+150(+30)", screen);
-                Assert.Equal(5001, Int(run.Request("C2S_GetStrengthenItemInfo"), 1));
+                Assert.Equal(5001, GameRun.Int(run.Request("C2S_GetStrengthenItemInfo"), 1));
 
                 run.Do("click " + Strength + "btn_qianghua");
                 ReceivedRequest strengthen = run.Request("C2S_StrengthenItem");
@@ -65,7 +60,7 @@ namespace Game.Tests
                 run.ToMainScreen();
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Role/3Stone");
                 run.Until("Hole0/desc  label \"普攻\\n插槽\"");
-                Assert.Equal(5001, Int(run.Request("C2S_GetEquipStoneInfo"), 1));
+                Assert.Equal(5001, GameRun.Int(run.Request("C2S_GetEquipStoneInfo"), 1));
 
                 // Inlay: the empty slot opens the picker of the stones that fit.
                 run.Do("click " + Stone + "Holes/Hole0/hole0");
@@ -90,7 +85,7 @@ namespace Game.Tests
                 run.Until("已选星石数量：[ffd130]2[-]");
                 Assert.Equal(new byte[] { 2, 0, 0, 0, 0x59, 0x1b, 0, 0, 0x5a, 0x1b, 0, 0 }, run.Request("C2S_GetStoneComposeInfo", 2).Data[1..]);
                 run.Do("click " + Combine + "combineBtn");
-                Assert.Equal(2, Int(run.Request("C2S_ComposeStone"), 1));
+                Assert.Equal(2, GameRun.Int(run.Request("C2S_ComposeStone"), 1));
                 run.Until("Desc  label \"[15f158]二级力量星石\"");
                 run.Do("wait 1");
                 run.Do("click " + Combine + "Bag/Pages/page0/space0/bg");
@@ -124,7 +119,7 @@ namespace Game.Tests
                 run.ToMainScreen();
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Role/2Destiny");
                 run.Until("space0/space1/name  label \"[15f158]星尘石[-]\"");
-                Assert.Equal(-1, Int(run.Request("C2S_GetRoleDestinyDetail"), 1));
+                Assert.Equal(-1, GameRun.Int(run.Request("C2S_GetRoleDestinyDetail"), 1));
                 Assert.Contains("equip2/equiplevel  label \"[cd1926]30级\\n开启\"", run.Do("show"));
 
                 // Equip the bag's 白羊之星 from its tip.
@@ -138,7 +133,7 @@ namespace Game.Tests
                 run.Do("click " + Slot);
                 run.Until("Btns/2upgrade/Label  label \"升级\"");
                 run.Do(Tips + "2upgrade/2upgradebtn");
-                Assert.Equal(8001, Int(run.Request("C2S_UpgradeDestiny"), 1));
+                Assert.Equal(8001, GameRun.Int(run.Request("C2S_UpgradeDestiny"), 1));
                 run.Until("升级成功");
                 run.Do("click " + Slot);
                 run.Until("白羊之星\\n2星");
