@@ -127,7 +127,9 @@ namespace Game.Tests
         /// <summary>From the start to the local login: opens it, types the account and logs in.</summary>
         public void LogIn(string name, string password)
         {
-            Until("LoginUI/Anchor/Panel/NewGame/NewGameBtn");
+            // The login window knows which login to start only once the server list is in (a
+            // click before that logs in and then waits), so wait for the list as a user would.
+            Until("LoginUI/Anchor/Panel/SwitchAccount/Servers/Server_001/Label");
             Do("click UIResource/LoginUI/Anchor/Panel/NewGame/NewGameBtn");
             Until("LocalLoginUI/Anchor/Panel/Reg/btnStartLogin");
             Do("click UIResource/LocalLoginUI/Anchor/Panel/Reg/btnStartLogin");
