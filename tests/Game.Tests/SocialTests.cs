@@ -41,6 +41,7 @@ namespace Game.Tests
         {
             run.Until(TongApply + "Prompt/createBtn");
             run.Do("click " + TongApply + "Prompt/createBtn");
+            run.Until(TongApply + "Create/name");
             run.Do("type " + TongApply + "Create/name Dragons");
             run.Do("click " + TongApply + "Create/moneyCreateBtn");
             run.Until("是否花费[ffff00]10000金币[-]创建军团");
