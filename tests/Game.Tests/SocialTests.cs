@@ -287,6 +287,7 @@ namespace Game.Tests
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/lvl2_Social/0tong");
                 run.Until(TongApply + "Prompt/createBtn");
                 run.Do("click " + TongApply + "Prompt/createBtn");
+                run.Until(TongApply + "Create/moneyCreateBtn");
                 run.Do("click " + TongApply + "Create/moneyCreateBtn");
                 run.Until("要求军团名长度为[ffff00]1-8个汉字或1-24个字符[-]");
                 Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_CreateFamily");
