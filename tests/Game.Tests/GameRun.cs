@@ -82,6 +82,13 @@ namespace Game.Tests
         public string Do(string command)
         {
             string output = (string)mExecute.Invoke(mPlayer, new object[] { command });
+            // A window opens over some frames: a touch on an object not there yet waits for it, as a user would.
+            Stopwatch clock = Stopwatch.StartNew();
+            while (output.StartsWith("error: no object at") && clock.Elapsed.TotalSeconds < 10)
+            {
+                mExecute.Invoke(mPlayer, new object[] { "wait 0.2" });
+                output = (string)mExecute.Invoke(mPlayer, new object[] { command });
+            }
             Assert.False(output.StartsWith("error"), command + ": " + output);
             return output;
         }
