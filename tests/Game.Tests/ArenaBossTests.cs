@@ -10,7 +10,6 @@ namespace Game.Tests
     /// </summary>
     public class ArenaBossTests
     {
-        const string Ok = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
         const string Box = "MobMessageBoxUI/Anchor/Panel/Text  label ";
         const string Message = "MobMessageLabelUI/Anchor/Panel/Label/Text  label ";
         const string Arena = "UIResource/MobArenaUI/Anchor/Panel/";
@@ -56,14 +55,14 @@ namespace Game.Tests
                 run.Do("click " + Arena + "AddTiliBtn");
                 Assert.Equal(4, BitConverter.ToInt16(run.Request("C2S_GetUseGoldMoneyInfo").Data, 1));
                 run.Until(Box + "\"您确定要花费20钻石增加一次竞技场挑战次数？\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Until(Message + "\"[FFFFFF]购买成功，竞技场挑战次数增加一次！[-]\"");
                 run.Until(Arena + "Point  label \"[e5f3f2]剩余次数：[-][ffd130]2[-]\"");
 
                 // The cooldown runs: the challenge offers to clear it first.
                 run.Do("click " + Arena + "Boards/0/Btn/ChallengeBtn_0");
                 run.Until(Box + "\"您确定要花费10钻石清除挑战冷却时间？\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(9, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney", 2).Data, 1));
                 run.Until(Message + "\"[FFFFFF]清除成功[-]\"");
                 run.Do("click " + Arena + "Boards/0/Btn/ChallengeBtn_0");
@@ -96,16 +95,16 @@ namespace Game.Tests
                 run.Do("click " + Sky + "OneKey/fightBtn");
                 run.Request("C2S_FarmSkyTemple");
                 run.Until(Box + "\"扫荡结束\\n获得[ffd130]60[-]点功勋\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Do("click " + Sky + "Upstairs/upStairsBtn");
                 run.Until(Box + "\"你已通关[ffd130]天庭一重[-]，点击确定按钮前往[ffd130]天庭二重\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_SkyTempleUpstairs");
                 run.Until(Sky + "BasicInfo  label \"当前位置：天庭二重1层");
 
                 run.Do("click " + Sky + "Refresh/refreshBtn");
                 run.Until(Box + "\"您是否确定花费[ff7f32]20[-]钻石，回到都灵深渊第一层？\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_RefreshSkyTemple");
                 run.Until(Message + "\"[FFFFFF]九戒之王刷新成功[-]\"");
                 run.Until(Sky + "BasicInfo  label \"当前位置：天庭一重1层");
@@ -138,7 +137,7 @@ namespace Game.Tests
                 run.Until(Boss + "Buf/bufobj/yuan  label \"20钻石\"");
                 run.Do("click UIResource/MobMainUI/Left/Panel/Exit/exitBtn");
                 run.Until(Box + "\"您确定退出？\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(1, BitConverter.ToInt32(run.Request("C2S_EnterMap", 2).Data, 1));
                 Assert.DoesNotContain("MobBossFightUI", run.Until(GameRun.MainName));
             }
@@ -161,7 +160,7 @@ namespace Game.Tests
 
                 run.Do("click " + Heroes + "Souls/0/Btn/getSoulBtn0");
                 run.Until(Box + "\"您是否确定花费[ff7f32]10钻石[-]进行猎魂？\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(0, LastInt(run.Request("C2S_GetNewFightSoul")));
                 run.Until(Heroes + "Souls/0/Btn/Label  label \"注 入\"");
                 run.Do("click " + Heroes + "Souls/0/Btn/getSoulBtn0");
@@ -190,7 +189,7 @@ namespace Game.Tests
                 OpenArena(run);
                 run.Do("click " + Arena + "AddTiliBtn");
                 run.Until(Box + "\"您今天的购买次数已用完，每天0、12、20点会增加5次挑战次数。\"");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Do("click " + Arena + "CloseBtn");
 
                 // The sky temple's server refusals: a floor out of order, no refreshes left.
@@ -203,7 +202,7 @@ namespace Game.Tests
                 run.Do("click " + Sky + "Temple/boss5");
                 run.Until(Message + "\"[FFFFFF]未通关当前深渊最高层，必须按顺序战斗[-]\"");
                 run.Do("click " + Sky + "Refresh/refreshBtn");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Until(Message + "\"[FFFFFF]今天的刷新次数已用尽[-]\"");
                 run.Do("click " + Sky + "closeBtn");
 

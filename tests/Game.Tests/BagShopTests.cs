@@ -17,7 +17,6 @@ namespace Game.Tests
         const string Shop = "UIResource/MobShopUI/Anchor/Panel/";
         const string Magic = "UIResource/MobMagicShopUI/Anchor/Panel/";
         const string Combine = "UIResource/MobCombineUI/Anchor/Panel/";
-        const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
 
         /// <summary>From the main screen to the role window with the scripted bag drawn.</summary>
@@ -35,7 +34,7 @@ namespace Game.Tests
             run.Until("售价 25金币");
             run.Do("click " + Tip + "5sell/5sellbtn");
             run.Until("您确定要出售此物品？");
-            run.Do(OkButton);
+            run.Do(GameRun.OkButton);
             Assert.Equal(104, GameRun.Int(run.Request("C2S_SellItem"), 1));
         }
 
@@ -140,7 +139,7 @@ namespace Game.Tests
                 run.Until("玄铁剑");
                 run.Do("click " + Tip + "10buy/10buybtn");
                 run.Until("确定花费:[f08519]50钻石[-]购买");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 ReceivedRequest buy = run.Request("C2S_MagicShopBuyItem");
                 Assert.Equal(1, GameRun.Int(buy, buy.Data.Length - 9));
                 Assert.Equal(501, GameRun.Int(buy, buy.Data.Length - 4));
@@ -150,7 +149,7 @@ namespace Game.Tests
                 run.Request("C2S_GetFreeItem");
                 run.Do("click " + Magic + "Refresh/refresh");
                 run.Until("确定刷新吗?");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_RefreshMagicShop");
                 run.Until(Magic + "Goods/0/info  label \"[FFFFFF]精铁[-]\\n200金币\"");
                 Assert.Contains(Magic + "Goods/0/num  label \"X10\"", run.Do("show"));
@@ -219,7 +218,7 @@ namespace Game.Tests
                 run.Do("click " + Combine + "comBtn");
                 run.Until("材料不足，合成失败！");
                 run.Until("您的材料不足，你是否花费[-][15f158]0钻石");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(2, run.Request("C2S_CombineItem", 2).Data[9]);
                 run.Until("恭喜您成功合成了玄铁剑！");
 
@@ -227,7 +226,7 @@ namespace Game.Tests
                 run.Until(Shop + "Goods/Grid/2goods/Buy/btnbuy");
                 run.Do("click " + Shop + "Goods/Grid/0goods/Buy/btnbuy");
                 run.Until("金币不足，首次充值100钻石即可马上升级到VIP1");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Do("click " + Shop + "Goods/Grid/2goods/Buy/btnbuy");
                 run.Until("钻石不足，是否进入充值界面获取钻石？");
                 Assert.Contains(Shop + "MoneyLabel  label \"[e5f3f2]金币 [-][ffd130]1000[-]\"", run.Do("show"));

@@ -12,7 +12,6 @@ namespace Game.Tests
     /// </summary>
     public class CaravanManorTests
     {
-        const string Ok = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
         const string Trade = "UIResource/MobBuddhistUI/Anchor/Panel/";
         const string West = "UIResource/MobGoToWestUI/Anchor/Panel/";
         const string Garden = "UIResource/MobGardenUI/Anchor/Panel/";
@@ -86,7 +85,7 @@ namespace Game.Tests
 
                 run.Do("click " + Trade + "Infos/lanjieClearBtn");
                 run.Until("您确定要花费[ff7200]10钻石[-]清除拦截冷却时间？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Empty(Items(run.Request("C2S_ClearRobColdDown")));
                 run.Until("清除拦截冷却时间成功");
 
@@ -104,7 +103,7 @@ namespace Game.Tests
                 run.Until("邀请已发送");
                 run.Do("click " + West + "refreshBtn");
                 run.Until("您确定要花费[ff7200]20钻石[-]刷新[15f158]金霹[-]？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(new object[] { "Refresh" }, Items(run.Request("C2S_RefreshEnvoy")));
                 screen = run.Until("RefreshCost  label \"花费[ff7200]40钻石[-]刷新[16d8e1]勒苟拉斯\"");
                 Assert.Contains("Envoys/1/Sel  sprite Mob_Sel", screen);
@@ -116,7 +115,7 @@ namespace Game.Tests
 
                 run.Push("text S2C_ApplyToEscort string Invite string Tiger");
                 run.Until("Tiger邀请你护送贸易，是否接受邀请？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(new object[] { "Agree", "Tiger", 1 }, Items(run.Request("C2S_AgreeToEscort")));
                 run.Until("你接受了Tiger的邀请");
             }
@@ -146,7 +145,7 @@ namespace Game.Tests
 
                 run.Do("click " + Garden + "Main/feather/speedUpBtn");
                 run.Until("您是否花费[ff7f32]10[-]钻石，加速完成当前建筑的资源生产？\\n\\n今日剩余加速生产次数：[ffd130]3");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 byte[] speedUp = run.Request("C2S_UseGoldMoney").Data;
                 Assert.Equal(12, BitConverter.ToInt16(speedUp, 1));
                 Assert.Equal(2, BitConverter.ToInt32(speedUp, 3));
@@ -157,7 +156,7 @@ namespace Game.Tests
                 Assert.Contains("Detail/upgradeBtn/Label  label \"升 级\"", screen);
                 run.Do("click " + Garden + "Detail/upgradeBtn");
                 run.Until("升级需要花费[ffd130]5000金币[-]，是否升级？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 byte[] upgrade = run.Request("C2S_UpgradeManor").Data;
                 Assert.Equal(new byte[] { 0, 1 }, new[] { upgrade[1], upgrade[2] });
                 run.Until("矮人矿脉升级成功");
@@ -166,7 +165,7 @@ namespace Game.Tests
                 run.Until("Grid/t-1/NameLabel  label \"黑市商人\"");
                 run.Do("click " + Garden + "Trade/Pages/Grid/t-1/bg");
                 run.Until("您是否确定以300金币的价格，出售150个秘银给黑市商人？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 byte[] sale = run.Request("C2S_ManorTrade").Data;
                 Assert.Equal(1, sale[1]);
                 Assert.Equal(-1, BitConverter.ToInt32(sale, 2));
@@ -180,7 +179,7 @@ namespace Game.Tests
                 run.Do("click " + Garden + "Main/SelfUpgrade/iron/upLevelBtn");
                 run.Until("您是否花费[ff7f32]30[-]钻石，大幅提高当前建筑的产量？");
                 int infos = Count(run, "C2S_GetManorInfo");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(0, run.Request("C2S_UpgradeManorQuality").Data[1]);
                 run.Request("C2S_GetManorInfo", infos + 1);
                 run.Do("wait 0.3");
@@ -263,7 +262,7 @@ on C2S_ManorTrade
                 Assert.Equal(0, Count(run, "C2S_RobBuddhistSutra"));
                 run.Do("click " + Trade + "Infos/lanjieClearBtn");
                 run.Until("清除拦截冷却时间？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Until("钻石不足");
                 run.Push("text S2C_GetBuddhistSutraInfo string Info int 1 int 2 int 4 int 0 int 0 int 10 int 20 int 1 string Tang int 300 int 2");
                 run.Until("Infos/qujingBtn");
@@ -302,15 +301,15 @@ on C2S_ManorTrade
                 run.Until("Detail/upgradeBtn");
                 run.Do("click " + Garden + "Detail/upgradeBtn");
                 run.Until("是否升级？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 run.Until("金币不足");
                 run.Do("click " + Garden + "Detail/tradeBtn");
                 run.Do("click " + Garden + "Trade/Pages/Grid/t0/bg");
                 run.Until("您是否确定以750金币的价格，出售150个秘银给Tiger？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(1, run.Request("C2S_ManorTrade").Data[19]);
                 run.Until("您卖出的材料并不是热卖，是否继续？");
-                run.Do(Ok);
+                run.Do(GameRun.OkButton);
                 byte[] again = run.Request("C2S_ManorTrade", 2).Data;
                 Assert.Equal(0, again[1]);
                 Assert.Equal(1002, BitConverter.ToInt32(again, 2));

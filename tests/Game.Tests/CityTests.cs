@@ -15,7 +15,6 @@ namespace Game.Tests
         const string Npc = "RoleRoot/E_DialogNpc1001";
         const string Tasks = "UIResource/MobTaskUI/Anchor/Panel/";
         const string Nine = "UIResource/MobNineTaskUI/Anchor/Panel/";
-        const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
         const string LevelUp = "send S2C_NotifyModified i16 9 i32 1 i32 2";
 
 
@@ -163,13 +162,13 @@ namespace Game.Tests
 
                 run.Do("click " + Nine + "Region/promptbtn");
                 run.Until("提升星级花费[f08519]20钻石[-]");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_NineUpgrade");
                 run.Until("任务星级：[15f158]★★\"");
 
                 run.Do("click " + Nine + "Grid/0/acquirebtn");
                 run.Until("确定放弃任务");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_NineCancel");
                 run.Until("Grid/0/acquiretxt  label \"接受\"");
 
@@ -185,7 +184,7 @@ namespace Game.Tests
 
                 run.Do("click " + Nine + "Region/refreshbtn");
                 run.Until("本次刷新花费[f08519]10钻石[-]");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_NineGoldRefresh");
                 run.Until("Grid/0/tasktxt  label \"[16d8e1]巡山");
             }

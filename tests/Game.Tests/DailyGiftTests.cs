@@ -24,12 +24,7 @@ namespace Game.Tests
             return new GameRun(GameRun.ExistingRole(before).Replace("u8 0 u8 1 i16 1 i32 1001", "u8 0 u8 1 i16 20 i32 1001"));
         }
 
-        /// <summary>A text request's first field: an int, or a string (i32 length, UTF-8).</summary>
-        static int IntField(ReceivedRequest request)
-        {
-            return BitConverter.ToInt32(request.Data, 9 + request.Key.Length);
-        }
-
+        /// <summary>A text request's first field, a string (i32 length, UTF-8).</summary>
         static string StringField(ReceivedRequest request)
         {
             int at = 9 + request.Key.Length;
@@ -63,7 +58,7 @@ namespace Game.Tests
                 Assert.Contains(Gift + "Days/3/desc  label \"100声望\"", screen);
                 Assert.Contains(Gift + "Days/3/btn/daytxt  label \"[14df52]未领取[-]\"", screen);
                 run.Do("click " + Gift + "Days/2/btn/btnget");
-                Assert.Equal(2, IntField(run.Request("C2S_GetDailyLoginAward")));
+                Assert.Equal(2, GameRun.TextInt(run.Request("C2S_GetDailyLoginAward"), 0));
                 run.Until("获取每日登录礼包成功");
                 run.Until(Gift + "Days/2/btn/daytxt  label \"[d8d8d8]已领取[-]\"");
             }
@@ -88,7 +83,7 @@ namespace Game.Tests
                 Assert.Contains(Goals + "1/Target/Mark  sprite Mob_TargetSystem_Unfinish", screen);
                 Assert.DoesNotContain("UIResource/MobGiftUI", screen);
                 run.Do("click " + Goals + "0/Target/Btn/getBtn");
-                Assert.Equal(1, IntField(run.Request("C2S_GetGameGoalAward")));
+                Assert.Equal(1, GameRun.TextInt(run.Request("C2S_GetGameGoalAward"), 0));
                 run.Until("领取成功");
                 run.Request("C2S_GetGameGoalAwardInfo", 2);
                 run.Until(Goals + "0/Target/Btn/Label  label \"已领取\"");
@@ -106,16 +101,16 @@ namespace Game.Tests
                 string screen = run.Until(Active + "Entries/Grid/301_1/desc  label \"福字兑换\"");
                 Assert.Contains(Active + "Title  label \"春节活动\"", screen);
                 // The first event is selected at once and its rewards asked for.
-                Assert.Equal(101, IntField(run.Request("C2S_FestivalRewardOpen")));
+                Assert.Equal(101, GameRun.TextInt(run.Request("C2S_FestivalRewardOpen"), 0));
                 screen = run.Until(Active + "Move/Show/Rewards/0/props_name  label \"钻石\"");
                 Assert.Contains(Active + "Move/Show/Conditions/-1/amount  label \"[00ff00]20/20[-]\"", screen);
                 Assert.Contains(Active + "Move/Show/RemainNum  label \"兑换剩余次数:[ffff00]1[-]\"", screen);
 
                 run.Do("click " + Active + "Entries/Grid/301_1/bgSel");
-                Assert.Equal(301, IntField(run.Request("C2S_FestivalRewardOpen", 2)));
+                Assert.Equal(301, GameRun.TextInt(run.Request("C2S_FestivalRewardOpen", 2), 0));
                 run.Until(Active + "Move/RemainInfo  label \"[ffff00]2024年1月1日8时[-]至[ffff00]2024年2月1日8时[-]\\n集齐福字兑换好礼\\n活动期间有效\"");
                 run.Do("click " + Active + "Move/Show/btn");
-                Assert.Equal(301, IntField(run.Request("C2S_FestivalAcquire")));
+                Assert.Equal(301, GameRun.TextInt(run.Request("C2S_FestivalAcquire"), 0));
                 run.Until(Active + "Move/Show/RemainNum  label \"兑换剩余次数:[ffff00]0[-]\"");
                 run.Until("TopLeft/Panel/Gold  label \"110\"");
 
@@ -124,7 +119,7 @@ namespace Game.Tests
                 run.Do("click UIResource/MobMainUI/TopRight/Panel/RightUp/SpringFestivalBtn");
                 run.Until("MobFestivalUI/Anchor/Panel/Entries/Grid/1/date  label \"[ffff00]2024年1月1日8时[-]至[ffff00]2024年2月1日8时[-]\"");
                 run.Do("click UIResource/MobFestivalUI/Anchor/Panel/Entries/Grid/1/btn");
-                Assert.Equal(301, IntField(run.Request("C2S_FestivalRewardOpen", 3)));
+                Assert.Equal(301, GameRun.TextInt(run.Request("C2S_FestivalRewardOpen", 3), 0));
             }
         }
 
@@ -230,7 +225,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("UIResource/MobDailyUI", screen);
 
                 run.Do("click " + Help + "Rewards/1/3btnReward/btnreward");
-                Assert.Equal(1, IntField(run.Request("C2S_GetDailyAward")));
+                Assert.Equal(1, GameRun.TextInt(run.Request("C2S_GetDailyAward"), 0));
                 run.Until("领取活跃度奖励成功");
 
                 // World boss (row 11) names MobDailyActionUI: the awards close and it opens.

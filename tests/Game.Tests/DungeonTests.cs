@@ -16,7 +16,6 @@ namespace Game.Tests
         const string Reward = "UIResource/MobDungeonReward/Anchor/Panel/";
         const string Sweep = "UIResource/MobDungeonSao/Anchor/Panel/";
         const string Hero = "UIResource/MobYXFBUI/Anchor/";
-        const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         /// <summary>The game notice that links to the board, and its button.</summary>
         static void OpenBoard(GameRun run)
@@ -115,7 +114,7 @@ namespace Game.Tests
                 run.Until(Hero + "Panel/replace  label \"本次重置需要消耗 20钻石\\n剩余重置次数 2次\"");
                 run.Do("click " + Hero + "Panel/btn_replace");
                 run.Until("您确定要花费20钻石重置英雄副本？");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(10, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
                 run.Until("重置英雄副本成功！");
 
@@ -150,7 +149,7 @@ namespace Game.Tests
                 run.Until(Sweep + "cd  label");
                 run.Do("click " + Sweep + "Sao3/btn_sao_3");
                 run.Until("清除扫荡冷却时间？");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(8, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
                 run.Until("清理成功！");
                 Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_RaidsDungeon");
@@ -164,7 +163,7 @@ namespace Game.Tests
                 Assert.Single(run.Server.Requests, r => r.Key == "C2S_EnterDungeon");
 
                 // No resets left for the hero dungeons.
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Do("click UIResource/MobDungeonBoardUI/Anchor/Panel/closeBtn");
                 run.Do("click UIResource/MobMainUI/Left/Panel/Menu/Normal");
                 run.Until("MobDailyUI/Anchor/Panel/Shortcuts/herodungeonBtn");

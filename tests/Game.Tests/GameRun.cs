@@ -26,6 +26,9 @@ namespace Game.Tests
         readonly MethodInfo mExecute;
         readonly MethodInfo mQuit;
 
+        /// <summary>The message box's OK button.</summary>
+        internal const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
+
         /// <summary>The main screen's name label once the role "Hero" is in the city.</summary>
         internal const string MainName = "MobMainUI/TopLeft/Panel/Name  label \"Hero\"";
 
@@ -129,6 +132,12 @@ namespace Game.Tests
         internal static int Int(ReceivedRequest request, int offset)
         {
             return BitConverter.ToInt32(request.Data, offset);
+        }
+
+        /// <summary>Integer item n of a text request whose items are all integers (after the name, each a type tag and an i32).</summary>
+        internal static int TextInt(ReceivedRequest request, int n)
+        {
+            return BitConverter.ToInt32(request.Data, 8 + BitConverter.ToInt32(request.Data, 4) + n * 5 + 1);
         }
 
         /// <summary>From the start to the local login: opens it, types the account and logs in.</summary>

@@ -9,12 +9,6 @@ namespace Game.Tests
     {
         const string Main = "click UIResource/MobMainUI/TopLeft/Panel/";
 
-        /// <summary>A text request's first item, an integer: after the name, its type tag.</summary>
-        static int FirstItem(ReceivedRequest request)
-        {
-            return BitConverter.ToInt32(request.Data, 8 + BitConverter.ToInt32(request.Data, 4) + 1);
-        }
-
         [Fact]
         public void SpendingGoldBuysStaminaAndSilverWithTheScriptedPrices()
         {
@@ -73,12 +67,12 @@ namespace Game.Tests
                 string screen = run.Until(Rows + "0/Info  label \"[系统][15f158]<新>[-]贸易完成");
                 Assert.Contains(Rows + "1/Info  label \"[系统][ffd130]Tiger[-]拦截了你", screen);
                 run.Do("click " + Rows + "0/Btns/okBtn");
-                Assert.Equal(0, FirstItem(run.Request("C2S_ReadActionNoticeInfo")));
+                Assert.Equal(0, GameRun.TextInt(run.Request("C2S_ReadActionNoticeInfo"), 0));
                 run.Until(Rows + "0/Info  label \"[系统]贸易完成");
                 run.Until("UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
-                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                run.Do(GameRun.OkButton);
                 run.Do("click " + Rows + "1/Btns/cancelBtn");
-                Assert.Equal(1, FirstItem(run.Request("C2S_DeleteActionNoticeInfo")));
+                Assert.Equal(1, GameRun.TextInt(run.Request("C2S_DeleteActionNoticeInfo"), 0));
                 run.Do("wait 0.5");
                 Assert.DoesNotContain(Rows + "1", run.Do("show"));
                 Assert.DoesNotContain("NoticeMail/noticemailBtn", run.Do("show"));
@@ -165,7 +159,7 @@ namespace Game.Tests
                 run.Until(Row + "realmoneylabel  label \"6\"");
                 run.Do("click " + Row + "Btns/buyBtn");
                 run.Until("您确定花费6购买“diamond60”吗？");
-                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                run.Do(GameRun.OkButton);
                 byte[] order = run.Request("C2S_IAPGetOrderSerial").Data;
                 Assert.Equal("diamond60", System.Text.Encoding.ASCII.GetString(order, 6, order.Length - 6));
                 byte[] purchase = run.Request("C2S_IAPPurchaseProduct").Data;

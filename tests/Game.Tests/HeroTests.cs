@@ -70,7 +70,7 @@ namespace Game.Tests
                 run.Do("click " + Role + "Btns/nextPage");
                 run.Do("click " + Role + "rolePanel/Equips/space1/fire/fireBtn");
                 run.Until("您确定要让[-][ffd130]刀客[-][e5f3f2]离队吗？");
-                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                run.Do(GameRun.OkButton);
                 Assert.Equal(101, BitConverter.ToInt32(run.Request("C2S_DismissRole").Data, 1));
                 run.Until("离队成功！");
                 Assert.DoesNotContain(Role + "rolePanel/Equips/space1", run.Do("show"));
@@ -124,7 +124,7 @@ namespace Game.Tests
                 run.Until("MobMainUI/TopRight/Panel/CD/SkillCD  label \"[ff0000]00:0");
                 run.Do("click " + Keji + "btnlvlup");
                 run.Until("您确定要花费[ff7200]5钻石[-]清除升级冷却时间？");
-                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                run.Do(GameRun.OkButton);
                 Assert.Equal(7, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
                 run.Until("清理成功！");
                 run.Until(Keji + "SkillCD  label \"升 级\"");
@@ -164,7 +164,7 @@ namespace Game.Tests
                 run.Until("声望不足，招募失败！");
                 run.Do("click " + Employ + "Roles/MoveObj/0/Recruit/Ok_101");
                 run.Until("金币不足，首次充值100钻石即可马上升级到VIP1");
-                run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn");
+                run.Do(GameRun.OkButton);
                 Assert.Single(run.Server.Requests, r => r.Key == "C2S_GetTavernInfo");
                 run.Do("click " + Employ + "exit");
 

@@ -15,7 +15,6 @@ namespace Game.Tests
         const string Chat = "UIResource/MobChatUI/Anchor/Panel/";
         const string TongApply = "UIResource/MobTongApplyUI/Anchor/Panel/";
         const string Tong = "UIResource/MobTongUI/Anchor/Panel/";
-        const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         /// <summary>The request's UTF-8 text from offset on, up to its first zero byte.</summary>
         static string Text(ReceivedRequest request, int offset)
@@ -30,12 +29,6 @@ namespace Game.Tests
             return Encoding.UTF8.GetString(chat.Data, 4, BitConverter.ToInt16(chat.Data, 2));
         }
 
-        /// <summary>Integer item n of a text request whose items are all integers.</summary>
-        static int Item(ReceivedRequest request, int n)
-        {
-            return BitConverter.ToInt32(request.Data, 8 + BitConverter.ToInt32(request.Data, 4) + n * 5 + 1);
-        }
-
         /// <summary>In MobTongApplyUI: founds the guild Dragons for gold, which opens MobTongUI.</summary>
         static void CreateGuild(GameRun run)
         {
@@ -45,7 +38,7 @@ namespace Game.Tests
             run.Do("type " + TongApply + "Create/name Dragons");
             run.Do("click " + TongApply + "Create/moneyCreateBtn");
             run.Until("是否花费[ffff00]10000金币[-]创建军团");
-            run.Do(OkButton);
+            run.Do(GameRun.OkButton);
         }
 
         static bool Holds(ReceivedRequest request, string text)
@@ -91,13 +84,13 @@ namespace Game.Tests
                 run.Request("C2S_GetFriendList", 2);
                 run.Do("click " + Friends + "List/Grid/1/Btns/deleteBtn");
                 run.Until("您是否取消对[ffd130]Lion[-]的关注？");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal("Lion", Text(run.Request("C2S_RemoveFriend"), 1));
                 run.Request("C2S_GetFriendList", 3);
                 run.Do("wait 0.5");
                 run.Do("click " + Friends + "Sel/pkBtn");
                 run.Until("进行切磋？");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.True(Holds(run.Request("C2S_PK_Friend"), "Tiger"));
             }
         }
@@ -168,7 +161,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("Grid/0/operate/operateUI", screen);
                 run.Do("click " + Tong + "Member/List/Grid/1/operate/operateUI/kick");
                 run.Until("您确定将[ffff00]Tiger[-]请出军团吗");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal("Tiger", Text(run.Request("C2S_DismissFamilyMember"), 1));
                 run.Do("click " + Tong + "Titles/applicationTitle");
                 run.Until("words  label \"请收下我\"");
@@ -180,17 +173,17 @@ namespace Game.Tests
                 run.Until("总计：5250");
                 run.Do("click " + Tong + "Build/Offers/1offer/Btn/btnOffer");
                 run.Until("您确定花费[ff0000]1000金币[-]提升[ffff00]10[-]点贡献度吗");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(10, BitConverter.ToInt32(run.Request("C2S_DonateFamily").Data, 1));
                 run.Until("捐献成功");
                 run.Do("click " + Tong + "Titles/actionTitle");
                 run.Until("Action/Grow/001/desc  label \"[15f158]20[FF7200]钻石[-]\\n生长度+50[-]\"");
                 run.Do("click " + Tong + "Action/Grow/001/btnadd");
-                Assert.Equal(20, Item(run.Request("C2S_FamilyWater"), 0));
+                Assert.Equal(20, GameRun.TextInt(run.Request("C2S_FamilyWater"), 0));
                 run.Until("浇灌成功");
                 run.Do("click " + Tong + "Action/Learn/1/btnbook");
                 ReceivedRequest learn = run.Request("C2S_FamilyLearn");
-                Assert.Equal(new[] { 1, 0, 0 }, new[] { Item(learn, 0), Item(learn, 1), Item(learn, 2) });
+                Assert.Equal(new[] { 1, 0, 0 }, new[] { GameRun.TextInt(learn, 0), GameRun.TextInt(learn, 1), GameRun.TextInt(learn, 2) });
                 run.Until("Action/Learn/1/Label  label \"Hero\"");
                 run.Do("click " + Tong + "Titles/fightTitle");
                 run.Until("Fight/BossName  label \"[aa5500]山贼\"");
@@ -199,7 +192,7 @@ namespace Game.Tests
                 // Guild notices: an invitation asks, a new member shows in the chat.
                 run.Server.Push(ReplyScript.BuildMessage("send S2C_FamilyNotice u8 6 str64 Tiger str64 Eagles"));
                 run.Until("[ffcf00]Tiger[-]邀请你加入[ffcf00]Eagles[-]");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 ReceivedRequest reply = run.Request("C2S_ReplyInviteJoinFamily");
                 Assert.Equal(1, reply.Data[1]);
                 Assert.Equal("Eagles", Text(reply, 66));
@@ -227,15 +220,15 @@ namespace Game.Tests
                 run.Do("click " + Offer + "offer");
                 run.Request("C2S_FamilyOffer");
                 run.Until("本次抽奖获得国王好感:\\n[00ff00]300(100X3)[-]");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Until("Remain  label \"您本周剩余抽奖次数：[DA70D6]4/5[-]\"");
                 // The countdown after a draw: the button skips it for diamonds.
                 run.Until("offer/Label  label \"加速\"");
                 run.Do("click " + Offer + "offer");
-                Assert.Equal(1, Item(run.Request("C2S_FamilyAccelerateByGold"), 0));
+                Assert.Equal(1, GameRun.TextInt(run.Request("C2S_FamilyAccelerateByGold"), 0));
                 run.Until("本次刷新花费[f08519]10钻石[-]");
-                run.Do(OkButton);
-                Assert.Equal(0, Item(run.Request("C2S_FamilyAccelerateByGold", 2), 0));
+                run.Do(GameRun.OkButton);
+                Assert.Equal(0, GameRun.TextInt(run.Request("C2S_FamilyAccelerateByGold", 2), 0));
                 run.Until("offer/Label  label \"抽奖\"");
                 run.Do("click " + Offer + "rank_btn");
                 run.Request("C2S_OpenFamilyRankUI");
@@ -300,7 +293,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("Info/alterannounce", screen);
                 run.Do("click " + Tong + "Info/btnLeaveTong");
                 run.Until("您确定要离开军团吗");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_QuitFamily");
                 run.Until("[ff0000]团长不能退出[-]");
                 run.Do("click " + Tong + "Titles/fightTitle");

@@ -12,7 +12,6 @@ namespace Game.Tests
     public class StartTests
     {
         const string MainName = GameRun.MainName;
-        const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         static string Text(byte[] data, int offset, int length)
         {
@@ -58,7 +57,7 @@ namespace Game.Tests
                 run.LogIn("hero01", "wrong");
                 run.Until("密码错误");
                 Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_Login");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Do("click UIResource/LocalLoginUI/Anchor/Panel/Login/btnLogin");
                 run.Request("C2S_Login");
             }
@@ -71,7 +70,7 @@ namespace Game.Tests
             {
                 run.LogIn("hero01", "secret1");
                 run.Until("登录失败，请重启游戏");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Request("C2S_Login", 2);
                 run.Until("UIResource/CreateRole");
             }

@@ -10,7 +10,6 @@ namespace Game.Tests
     public class StrengthStoneDestinyTests
     {
         const string Strength = "UIResource/MobStrengthUI/Anchor/Panel/";
-        const string OkButton = "click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Ok/okBtn";
 
         /// <summary>The server raises the main role to level 25, where summoning opens.</summary>
         static void ReachLevel25(GameRun run)
@@ -42,7 +41,7 @@ namespace Game.Tests
                 // No strengthen left: the button offers to clear the cooldown with gold.
                 run.Do("click " + Strength + "btn_qianghua");
                 run.Until("清除强化冷却时间？");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(6, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
                 run.Until("清理成功！");
                 run.Until("StrengthLabel  label \"强 化\"");
@@ -73,7 +72,7 @@ namespace Game.Tests
                 // Remove, after the confirmation.
                 run.Do("click " + Stone + "Holes/Hole0/hole0");
                 run.Until("你确定要卸下星石？");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(new byte[] { 0x89, 0x13, 0, 0, 0, 0 }, run.Request("C2S_UnequipStone").Data[1..]);
                 run.Until("Hole0/desc  label \"普攻\\n插槽\"");
 
@@ -91,7 +90,7 @@ namespace Game.Tests
                 run.Do("click " + Combine + "Bag/Pages/page0/space0/bg");
                 run.Do("click " + Combine + "sellBtn");
                 run.Until("[ffd130]10000[-]金币");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(new byte[] { 1, 0, 0, 0, 0x59, 0x1b, 0, 0 }, run.Request("C2S_SellStone").Data[1..]);
                 run.Until("出售成功");
 
@@ -166,7 +165,7 @@ namespace Game.Tests
                 run.Until(Summon + "Ib/ibBtn");
                 run.Do("click " + Summon + "Ib/ibBtn");
                 run.Until("您是否确定使用200点钻石召唤 狮子座?");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 Assert.Equal(11, BitConverter.ToInt16(run.Request("C2S_UseGoldMoney").Data, 1));
                 run.Until("召唤成功");
                 run.Until("Npc  label \"[ff7200]狮子座");
@@ -203,7 +202,7 @@ namespace Game.Tests
                 run.Until("强化已达上限，强化失败！");
                 run.Do("click " + Strength + "btn_qianghua");
                 run.Until("清除强化冷却时间？");
-                run.Do(OkButton);
+                run.Do(GameRun.OkButton);
                 run.Until("钻石不足，是否进入充值界面获取钻石？");
                 run.Do("click UIResource/MobMessageBoxUI/Anchor/Panel/Downs/Cancel/cancelBtn");
                 run.Do("click " + Strength + "btn_close");
