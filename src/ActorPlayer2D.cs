@@ -48,6 +48,30 @@ public class ActorPlayer2D : Actor2D
 	{
 		mbAllowMove = allow;	
 	}
+
+	/// <summary>
+	/// The walk's target becomes where the hero stands: the boss fight stops the hero for a round.
+	/// </summary>
+	public void SetTargetPos()
+	{
+		mMoveTarget = transform.position;
+		if(mMoving)
+		{
+			mMoving = false;
+			PlayClip("idle", 1f);
+		}
+	}
+
+	/// <summary>
+	/// As SetTargetPos, once the boss map has put the hero back; the hero is drawn by the boss map's
+	/// camera, as Start does on a boss map.
+	/// </summary>
+	public void SetTargetPosEx(Camera camera)
+	{
+		SetTargetPos();
+		if(camera != null)
+			mSprite.renderCamera = camera;
+	}
 	
 	public override void Update ()
 	{

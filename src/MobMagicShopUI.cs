@@ -233,6 +233,7 @@ public class MobMagicShopUI : UiBase
             DisplayItem(child, goods, false);
             ++i;
         }
+        DisplayItem(mConcreteFree, mFreeItem, true);
 
         // Grid children are named by list position, so after filling 0..Count-1 any leftover rows
         // named Count, Count+1, ... are removed until a name is not found.

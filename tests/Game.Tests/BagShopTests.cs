@@ -133,7 +133,10 @@ namespace Game.Tests
                 run.Do("click UIResource/MobDailyUI/Anchor/Panel/enterBtn");
                 run.Request("C2S_OpenMagicShop");
                 run.Until(Magic + "Goods/1/info  label \"[16d8e1]寻宝卡[-]\\n3000金币\"");
-                Assert.Contains(Magic + "Refresh/vip  label \"[f08519]VIP0[-]享有\\n免费刷新剩:[ffd130]1[-]次", run.Do("show"));
+                string screen = run.Do("show");
+                Assert.Contains(Magic + "Refresh/vip  label \"[f08519]VIP0[-]享有\\n免费刷新剩:[ffd130]1[-]次", screen);
+                Assert.Contains(Magic + "Free/Item/info  label \"[FFFFFF]精铁[-]\"", screen);
+                Assert.Contains(Magic + "Free/Item/num  label \"X3\"", screen);
 
                 run.Do("click " + Magic + "Goods/0/rect");
                 run.Until("玄铁剑");
@@ -147,6 +150,7 @@ namespace Game.Tests
 
                 run.Do("click " + Magic + "Free/receive");
                 run.Request("C2S_GetFreeItem");
+                run.Until(Magic + "Free/Item/btnTxt  label \"已经领取\"");
                 run.Do("click " + Magic + "Refresh/refresh");
                 run.Until("确定刷新吗?");
                 run.Do(GameRun.OkButton);
