@@ -103,7 +103,7 @@ namespace PlayerHost
             init.MobLoadingBarPrefab = EngineHost.LoadView(Prefab("MobLoadingBar"));
             init.MobLoaclLoginPrefab = EngineHost.LoadView(Prefab("LocalLoginUI"));
             init.mCursorPrefab = EngineHost.LoadView(Prefab("Cursor"));
-            init.accountType = ObneTra.AccountType.AT_Internal;
+            init.accountType = mSettings.AccountType;
             init.mstrServerListUrl = mSettings.ServerListUrl;
             init.mstrServerListBackupIP = mSettings.ServerListBackupIp;
             init.mstrIpAddress = mSettings.GameServerIp;

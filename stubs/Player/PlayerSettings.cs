@@ -26,6 +26,9 @@ namespace PlayerHost
         public string DownloadUpdateUrl;
         public string ResourceUrl;
 
+        /// <summary>InitGame's accountType: the build (AT_Internal as the inspector's default, AT_AppStore ...).</summary>
+        public ObneTra.AccountType AccountType = ObneTra.AccountType.AT_Internal;
+
         /// <summary>Host name to "host:port" for WWW (EngineHost.MapHost).</summary>
         public Dictionary<string, string> Hosts = new Dictionary<string, string>();
 
@@ -84,6 +87,9 @@ namespace PlayerHost
                         break;
                     case "resourceUrl":
                         s.ResourceUrl = value;
+                        break;
+                    case "accountType":
+                        s.AccountType = (ObneTra.AccountType)Enum.Parse(typeof(ObneTra.AccountType), value);
                         break;
                     default:
                         throw new FormatException(file + ":" + (i + 1) + ": unknown key " + key);

@@ -45,14 +45,15 @@ namespace Game.Tests
             return before + "\n" + login + login + script;
         }
 
-        public GameRun(string script)
+        /// <summary>accountType: the build that player.settings' accountType names for this run (null: the file's).</summary>
+        public GameRun(string script, string accountType = null)
         {
             string files = Directory.CreateTempSubdirectory("game-run-").FullName;
             Server = new StandInServer(ReplyScript.Parse(script), 0, 0, files);
             Server.Start();
             // The shipped server list, notice and update link, with this run's ports.
             string shipped = Path.Combine(Root, "game", "assets");
-            foreach (string name in new[] { "appserverlist/serverlist.txt", "appserverlist/serverlist.txt2", "appserverlist/notice.txt", "update.txt" })
+            foreach (string name in new[] { "appserverlist/serverlist.txt", "appserverlist/serverlist.txt2", "appserverlist/notice.txt", "appserverlist/update.txt", "update.txt" })
             {
                 string target = Path.Combine(files, name);
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
@@ -68,6 +69,11 @@ namespace Game.Tests
                 {
                     field.SetValue(settings, value.Replace(":8000", ":" + Server.HttpPort));
                 }
+            }
+            if (accountType != null)
+            {
+                FieldInfo build = settingsType.GetField("AccountType");
+                build.SetValue(settings, Enum.Parse(build.FieldType, accountType));
             }
             var hosts = (System.Collections.Generic.Dictionary<string, string>)settingsType.GetField("Hosts").GetValue(settings);
             foreach (string host in new System.Collections.Generic.List<string>(hosts.Keys))

@@ -139,6 +139,25 @@ namespace Game.Tests
                 run.Push("send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"临时VIP|查看|||MobTempVip\"");
                 run.Until("UIResource/MobTempVip/Anchor/Panel/okBtn");
                 Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_IAPGetOrderSerial");
+                Assert.DoesNotContain("5firstrecharge", run.Do("show"));
+            }
+            // The App Store build: a VIP0 account's first-recharge button and the VIP window open its own store.
+            using (GameRun run = new GameRun(GameRun.ExistingRole(), "AT_AppStore"))
+            {
+                run.ToMainScreen();
+                run.Do("click UIResource/MobMainUI/TopRight/Panel/RightUp/5firstrecharge");
+                run.Do("click UIResource/Mob0FirstRecharge/Anchor/Panel/enterBtn");
+                const string Store = "UIResource/Mob0APPRecharge/Anchor/Panel/";
+                run.Do("click " + Store + "buyBtn0");
+                run.Do("click " + Store + "closeBtn");
+                run.Do("wait 0.5");
+                string shown = run.Do("show");
+                Assert.DoesNotContain("MobMessageBoxUI/Anchor", shown);
+                Assert.DoesNotContain("Mob0", shown);
+                run.Do(Main + "chongzhi");
+                run.Do("click UIResource/MobActionUI/Anchor/Panel/chongzhi");
+                run.Until(Store + "buyBtn0");
+                Assert.DoesNotContain(run.Server.Requests, r => r.Key == "C2S_IAPGetOrderSerial");
             }
         }
 
