@@ -675,16 +675,34 @@ public class MobDailyActionUI : UiBase
         base.CloseWindow();
     }
 
+    /// <summary>
+    /// Names the heroes fight's row; the times come with the replies to the two requests.
+    /// </summary>
     public void DisplayUI()
     {
+        MobDailyActionElement heroes = mGrid.transform.FindChild( "4" ).GetComponent<MobDailyActionElement>();
+        heroes.mNameLabel.text = "王者之战";
+        heroes.mBtnName.text = "报名";
     }
 
-    public void OpenHeroesFight( int bHour, int bMin, int eHour, int eMin )
+    public void OpenHeroesFight( int roomNum, int signUpHour, int signUpMin, int fightHours )
     {
+        MobDailyActionElement heroes = mGrid.transform.FindChild( "4" ).GetComponent<MobDailyActionElement>();
+        heroes.mDescLabel.text = string.Format( "{0:D2}:{1:D2}开始报名，战斗{2}小时", signUpHour, signUpMin, fightHours );
     }
 
+    /// <summary>
+    /// The boss activities come sorted by start time; row "0" shows each one's name and times.
+    /// </summary>
     public void UpdateDefendBossLabel( List<BossActInfo> lists )
     {
+        MobDailyActionElement boss = mGrid.transform.FindChild( "0" ).GetComponent<MobDailyActionElement>();
+        boss.mDescLabel.text = string.Empty;
+        foreach( BossActInfo info in lists )
+        {
+            boss.mNameLabel.text = info.szActName;
+            boss.mDescLabel.text += string.Format( "{0:D2}:{1:D2}-{2:D2}:{3:D2}\n", info.nBeginHour, info.nBeginMin, info.nEndHour, info.nEndMin );
+        }
     }
 
     private void OnGetChildrenMessage( GameObject childobj )

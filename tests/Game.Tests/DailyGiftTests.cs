@@ -231,7 +231,10 @@ namespace Game.Tests
                 // World boss (row 11) names MobDailyActionUI: the awards close and it opens.
                 run.Do("click " + Help + "PanelUp/Tasks/11/3labelbtn/btngo");
                 Assert.Equal("GetTime", StringField(run.Request("C2S_BossFightTime")));
-                screen = run.Until("MobDailyActionUI/Anchor/Panel/Actions/Grid/4/Btns/actionBtn");
+                Assert.Equal("Check", StringField(run.Request("C2S_CheckHeroesFight")));
+                screen = run.Until("Grid/4/Desc  label \"20:00开始报名，战斗1小时\"");
+                Assert.Contains("Grid/0/Name  label \"三藏伏魔\"", screen);
+                Assert.Contains("Grid/0/Desc  label \"12:00-12:30\\n\"", screen);
                 Assert.DoesNotContain("UIResource/MobDailyHelpUI", screen);
                 run.Do("click UIResource/MobDailyActionUI/Anchor/Panel/Actions/Grid/4/Btns/actionBtn");
                 Assert.Equal("SignUp", StringField(run.Request("C2S_JoinHeroesFight")));
