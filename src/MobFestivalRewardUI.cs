@@ -66,7 +66,7 @@ public class MobFestivalRewardUI : UiBase
 	{
 	}
 	
-	void DisplayProps(GameObject container, Props props, bool choice)
+	void DisplayProps(GameObject container, MobActiveUI.Props props, bool choice)
 	{
 		// Assumes the template has "icon", "amount", "props_name" and "color" children; FindChild
 		// returning null would throw.
@@ -152,7 +152,7 @@ public class MobFestivalRewardUI : UiBase
 	{
 		// Reward rows are named 0, 1, 2 and so on, so a clicked row's name is its list index.
 		int key = 0;
-		foreach(Props props in mContentProps)
+		foreach(MobActiveUI.Props props in MobActiveUI.mContentProps)
 		{
 			GameObject container = mRewardGrid.AddChildFromTemplate(mGoodsTemplate, key.ToString(), false);
 			DisplayProps(container, props, false);
@@ -175,8 +175,8 @@ public class MobFestivalRewardUI : UiBase
 		// Condition rows use negative names -1, -2 and so on, so they cannot clash with reward
 		// rows and the click handler can tell them apart.
 		key = -1;
-		Debug.Log ("condition :" + mConditionProps.Count.ToString());
-		foreach (Props props in mConditionProps)
+		Debug.Log ("condition :" + MobActiveUI.mConditionProps.Count.ToString());
+		foreach (MobActiveUI.Props props in MobActiveUI.mConditionProps)
 		{
 			GameObject container = mConditionGrid.AddChildFromTemplate(mGoodsTemplate, key.ToString(), false);
 			DisplayProps(container, props, true);
@@ -195,15 +195,15 @@ public class MobFestivalRewardUI : UiBase
 		
 		mConditionGrid.Reposition();
 		
-		mRemainNum.text = "兑换剩余次数:[ffff00]" + mEntryRemainNum.ToString() + "[-]";
+		mRemainNum.text = "兑换剩余次数:[ffff00]" + MobActiveUI.mEntryRemainNum.ToString() + "[-]";
 	}
 	
 	// Update is called once per frame
 	void Update ()
 	{
-		if (mRewardContextArrive)
+		if (MobActiveUI.mRewardContextArrive)
 		{
-			mRewardContextArrive = false;
+			MobActiveUI.mRewardContextArrive = false;
 			Display();
 		}
 	}
@@ -234,27 +234,27 @@ public class MobFestivalRewardUI : UiBase
 				if (parentname >= 0)
 				{
 					// Tips are shown only for types 0 and 7.
-					if ((mContentProps[parentname].sPropsType == 0) || (mContentProps[parentname].sPropsType == 7))
+					if ((MobActiveUI.mContentProps[parentname].sPropsType == 0) || (MobActiveUI.mContentProps[parentname].sPropsType == 7))
 					{
 						showtips = true;
 					}
 					
-					mainID = mContentProps[parentname].sPropsMainID;
+					mainID = MobActiveUI.mContentProps[parentname].sPropsMainID;
 					
-			        subID = mContentProps[parentname].sPropsSubID;
+			        subID = MobActiveUI.mContentProps[parentname].sPropsSubID;
 				}
 				else
 				{
 					// Maps -1 to 0 and -2 to 1, which reverses the naming used in Display.
 					parentname = -parentname - 1;
-					if ((mConditionProps[parentname].sPropsType == 0) || (mConditionProps[parentname].sPropsType == 7))
+					if ((MobActiveUI.mConditionProps[parentname].sPropsType == 0) || (MobActiveUI.mConditionProps[parentname].sPropsType == 7))
 					{
 						showtips = true;
 					}
 					
-					mainID = mConditionProps[parentname].sPropsMainID;
+					mainID = MobActiveUI.mConditionProps[parentname].sPropsMainID;
 					
-			        subID = mConditionProps[parentname].sPropsSubID;
+			        subID = MobActiveUI.mConditionProps[parentname].sPropsSubID;
 				}
 					
 				if (showtips)

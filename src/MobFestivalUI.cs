@@ -129,6 +129,12 @@ public class MobFestivalUI : UiBase
 			mUITauch.PageCount = temp;
 			Display();
 		}
+		
+		if (mOpenRewardUI && MobActiveUI.mRewardContextArrive)
+		{
+			mOpenRewardUI = false;
+			UIManager.Instance.OpenUi("MobFestivalRewardUI", false);
+		}
 	}
 	
 	public override void OpenWindow()

@@ -120,6 +120,15 @@ namespace Game.Tests
                 run.Until("MobFestivalUI/Anchor/Panel/Entries/Grid/1/date  label \"[ffff00]2024年1月1日8时[-]至[ffff00]2024年2月1日8时[-]\"");
                 run.Do("click UIResource/MobFestivalUI/Anchor/Panel/Entries/Grid/1/btn");
                 Assert.Equal(301, GameRun.TextInt(run.Request("C2S_FestivalRewardOpen", 3), 0));
+                // Its reply opens the event's exchange window, whose btn exchanges.
+                const string Reward = "MobFestivalRewardUI/Anchor/Panel/";
+                screen = run.Until(Reward + "Rewards/1/props_name  label \"[FFFFFF]精铁[-]\"");
+                Assert.Contains(Reward + "Rewards/0/amount  label \"数量:10\"", screen);
+                Assert.Contains(Reward + "Conditions/-1/amount  label \"[00ff00]20/20[-]\"", screen);
+                Assert.Contains(Reward + "RemainNum  label \"兑换剩余次数:[ffff00]1[-]\"", screen);
+                run.Do("click UIResource/" + Reward + "btn");
+                Assert.Equal(301, GameRun.TextInt(run.Request("C2S_FestivalAcquire", 2), 0));
+                run.Until(Reward + "RemainNum  label \"兑换剩余次数:[ffff00]0[-]\"");
             }
         }
 
