@@ -40,7 +40,7 @@ public class ActRole : MonoBehaviour {
 			}
 		}
 		else{
-			if(mAtkNames.Count > 1){
+			if(mAtkNames.Count > 0){
 				mDelta += Time.deltaTime;
 				if(rate < mDelta){
 					mDelta = rate > 0f ? mDelta - rate : 0f;
@@ -64,9 +64,11 @@ public class ActRole : MonoBehaviour {
 		// Keeps counting during the attack too, but only switches to attack while idle.
 		mDeltaAtk += Time.deltaTime;
 		if(mDeltaAtk > 5){
-			if(bPlayStand){
+			if(bPlayStand && mAtkNames.Count > 0){
 				bPlayStand = false;
 				mIndex = 0;
+				mSprite.spriteName = mAtkNames[mIndex];
+				mSprite.MakePixelPerfect();
 			} 
 		}
 	}
