@@ -21,6 +21,7 @@ public class CreateRole_MY : MonoBehaviour
     
     public GameObject mJobBtns;
     bool mMoveOut = true;       //移动方向，true表示是出去，false表示进来
+    Vector3 mOutPos;            //出去的目标位置
     int mCurJob = 2;
     
     public GameObject[] mCloads;
@@ -140,6 +141,7 @@ public class CreateRole_MY : MonoBehaviour
             mgirl.MakePixelPerfect();
 
             TweenPosition tp = mMoveRole.GetComponent<TweenPosition>();
+            mOutPos = tp.to;
             // Swaps from and to, then starts one screen width further left for the return slide.
             tp.to = tp.from; tp.from = tp.to;
             tp.from.x -= Screen.width;
@@ -150,6 +152,9 @@ public class CreateRole_MY : MonoBehaviour
         else
         {
             //等移动完成后，开启按钮event
+            TweenPosition tp = mMoveRole.GetComponent<TweenPosition>();
+            tp.from = tp.to; tp.to = mOutPos;
+            mMoveOut = true;
             MobUIClickButton[] btns = mJobBtns.GetComponentsInChildren<MobUIClickButton>();
             foreach (MobUIClickButton btn in btns)
             {
