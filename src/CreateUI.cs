@@ -312,7 +312,7 @@ public class CreateUI : UiBase
 
         tempChild.mSelState = (int)ClickCreate.eSelectState.iSelected;
         tempChild1.mSelState = (int)ClickCreate.eSelectState.iUnSelect;
-        mCurJob = tempChild.mJobId + 1;
+        mCurJob = tempChild.mJobId;
         mCurGender = tempChild.mGenderId;
         
     }
