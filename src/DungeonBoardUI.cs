@@ -183,11 +183,13 @@ public class DungeonBoardUI : UiBase {
             {
                 Dictionary<int, TDungeon> dDungeon = DungeonTable.Instance.mDungeons;
                 Dictionary<int, int> dPage = new Dictionary<int, int>();
-                // Pages come from every dungeon in the table, not only this map's dungeons, so a
-                // page may come up empty. dPage only serves to skip duplicate group IDs.
-                foreach ( TDungeon t in dDungeon.Values )
+                // Pages come only from this map's dungeons. dPage only serves to skip duplicate
+                // group IDs.
+                foreach ( int id in dMap[nId].mDungeons )
                 {
-                    int nPage = t.mDungeonGroupID;
+                    if (!dDungeon.ContainsKey( id ))
+                        continue;
+                    int nPage = dDungeon[id].mDungeonGroupID;
                     if (!dPage.ContainsKey( nPage ))
                     {
                         dPage[nPage] = 1;
@@ -207,8 +209,9 @@ public class DungeonBoardUI : UiBase {
         // Sorting makes page order follow group ID. For example, groups {3, 1, 2} give pages 1/3 =
         // group 1, 2/3 = group 2, 3/3 = group 3.
         mDungeonPages.Sort();
-        // Note that mCurPage is kept from earlier use, so it must still be a valid index for the
-        // new page list.
+        // mCurPage is kept from earlier use unless it is not a valid index for the new page list.
+        if (mCurPage < 0 || mCurPage >= mDungeonPages.Count)
+            mCurPage = 0;
         UpdateBoard();
 
 
@@ -259,10 +262,10 @@ public class DungeonBoardUI : UiBase {
 
         if (a != null)
         {
-            // This throws if mDungeonPages is empty, for example when the map is not in MapTable.
-            int dungeonGroupID = mDungeonPages[mCurPage];
+            // With no pages (a map without dungeons) the old buttons are still cleared and none are built.
+            int dungeonGroupID = mDungeonPages.Count > 0 ? mDungeonPages[mCurPage] : -1;
             page.GetComponentInChildren<UILabel>().text = (mCurPage + 1).ToString() + " / " + (mDungeonPages.Count).ToString();
-            page.GetComponentInChildren<UILabel>().enabled = true;
+            page.GetComponentInChildren<UILabel>().enabled = mDungeonPages.Count > 0;
 
             ChangeBackground(dungeonGroupID);
 
@@ -401,7 +404,7 @@ public class DungeonBoardUI : UiBase {
             case "RightPage":
                 mCurPage++;
                 // Clamped at the last page. With an empty list this gives -1, and UpdateBoard then
-                // throws.
+                // builds nothing.
                 if (mCurPage >= mDungeonPages.Count)
                 {
                     mCurPage = mDungeonPages.Count - 1;
