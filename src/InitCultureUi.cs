@@ -381,14 +381,17 @@ public class InitCultureUi : UiBase
                 }
                 else
                 {
-                    if (mAttriState != TrainPropertyType.TPT_Wise)
-                        mWiseHook.enabled = false;
+                    mAttriState = TrainPropertyType.TPT_Wise;
                 }
             }
             else
             {
-                // With command full and blood open, a previous wise choice is kept and blood's
-                // mark is hidden.
+                // With command full and blood open, a previous wise choice is kept while wise is
+                // open, and blood's mark is hidden.
+                if (mRoleTrainInfo.mIsCulturedWiseMax)
+                    mWiseHook.spriteName = "unsel";
+                if (mAttriState != TrainPropertyType.TPT_Wise || mRoleTrainInfo.mIsCulturedWiseMax)
+                    mAttriState = TrainPropertyType.TPT_Blood;
                 if (mAttriState == TrainPropertyType.TPT_Blood)
                     mWiseHook.enabled = false;
                 else
@@ -397,6 +400,18 @@ public class InitCultureUi : UiBase
         }
         else
         {
+            if (mRoleTrainInfo.mIsCulturedBloodMax)
+            {
+                mBloodHook.spriteName = "unsel";
+                if (mAttriState == TrainPropertyType.TPT_Blood)
+                    mAttriState = TrainPropertyType.TPT_Command;
+            }
+            if (mRoleTrainInfo.mIsCulturedWiseMax)
+            {
+                mWiseHook.spriteName = "unsel";
+                if (mAttriState == TrainPropertyType.TPT_Wise)
+                    mAttriState = TrainPropertyType.TPT_Command;
+            }
             if (mAttriState == TrainPropertyType.TPT_Command)
             {
                 mBloodHook.enabled = false;
