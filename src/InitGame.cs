@@ -642,6 +642,9 @@ public class InitGame : MonoBehaviour
 
     IEnumerator checkUpdate() {
         checkFile();
+        ReadList.Clear();
+        GameClient.Instance.DownloadList.Clear();
+        DownloadResList.Clear();
 
         string dst = Application.persistentDataPath + "/update.txt";
         string read = string.Empty;
@@ -651,7 +654,9 @@ public class InitGame : MonoBehaviour
             source = Application.dataPath + "!/assets/update.txt";    
 
 
-            File.Copy(source, dst);
+            WWW local = new WWW("jar:file://" + source);
+            yield return local;
+            File.WriteAllBytes(dst, local.bytes);
             
             FileStream fs = File.Open(dst, FileMode.Open);
             StreamReader sr = new StreamReader(fs);
@@ -678,6 +683,7 @@ public class InitGame : MonoBehaviour
 		else
 		{
 			Debug.Log("update load failed, retry. "+ www.error);
+			startUpdate = false;
 			yield break;
 		}
 
@@ -741,6 +747,7 @@ public class InitGame : MonoBehaviour
                     if (res.error == null) {
                         File.WriteAllBytes(savePath, res.bytes);
                     }else{
+                        startUpdate = false;
                         yield break;
                     }
                 }
@@ -750,7 +757,7 @@ public class InitGame : MonoBehaviour
 
         File.WriteAllBytes(dst,www.bytes);
 
-        UnityNetWork.Instance.ResDownloadAddress = "jar:file://" + Application.persistentDataPath + "/";
+        UnityNetWork.Instance.ResDownloadAddress = "file://" + Application.persistentDataPath + "/";
 
         updateOK = true;
     }
@@ -926,7 +933,7 @@ public class InitGame : MonoBehaviour
             else
             {
                 Debug.Log("Update load failed, retry. " + www.error);
-                break;
+                continue;
             }
         }
     }
