@@ -176,6 +176,7 @@ public class InitGardenUI : UiBase
 				mIronTipLabel.text = "[ffd100]钢铁 [-]" + TipLabel;
 				if (manor.mUpgradeColddown <= 0)
 				{
+					mIronUpdateCD = 0;
 					mIronCDLabel.gameObject.active = false;
 					mIronTimeBg.gameObject.active = false;	
 					mIronBtn.spriteName = "upgradeBtn";
@@ -187,7 +188,7 @@ public class InitGardenUI : UiBase
 					mIronCDLabel.gameObject.active = true;	
 					mIronCDLabel.text = UIManager.Instance.GetCountDownTime(manor.mUpgradeColddown);
 					// Seeds the per-second countdown in CalColddown; a cooldown of zero or less
-					// leaves the old value, which CalColddown then runs down to zero by itself.
+					// clears it in the branch above.
 					mIronUpdateCD = manor.mUpgradeColddown;
 					mIronCDLabel.enabled = true;
 					// While the cooldown runs, the button sprite name doubles as state:
@@ -202,6 +203,7 @@ public class InitGardenUI : UiBase
 				mWoodTipLabel.text = "[ffd100]木材 [-]" + TipLabel;
 				if (manor.mUpgradeColddown <= 0)
 				{
+					mWoodUpdateCD = 0;
 					mWoodCDLabel.gameObject.active = false;
 					mWoodTimeBg.gameObject.active = false;	
 					mWoodBtn.spriteName = "upgradeBtn";
@@ -223,6 +225,7 @@ public class InitGardenUI : UiBase
 				mBoneTipLabel.text = "[ffd100]骨头 [-]" + TipLabel;
 				if (manor.mUpgradeColddown <= 0)
 				{
+					mBoneUpdateCD = 0;
 					mBoneCDLabel.gameObject.active = false;
 					mBoneTimeBg.gameObject.active = false;	
 					mBoneBtn.spriteName = "upgradeBtn";
