@@ -146,7 +146,7 @@ public class InitMobDungeonReward : UiBase
 
     /// <summary>
     /// Cloned item rows (named "it") are destroyed; the shared experience and currency rows are
-    /// only moved back to the origin so they can be reused.
+    /// moved back to the origin and hidden so they can be reused.
     /// </summary>
     void Clear()
     {
@@ -159,6 +159,7 @@ public class InitMobDungeonReward : UiBase
             else
             {
                 info.obj.transform.localPosition = Vector3.zero;
+                info.obj.SetActiveRecursively(false);
             }
         }
         mlstGobj.Clear();
@@ -200,8 +201,8 @@ public class InitMobDungeonReward : UiBase
         ObneTra.sMoveInfo info = new ObneTra.sMoveInfo();
         info.obj = obj;
         // Columns are 90 apart starting at -180: index 0 goes to x -180, index 4 to x 180. The
-        // index is not wrapped here, so index 5 targets x 270.
-        info.pos = new Vector3(m_curIdx * 90 - 180, RandomPosY(), -0.01f);
+        // index wraps every 5 columns, so index 5 targets x -180 again.
+        info.pos = new Vector3((m_curIdx % 5) * 90 - 180, RandomPosY(), -0.01f);
         mlstGobj.Add(info);
     }
 
@@ -298,8 +299,8 @@ public class InitMobDungeonReward : UiBase
                 // Renamed "it" so Clear can tell clones apart and destroy them.
                 obj.name = "it";
 
-                // The start x wraps every 5 columns, but the target in AddObjToLst does not, so
-                // from the sixth reward on the row also slides sideways during the drop.
+                // The start x wraps every 5 columns, like the target in AddObjToLst, so each row
+                // drops straight down.
                 obj.transform.localPosition = new Vector3((m_curIdx % 5) * 90 - 180, 0, -0.01f);
                 UILabel lb = obj.GetComponentInChildren<UILabel>();
                 if (lb != null)
@@ -340,6 +341,7 @@ public class InitMobDungeonReward : UiBase
             mCurEffect = Instantiate(mEffect) as GameObject;
             if (mCurEffect != null)
             {
+                mCurEffect.SetActiveRecursively(true);
                 mCurEffect.transform.parent = mEffectFather.transform;
                 mCurEffect.transform.localPosition = Vector3.zero;
                 mCurEffect.transform.localScale = new Vector3(1, 1, 1);
