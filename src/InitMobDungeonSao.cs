@@ -672,6 +672,9 @@ public class InitMobDungeonSao : UiBase
         mStatExp = 0;
         mStatMoney = 0;
         mStatSoph = 0;
+        mStatItem.Clear();
+        mStatMaterial.Clear();
+        mGoldMoneyLst.Clear();
         foreach (UISprite tempSp in mLstSao)
         {
             ChangeLabelName(tempSp, "取消");
@@ -689,14 +692,18 @@ public class InitMobDungeonSao : UiBase
     public void OnCancel(string txt)
     {
         // Stops new requests; a reply already on its way is still printed, and its show pass calls
-        // OnFinish.
+        // OnFinish. A failed reply's text ends the batch at once.
         mbIsStart = false;
         mRaidCount = 0;
         if (txt != string.Empty)
         {
             mLabTips.text += "\n" + color1 + txt;
+            OnFinish();
         }
-        mcurInfoStep = eInfoStep.wait;
+        if (mcurInfoStep != eInfoStep.show)
+        {
+            mcurInfoStep = eInfoStep.wait;
+        }
         foreach (UISprite tempSp in mLstSao)
         {
             ChangeLabelName(tempSp, "扫荡");
@@ -745,6 +752,7 @@ public class InitMobDungeonSao : UiBase
                     OnCancel(string.Empty);
                     mcurInfoStep = eInfoStep.wait;
                     mnInfoIdx = 0;
+                    OnFinish();
                     return;
                 }
                 // Sends one sweep at a time and waits for its reply before sending the next, so
