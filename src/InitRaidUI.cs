@@ -143,7 +143,9 @@ public class InitRaidUI : UiBase
 			} else {
 				// The input label can carry a "|" caret while editing, which short.Parse would
 				// reject.
-				num = short.Parse (mInputNum.label.text.Replace ("|", string.Empty));
+				if (!short.TryParse (mInputNum.label.text.Replace ("|", string.Empty), out num)) {
+					return;
+				}
 			}
 			// Totals are reset before the count is set, so the coroutine never sends into stale
 			// totals.
