@@ -464,13 +464,13 @@ public class InitStrengthUi : UiBase {
             {
                 // Only stats present on both the current and next-level item are listed, and only
                 // those MagicAttributeConverter can name. The value shown is taken from the
-                // current item.
+                // next-level item.
                 foreach (int attr in rItem.mAttributes.Keys)
                 {
                     string tempStr = MagicAttributeConverter.convertex(attr);
                     if (tempStr != string.Empty && rNItem.mAttributes.ContainsKey(attr))
                     {
-                        mItemInfo.text += "[1E90FF]" + tempStr + "[-]" + "[32CD32]+" + rItem.mAttributes[attr].ToString() + "\n";
+                        mItemInfo.text += "[1E90FF]" + tempStr + "[-]" + "[32CD32]+" + rNItem.mAttributes[attr].ToString() + "\n";
                     }
                 }
                 mItemInfo.text += "\n" + "[FF0000]升级费用" + UIStrengthManager.Instance.mItemInfo.mMoney + "游戏币[-]" + "\n";
@@ -564,10 +564,9 @@ public class InitStrengthUi : UiBase {
                     RoleEquipment equipment = UIStrengthManager.Instance.GetEquipOnRole();
                     if (equipment != null)
                     {
-                        // The upgrade button reads the checkbox from its sprite name, while the
-                        // slot press reads mSelect.enabled. The "img" toggle sets the name to
-                        // "select" but never back to "unselect".
-                        if (mSelect.spriteName == "unselect")
+                        // The upgrade button reads the checkbox from mSelect.enabled, as the
+                        // slot press does.
+                        if (mSelect.enabled == false)
                         {
                             GameClient.Instance.strengthenItem(equipment.mItemIndex, false, false);
                         }
