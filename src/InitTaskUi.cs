@@ -145,7 +145,7 @@ public class InitTaskUi : UiBase {
 
         if (!mbFoldMain) {
             foreach (TaskInfo info in TasktraceMsg.Instance.mCurTaskDict.Values) {
-                if (info.mTaskType == 1) {
+                if (info.mTaskType == 1 && index < mLabels.Count - 3) {
                     UISprite sprite_ = mLabels[index].GetComponentInChildren<UISprite>();
                     UILabel label_ = mLabels[index].GetComponentInChildren<UILabel>();
                     UIClickTaskUiLabel click_ = mLabels[index].GetComponentInChildren<UIClickTaskUiLabel>();
@@ -180,7 +180,7 @@ public class InitTaskUi : UiBase {
         if (!mbFoldLateral) {
             foreach (TaskInfo info in TasktraceMsg.Instance.mCurTaskDict.Values) {
                 // Types 2 and 3 both go under the side section and their rows are tagged type 2.
-                if (info.mTaskType == 2 || info.mTaskType == 3) {
+                if ((info.mTaskType == 2 || info.mTaskType == 3) && index < mLabels.Count - 2) {
                     UISprite sprite_ = mLabels[index].GetComponentInChildren<UISprite>();
                     UILabel label_ = mLabels[index].GetComponentInChildren<UILabel>();
                     UIClickTaskUiLabel click_ = mLabels[index].GetComponentInChildren<UIClickTaskUiLabel>();
@@ -267,7 +267,7 @@ public class InitTaskUi : UiBase {
 
         if (!mbFoldMain) {
             foreach (TaskCanAcceptInfo info in TasktraceMsg.Instance.mCanAcceptDict.Values) {
-                if (info.mTaskType == 1) {
+                if (info.mTaskType == 1 && index < mLabels.Count - 3) {
                     UISprite sprite_ = mLabels[index].GetComponentInChildren<UISprite>();
                     UILabel label_ = mLabels[index].GetComponentInChildren<UILabel>();
                     UIClickTaskUiLabel click_ = mLabels[index].GetComponentInChildren<UIClickTaskUiLabel>();
@@ -301,7 +301,7 @@ public class InitTaskUi : UiBase {
 
         if (!mbFoldLateral) {
             foreach (TaskCanAcceptInfo info in TasktraceMsg.Instance.mCanAcceptDict.Values) {
-                if (info.mTaskType == 2 || info.mTaskType == 3) {
+                if ((info.mTaskType == 2 || info.mTaskType == 3) && index < mLabels.Count - 2) {
                     UISprite sprite_ = mLabels[index].GetComponentInChildren<UISprite>();
                     UILabel label_ = mLabels[index].GetComponentInChildren<UILabel>();
                     UIClickTaskUiLabel click_ = mLabels[index].GetComponentInChildren<UIClickTaskUiLabel>();
