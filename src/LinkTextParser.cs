@@ -80,7 +80,7 @@ public class LinkTextParser
                 {
                     // Stored before opening the world map so CallBackWorldMapOpened and
                     // OnMapLoaded can continue this link.
-                    m_oldlinktype = linktype;
+                    m_oldlinktype = "Npc";
                     m_oldsvalue = svalue;
                     GuidProcesser.instance.WaitingGuidEvent(GuidProcesser.GuidEventType.ui_opened, CallBackWorldMapOpened);
                     UIManager.Instance.OpenUi("MobWorldMap", true);
@@ -148,7 +148,7 @@ public class LinkTextParser
                 }
                 else
                 {
-                    m_oldlinktype = linktype;
+                    m_oldlinktype = "Dungeon";
                     m_oldsvalue = svalue;
                     GuidProcesser.instance.WaitingGuidEvent(GuidProcesser.GuidEventType.ui_opened, CallBackWorldMapOpened);
                     UIManager.Instance.OpenUi("MobWorldMap", true);
@@ -168,9 +168,8 @@ public class LinkTextParser
             // Unregisters before acting, so the callback fires once per world map opening. Other
             // ui_opened events are ignored while it waits.
             GuidProcesser.instance.GuidEventProcessed(GuidProcesser.GuidEventType.ui_opened, CallBackWorldMapOpened);
-            // Compared case-sensitively against the link type as it was passed in, although the
-            // switch above lowercases it. Only links spelled exactly "Npc" or "Dungeon" are
-            // resumed here and in OnMapLoaded.
+            // The stored link type is always "Npc" or "Dungeon", whatever the case of the link
+            // as it was passed in, so npc and dungeon links are resumed here and in OnMapLoaded.
             if (m_oldlinktype == "Npc")
             {
                 if (UIManager.Instance.isVisible("MobWorldMap"))
