@@ -124,6 +124,7 @@ public class MainUI : MainUIBase
 	{
 		mLevelUp.gameObject.active = true;
 		mLevelUp.fillAmount = 0.0f;
+		mLvAnimCD = 0;
 		mIsLevelUp = true;
 	}
 	
@@ -139,7 +140,7 @@ public class MainUI : MainUIBase
 		// appears after frame 5 and ends after frame 60, so its length depends on frame rate.
 		if (mIsLevelUp)
 		{
-			// mLvAnimCD is never reset, so once past 60 a later level-up ends on its first frame.
+			// mLvAnimCD counts frames since StartLevelupAnim reset it to 0.
 			mLvAnimCD++;
 			if (mLevelUp.fillAmount < 1.0f)
 			{
