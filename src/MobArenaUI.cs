@@ -283,9 +283,9 @@ public class MobArenaUI : UiBase
 
     private void DisplayRecentInfo()
     {
-        // The loop starts at index 1, so record slot 0 and historyObjs[0] are never filled here;
-        // only records 1 to 4 can appear, and only while index is below mLastArenaFightRecordNum.
-        for (int index = 1; index < mMaxHistoryInfo; index++)
+        // The loop fills record slots 0 to 4, each only while index is below
+        // mLastArenaFightRecordNum.
+        for (int index = 0; index < mMaxHistoryInfo; index++)
         {
             if (index < UIArenaManager.Instance.mArenaInfo.mLastArenaFightRecordNum)
             {
