@@ -221,10 +221,10 @@ public class MobBuddhistUI : UiBase
 		Transform tr = obj.transform;
 		tr.parent = mPicElement.transform.parent;
 		
-		// X position grows by 0.75 per second of remaining time from -450. FixedUpdate moves each
+		// X position falls by 0.75 per second of remaining time from 450. FixedUpdate moves each
 		// icon 0.75 per second and destroys it past 450, so icons travel the same scale. Y is a
 		// random lane.
-		float x =  (-450 + (remainTime) * 0.75f);
+		float x =  (450 - (remainTime) * 0.75f);
 		int y = UnityEngine.Random.Range(-130, 130);
 		tr.localPosition= new Vector3(x, y, -3);
  
