@@ -340,6 +340,7 @@ public class MobUIDrag : MonoBehaviour {
         // The content sits at negative offsets. With mPageLength 400 and mPageNum 3, mLeftPosx is
         // -800.
         mLeftPosx = mPageLength * (1 - mPageNum);
+        mRightPosx = (mPageLength * (mPageNum-1)) + mLeftPosx;
       
         CheckCollider();
     }
