@@ -51,7 +51,7 @@ public class MobInitScreenUi : UiBase {
         mWordsId = -1;
         mCursay = -1;
 
-        if (!JuqingTable.Instance.mSay.ContainsKey(WordsId)) {
+        if (!JuqingTable.Instance.mSay.ContainsKey(WordsId) || JuqingTable.Instance.mSay[WordsId].Count == 0) {
             Global.DebugLogWarning("没有配置" + WordsId + "对应的剧情对白");
             return false;
         }
