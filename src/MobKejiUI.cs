@@ -324,17 +324,19 @@ public class MobKejiUI : UiBase
         {
             // Removing during a foreach over Keys is only possible because the break follows at
             // once.
+            bool replaced = false;
             foreach (int key in mPassiveSkillInfo.Keys)
             {
                 if (mPassiveSkillInfo[key].mNextSkillID == skills[0].mSkillID)
                 {
                     mPassiveSkillInfo.Remove(key);
                     mPassiveSkillInfo[skills[0].mSkillID] = skills[0];
+                    replaced = true;
                     break;
                 }
             }
-            // With an empty cache, the single skill is added as it is.
-            if (mPassiveSkillInfo.Count == 0)
+            // When no cached entry leads to it, the single skill is added or overwritten as it is.
+            if (!replaced)
                 mPassiveSkillInfo[skills[0].mSkillID] = skills[0];
         }
         else
