@@ -102,7 +102,16 @@ public class MobLoginUI : UiBase
                     tmp.mID = int.Parse(cols[0]);
                     tmp.mName = cols[1];
 
-                    System.Net.IPAddress[] addrIP = System.Net.Dns.GetHostAddresses(cols[2]);
+                    System.Net.IPAddress[] addrIP;
+                    try
+                    {
+                        addrIP = System.Net.Dns.GetHostAddresses(cols[2]);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.Log(e.Message);
+                        continue;
+                    }
                     if (addrIP.Length > 0)
                     {
                         tmp.mIP = addrIP[0].ToString();
