@@ -500,6 +500,11 @@ public class MobMagicShopUI : UiBase
                 {
                     // The row's parent object name is its list index, as assigned in DisplayGoods.
                     mGoodsIndex = int.Parse(obj.transform.parent.name);
+                    if (mGoods[mGoodsIndex].sType == -1)
+                    {
+                        mGoodsIndex = -1;
+                        break;
+                    }
                     TItem item;
                     if (mGoods[mGoodsIndex].sMainID == 13)
                     {
