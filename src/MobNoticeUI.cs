@@ -21,6 +21,8 @@ public class MobNoticeUI : UiBase
     /// is removed only when the user clicks or closes.
     /// </summary>
     public static List<ObneTra.TUINoticeInfo> matchinfoList = new List<TUINoticeInfo>();
+    // Posted parameter for each queued hint, kept in step with matchinfoList.
+    public static List<string> matchParamList = new List<string>();
     private static bool bFirst = true;
 
     void Awake()
@@ -103,6 +105,7 @@ public class MobNoticeUI : UiBase
 
                     OnClickBtn(matchinfo);
                     matchinfoList.RemoveAt(0);
+                    matchParamList.RemoveAt(0);
 
                     if (matchinfo.noticeParam.openUiName != string.Empty)
                     {
@@ -134,6 +137,7 @@ public class MobNoticeUI : UiBase
                 {
                     ObneTra.UIManager.Instance.CloseUi(this.name);
                     matchinfoList.RemoveAt(0);
+                    matchParamList.RemoveAt(0);
                 }
                 break;
         }
@@ -227,7 +231,7 @@ public class MobNoticeUI : UiBase
             }
             else
             {
-                icon.TableID = matchinfo.noticeParam.atlasname;
+                icon.TableID = matchinfo.etype == TUINotice.enNoticeReason.enr_any_item ? matchParamList[0] : matchinfo.noticeParam.atlasname;
             }
             icon.TableType = DungeonIcon.enTableType.ett_item;
         }
@@ -346,9 +350,11 @@ public class MobNoticeUI : UiBase
             if (noticeinfo.noticeParam.autoUse == 2)
             {
                 matchinfoList.Clear();
+                matchParamList.Clear();
                 ObneTra.UIManager.Instance.CloseUi("MobNoticeUI");
             }
 			matchinfoList.Add(noticeinfo);
+			matchParamList.Add(param);
 			ObneTra.UIManager.Instance.OpenUiIfNotVisible("MobNoticeUI");
 		}
 	}

@@ -1274,6 +1274,7 @@ namespace ObneTra
                         else
                         {
                             MobNoticeUI.matchinfoList.Add(tUINoticeInfo);
+                            MobNoticeUI.matchParamList.Add(string.Empty);
                             UIManager.Instance.OpenUiIfNotVisible("MobNoticeUI");
                         }
                     }           

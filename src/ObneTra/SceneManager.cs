@@ -320,6 +320,7 @@ namespace ObneTra
             }
 
             MobNoticeUI.matchinfoList.Clear();
+            MobNoticeUI.matchParamList.Clear();
             UIManager.Instance.CloseUi("MobNoticeUI");
             MobMainUi mainui_fc2 = UIManager.Instance.getwindowui(UIManager.MAINUI_NAME) as MobMainUi;
             if (mainui_fc2 != null && mainui_fc2.mGogo.active)
