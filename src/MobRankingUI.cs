@@ -73,13 +73,18 @@ public class MobRankingUI : UiBase
 				TDungeon pDun = DungeonTable.Instance.mDungeons[dunid];
 				if( pDun.mIsHeroDungeon )
 				{
-					// This loop's break only leaves the inner loop; startid is always the first
-					// elite dungeon in key order, whatever its predecessors are.
+					// startid is the first elite dungeon in key order that has no elite predecessor.
+					bool hasElitePre = false;
 					foreach( int predunid in pDun.mPreDungeon )
 					{
 						if( DungeonTable.Instance.mDungeons.ContainsKey(predunid) && DungeonTable.Instance.mDungeons[predunid].mIsHeroDungeon )
+						{
+							hasElitePre = true;
 							break;
+						}
 					}
+					if( hasElitePre )
+						continue;
 					startid = dunid;
 					break;
 				}
