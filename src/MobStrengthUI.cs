@@ -193,7 +193,7 @@ public class MobStrengthUI : UiBase
                     // A remainder of 0 means the last star of a group, so level 20 shows group 1
                     // with 10 stars, not 0 stars.
                     int starLv = item.mStrengthenTime % 10;
-                    if (starLv == 0)
+                    if (starLv == 0 && item.mStrengthenTime > 0)
                         starLv = 10;
 
                     string strStrengthLevel = string.Empty;
@@ -312,7 +312,7 @@ public class MobStrengthUI : UiBase
                 }
 
                 int starLv = item.mStrengthenTime % 10;
-                if (starLv == 0)
+                if (starLv == 0 && item.mStrengthenTime > 0)
                     starLv = 10;
 
                 string strStrengthLevel = string.Empty;
