@@ -111,9 +111,9 @@ public class MobTargetSystemUI : UiBase
 	
 	public void DisplayInfo()
 	{
-		// Integer division, so 10 goals give 2 pages and a final partial page is left out of the
-		// count. Fewer than 4 goals give 0 pages.
-		int mPageCount = mGoalInfo.mGoals.Count / 4;
+		// Rounded up, so 10 goals give 3 pages and a final partial page is counted. From 1 to 3
+		// goals give 1 page.
+		int mPageCount = (mGoalInfo.mGoals.Count + 3) / 4;
 		// The template is hidden so the grid does not lay it out as an extra row. The clones are
 		// set to active when they are created.
 		mElement.SetActiveRecursively(false);
