@@ -494,12 +494,15 @@ public class MobTaskUI : UiBase
 			TasktraceMsg.Instance.mCurTaskUiSelTaskid = taskid ;
 			TasktraceMsg.Instance.mChangeTaskIdByTaskUI = true;
 			// The main UI script is looked up only once, and only while that window is visible. If
-			// it was never found, the next line has no target.
+			// it was never found, the call below is skipped.
 			if(mMainScript == null && UIManager.Instance.isVisible( "MobMainUI"))
 			{
 				mMainScript = UIManager.Instance.getwindowui("MobMainUI") as MobMainUi;
 			}
-			mMainScript.TaskInfoChanged();
+			if(mMainScript != null)
+			{
+				mMainScript.TaskInfoChanged();
+			}
 		}
 	}
 }
