@@ -86,10 +86,13 @@ public class MobTextTouch : IgnoreTimeScale
         // Zeroing x and z leaves vertical scrolling only.
         scale.x = 0;
         scale.z = 0;
-        mPageSize = (int)mPanel.clipRange.w;
-        mBounds = NGUIMath.CalculateRelativeWidgetBounds(mPanel.cachedTransform, target);
-        // The content's top edge at load is the reference for how far the text has scrolled.
-        mGauge = mBounds.max.y;
+        if (mPanel != null)
+        {
+            mPageSize = (int)mPanel.clipRange.w;
+            mBounds = NGUIMath.CalculateRelativeWidgetBounds(mPanel.cachedTransform, target);
+            // The content's top edge at load is the reference for how far the text has scrolled.
+            mGauge = mBounds.max.y;
+        }
         if (mDown != null && mUp != null)
         {
             mDown.enabled =  false;
@@ -195,7 +198,8 @@ public class MobTextTouch : IgnoreTimeScale
     void LateUpdate()
     {
         // Bounds are measured again every frame because the text can change size after Awake.
-        mBounds = NGUIMath.CalculateRelativeWidgetBounds(mPanel.cachedTransform, target);
+        if (mPanel != null && target != null)
+            mBounds = NGUIMath.CalculateRelativeWidgetBounds(mPanel.cachedTransform, target);
 		mContentSize = mBounds.size.y;               
         float delta = UpdateRealTimeDelta();       
         // If the object should not be movable, do nothing
