@@ -232,6 +232,8 @@ public class MobTongApplyUI : UiBase {
                     // The button sits two levels below the row, whose name is the absolute row
                     // index; subtracting mBeginIndex gives the position in this page's data.
                     int nIndex = int.Parse(obj.transform.parent.parent.name);
+                    if (nIndex - ms_info.mBeginIndex < 0 || nIndex - ms_info.mBeginIndex >= ms_info.mFamilies.Count)
+                        break;
                     sMessageBoxInfo msgBoxInfo = new sMessageBoxInfo();
                     msgBoxInfo.btnText = "申请";
                     msgBoxInfo.anotherBtnText = "取消";
