@@ -253,14 +253,13 @@ public class MusicManager
 
 	public	void			ChangeMusicSwitch()
 	{
-		// Turning music back on plays both tracks, ignoring the battle flag, until
-		// ChangeToBattleMusic is called again.
+		// Turning music back on plays the track chosen by the battle flag.
 		mMusicSwitch = !mMusicSwitch;
 		
 		if (mMusicSwitch)
 		{
-			PlayAudioSource(mMusicObj);
-			PlayAudioSource(mBattleMusicObj);
+			MuteAudioSource(mMusicObj, false);
+			MuteAudioSource(mBattleMusicObj, true);
 		}
 		else
 		{
