@@ -584,8 +584,8 @@ public class NGUILayout
 
         if (m_fCurGroupPosX - m_RectSrc.x >= m_RectSrc.width)
         {            
-            m_fCurGroupPosX = m_RectSrc.x + (m_fCurGroupPosX - m_RectSrc.x) / m_RectSrc.width;
-            m_fCurGroupPosY = (m_fCurGroupPosX - m_RectSrc.x)/m_RectSrc.width* m_fCurGroupHeight;
+            m_fCurGroupPosX = m_fCurrentPosX;
+            m_fCurGroupPosY -= m_fCurLineHeight;
         }
 
         // Number of wrapped lines. At x offset 100, 10 cells of font size 28 in a 300-wide rect,
@@ -734,8 +734,8 @@ public class NGUILayout
 
         if (m_fCurGroupPosX - m_RectSrc.x >= m_RectSrc.width)
         {
-            m_fCurGroupPosX = m_RectSrc.x+(m_fCurGroupPosX - m_RectSrc.x)/m_RectSrc.width;
-            m_fCurGroupPosY = (m_fCurGroupPosX - m_RectSrc.x) / m_RectSrc.width * m_fCurGroupHeight;
+            m_fCurGroupPosX = m_fCurrentPosX;
+            m_fCurGroupPosY -= m_fCurLineHeight;
         }
 
         float fLineNum = (m_fCurGroupPosX - m_RectSrc.x + nStrNum*mFontSize) / m_RectSrc.width;
