@@ -81,7 +81,7 @@ namespace ObneTra
         {
             base.Start();
 			//src是攻击者，dst是防守者
-            if (null == m_src || null == m_dst)
+            if (null == m_src || (null == m_dst && m_Target == Vector3.zero))
             {
                 m_bIsPlayOver = true;
                 return;
