@@ -119,8 +119,8 @@ namespace ObneTra
                 // Redirects are followed by hand in GetCallback so the final host answering the
                 // probe file becomes m_curIp.
                 hr.AllowAutoRedirect = false;
-                hr.BeginGetResponse(GetCallback, hr);
                 m_curGetIpResult = eGetIPResult.r_ing;
+                hr.BeginGetResponse(GetCallback, hr);
             }
             catch (Exception e)
             {
@@ -268,8 +268,6 @@ namespace ObneTra
 
                 FileStream wFile = new FileStream(t_fileName, FileMode.Create);
                 wFile.BeginWrite(www.bytes, 0, www.bytes.Length, new AsyncCallback(WriteOkCallback), wFile);
-                wFile.Flush();
-                wFile.Close();
             }
             catch (Exception e)
             {
@@ -287,13 +285,22 @@ namespace ObneTra
         }
         void WriteOkCallback(IAsyncResult result)
         {
+            FileStream stream = (FileStream)result.AsyncState;
             try
             {
-                FileStream stream = (FileStream)result.AsyncState;
                 stream.EndWrite(result);
+                stream.Flush();
+                stream.Close();
             }
             catch (Exception e)
             {
+                try
+                {
+                    stream.Close();
+                }
+                catch
+                {
+                }
                 if (UnityNetWork.Instance.ResIPAddressStr.ToLower().Contains("sd"))
                 {
                     m_ErrorMgr.SendError(eErrorType.e_sd_save, e.Message);
