@@ -54,7 +54,7 @@ namespace ObneTra
                 // current speed.
                 if (attrs.Length == 2)
                 {
-					mFightSpeed = float.Parse(attrs[1]);
+					mFightSpeed = float.Parse(attrs[1], System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 index++;
