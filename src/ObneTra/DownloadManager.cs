@@ -1004,10 +1004,11 @@ namespace ObneTra
 
                             }
 
+                            if (group.Count == 1) download_flag = 1;
                             group.RemoveAt(0);
 
-							// download_flag is always 0 at this point, so a failed last item
-							// leaves its now empty group in place until a later pass.
+							// download_flag is 1 when the failed item was the last one, so its
+							// now empty group is removed here.
 							if( download_flag == 1 ) 
 
 							{
