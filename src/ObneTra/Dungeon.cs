@@ -564,8 +564,8 @@ namespace ObneTra
 					break;
 					
 				case DungeonActionType.DAT_Object:
-					// Object params: [0] object id, [1] and [2] position. The object is spawned in
-					// OnObjectDownloaded. Unknown ids are skipped but still count as processed.
+					// Object params: [0] object id, [1] and [2] position. The object is spawned when
+					// its download completes. Unknown ids are skipped but still count as processed.
 					int nObjectID = m_Action.mParams[0];
 					Dictionary<int, TObject> dicObject = ObjectTable.Instance.mObjects;
 					
@@ -577,7 +577,8 @@ namespace ObneTra
 						info.path = UnityNetWork.Instance.ResIPAddress + Obj.mResUrl;		
 						info.name = nObjectID.ToString();
 						info.type = eDownloadResType.T_GameObject;
-						info.callback = new ProcessBarCallBack(OnObjectDownloaded);
+						DungeonAction objAction = m_Action;
+						info.callback = (n, o, t, s) => OnObjectDownloaded(objAction, o);
 						DownLoadConfig.LoadDelayedRes(info);
 					}
 					break;
@@ -653,22 +654,11 @@ namespace ObneTra
 		}
 
 		/// <summary>
-		/// Download callback for a dungeon object. It reads the position from the last processed
-		/// action, because m_Action has already been cleared by then.
+		/// Download callback for a dungeon object. It reads the position from the action that
+		/// queued the download, as later actions may have been processed by then.
 		/// </summary>
-		public void OnObjectDownloaded( string name,UnityEngine.Object obj,  eDownloadResType downloadType,byte byDownloadState)
+		public void OnObjectDownloaded( DungeonAction action,UnityEngine.Object obj)
 		{
-			DungeonAction action = null;
-			
-			if(m_OldAction != null)
-			{
-				action = m_OldAction;
-			}
-			else
-			{
-				action = m_Action;
-			}
-			
 			if(action != null)
 			{
 				int nObjectID = action.mParams[0];
@@ -741,8 +731,12 @@ namespace ObneTra
 				}
 				break;
 			case DungeonActionType.DAT_GetReward:
-				// For get-reward, mGetRewardResult is only set when the ok flag was 1. It is read
-				// here without a check.
+				// For get-reward, mGetRewardResult is only set when the ok flag was 1.
+				if( actionResult.mGetRewardResult == null )
+				{
+					Global.DebugLogError("actionResult.mGetRewardResult == null!!!");
+					break;
+				}
 				switch( actionResult.mGetRewardResult.mResult)
 				{
 				case DungeonGetRewardResultType.DGRRT_Ok:
