@@ -451,7 +451,7 @@ namespace ObneTra
                     if (RoleTable.Instance.mRoleInfo.ContainsKey(role.mID))
                     {
                         // 技能特效下载
-                        int nSkillID = role.mID;
+                        int nSkillID = role.mSkillID;
                         if (nSkillID != -1 && !tmpSkillIDList.Contains(nSkillID))
                         {
                             List<string> tmpList = FightEffectMag.Instance.InitSkill(role.mSkillID, (int)role.mJob);
