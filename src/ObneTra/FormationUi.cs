@@ -215,6 +215,12 @@ public class InitArenaUi : UiBase
 				component.mLv.text = arenaPlayer.mLevel.ToString();
 				component.mLv.enabled = true;
 				component.mLv.MakePixelPerfect();
+				
+				UISprite[] rowSprites = mLadders[j].GetComponentsInChildren<UISprite>();
+				foreach (UISprite rowSprite in rowSprites)
+				{
+					rowSprite.enabled = true;
+				}
 				// Shown rank is one-based. Rank 41 gives 42, written as digits 2 then 4, so i ends
 				// at 2.
 				int ladderPos = arenaPlayer.mRank + 1;
@@ -245,9 +251,9 @@ public class InitArenaUi : UiBase
 					}
 					else if (i == 3)
 					{
-						tempSprite[0].transform.localPosition = new Vector3(mPosRight, tempSprite[0].transform.localPosition.y);
+						tempSprite[0].transform.localPosition = new Vector3(mPosLeft, tempSprite[0].transform.localPosition.y);
 						tempSprite[1].transform.localPosition = new Vector3(mPosCenter, tempSprite[1].transform.localPosition.y);
-						tempSprite[2].transform.localPosition = new Vector3(mPosLeft, tempSprite[2].transform.localPosition.y);
+						tempSprite[2].transform.localPosition = new Vector3(mPosRight, tempSprite[2].transform.localPosition.y);
 					}
 					else if (i == 4)
 					{
