@@ -601,7 +601,7 @@ namespace ObneTra
 			// found again after the table is rebuilt from this reply.
 			int tempIndex = -1;
 
-			if (MobNineTaskUI.mCurSelectTask >= 0 && MobNineTaskUI.mTaskTable.Count > 0)
+			if (MobNineTaskUI.mCurSelectTask >= 0 && MobNineTaskUI.mCurSelectTask < MobNineTaskUI.mTaskTable.Count)
 				tempIndex = MobNineTaskUI.mTaskTable[MobNineTaskUI.mCurSelectTask].sTaskID;
 
 			// Nine-ring replies have no status slot, so data starts at slot 0.
@@ -706,9 +706,9 @@ namespace ObneTra
 		public void onNineTaskUpgradeTask(string name, List<TextProtocolData> data)
 		{
 			int index = 0;
-			// The replacement goes into the same position. This check guards only the upper bound,
-			// so a mCurSelectTask of -1 still gets past it.
-			if (MobNineTaskUI.mTaskTable.Count > MobNineTaskUI.mCurSelectTask)
+			// The replacement goes into the same position. This check guards both bounds, so a
+			// mCurSelectTask of -1 skips the replacement.
+			if (MobNineTaskUI.mCurSelectTask >= 0 && MobNineTaskUI.mTaskTable.Count > MobNineTaskUI.mCurSelectTask)
 			{
 				MobNineTaskUI.mTaskTable.RemoveAt(MobNineTaskUI.mCurSelectTask);
 
