@@ -177,7 +177,6 @@ namespace ObneTra
 			UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetDailyLoginAwardInfo+=onTPGetDailyLoginAwardInfo;
 			UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetGameGoalAward+=onTPGetGameGoalAward;
 			UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetGameGoalAwardInfo+=onTPGetGameGoalAwardInfo;
-			UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetGameGoalAwardInfo+=onTPGetGameGoalAwardInfo;
 			UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetServerInfo+=onTPGetServerInfo;
 
 			UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetFamilyWaterInfo+=onTPGetFamilyWaterInfo;
