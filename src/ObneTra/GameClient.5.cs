@@ -118,8 +118,7 @@ namespace ObneTra
                 case TrainResultType.TRT_Ok:
                     {
                         MessageBoxManager.Instance.MessageLabel("培养成功！");
-                        // Only a success reloads the role's training info; the critical results
-                        // just show a message.
+                        // A success and the critical results reload the role's training info.
                         getSingleTrainInfo(roleIndex);
                         break;
                     }
@@ -136,11 +135,13 @@ namespace ObneTra
 				case TrainResultType.TRT_Critical:
 				{
 					MessageBoxManager.Instance.MessageLabel("培养暴击！此次培养不消耗功勋！");
+					getSingleTrainInfo(roleIndex);
 					break;
 				}
 				case TrainResultType.TRT_CriticalGold:
 				{
 					MessageBoxManager.Instance.MessageLabel("钻石培养暴击！连升两级！");
+					getSingleTrainInfo(roleIndex);
 					break;
 				}
                 case TrainResultType.TRT_Failed:
