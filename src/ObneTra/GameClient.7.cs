@@ -754,9 +754,9 @@ namespace ObneTra
 			}
 			if (item == null)
 			{
-				// A new item is only created when the slot is empty. It is not added to the bag
-				// here.
+				// A new item is only created when the slot is empty, and it is stored in that slot.
 				item = new Item((int)(info.mItemType), info.mItemNum, info.mItemID);
+				ItemManager.Instance.MyBag.mItems[info.mItemPosition] = item;
 			}
 			item.mID = info.mItemID;
 			item.mItemIndex = info.mItemIndex;
