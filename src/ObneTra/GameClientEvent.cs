@@ -74,6 +74,7 @@ namespace ObneTra
             if (TasktraceMsg.Instance.mCurTaskDict.ContainsKey(taskID))
             {
                 MessageBoxManager.Instance.MessageLabel("【" + TasktraceMsg.Instance.mCurTaskDict[taskID].mName + "】任务放弃成功！");
+                TasktraceMsg.Instance.mCurTaskDict.Remove(taskID);
             }
            
             NpcMarkManager.Instance.RemoveAcceptedMark(taskID);
