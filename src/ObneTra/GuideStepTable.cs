@@ -47,7 +47,7 @@ namespace ObneTra
                     continue;
                 }
                 string[] blocks = szLine.Split('\t');
-                if (blocks.Length > 2)
+                if (blocks.Length > 3)
                 {
                     int nStep = 0;
                     string szUIContent = string.Empty;
