@@ -123,8 +123,8 @@ public class InitMessageBoxUi : UiBase {
             case "okBtn":
                 if (MessageBoxManager.Instance.mInfo.callback != null)
                 {
-                    // The second argument is always false here, even when the tick box is ticked.
-                    MessageBoxManager.Instance.mInfo.callback(true,false);
+                    // The second argument reports whether the tick box is ticked.
+                    MessageBoxManager.Instance.mInfo.callback(true,mSelectSprite.enabled);
                 }
                 UIManager.Instance.CloseUi(this.gameObject.name);
                 break;
