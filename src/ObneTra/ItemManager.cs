@@ -105,7 +105,7 @@ namespace ObneTra
         public StrengthenItemColddown(byte[] data, ref int offset)
         {
             mColddown = BitConverter.ToInt32(data, offset); offset += 4;
-            mCanStrengthenCount = data[offset];
+            mCanStrengthenCount = data[offset]; offset += 1;
         }
     }
     
