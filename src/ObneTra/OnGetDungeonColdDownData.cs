@@ -13,8 +13,9 @@ namespace ObneTra
             colddown = BitConverter.ToInt32( data, offset );
             offset += sizeof( int );
 
-            // Offset is not advanced past the second value.
+            // Offset is advanced past the second value.
             point = BitConverter.ToInt32(data, offset);
+            offset += sizeof( int );
         }
     }
 }
