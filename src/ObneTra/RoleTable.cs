@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace ObneTra
@@ -69,7 +70,7 @@ namespace ObneTra
             // The fifth column is a multiplier applied to max life and to the six attack and
             // defense values. For example, base 1000 with 1.5 gives 1500. The result is truncated
             // toward zero when cast to int.
-            mProbability = float.Parse((blocks[i] == string.Empty ? "0" : blocks[i]));
+            mProbability = float.Parse((blocks[i] == string.Empty ? "0" : blocks[i]), CultureInfo.InvariantCulture);
 			++i;
             this.mCommand = int.Parse((blocks[i] == string.Empty ? "0" : blocks[i]));
 			++i;
@@ -140,7 +141,7 @@ namespace ObneTra
 
             this.mModelUrl = blocks[i];
 			++i;
-            this.mModelScale =  float.Parse((blocks[i] == string.Empty ? "0" : blocks[i]));
+            this.mModelScale =  float.Parse((blocks[i] == string.Empty ? "0" : blocks[i]), CultureInfo.InvariantCulture);
 			++i;
             this.mRoleAtlasName = blocks[i];
 			++i;
