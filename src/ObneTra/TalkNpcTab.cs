@@ -25,9 +25,9 @@ namespace ObneTra
             this.mName = blocks[nIndex]; ++nIndex;
             this.mMessage = blocks[nIndex]; ++nIndex;
             this.mModelUrl = blocks[nIndex]; ++nIndex;
-            // float.Parse uses the current culture, so a decimal point may fail on a device whose
-            // locale uses a comma.
-            this.mModelScale = float.Parse(blocks[nIndex]); ++nIndex;
+            // float.Parse uses the invariant culture, so a decimal point is read the same on every
+            // device locale.
+            this.mModelScale = float.Parse(blocks[nIndex], System.Globalization.CultureInfo.InvariantCulture); ++nIndex;
             this.mAtlas = blocks[nIndex]; ++nIndex;
             this.mSpriteName = blocks[nIndex]; ++nIndex;
         }        
@@ -56,7 +56,7 @@ namespace ObneTra
         }
 
         /// <summary>
-        /// Skips the header and blank lines, and ignores rows with three or fewer columns. A
+        /// Skips the header and blank lines, and ignores rows with fewer than seven columns. A
         /// repeated ID keeps the last row.
         /// </summary>
         public bool loadTalkNpcTable(string szText)
@@ -76,7 +76,7 @@ namespace ObneTra
                     continue;
                 }
                 string[] blocks = szLine.Split('\t');
-                if (blocks.Length > 2)
+                if (blocks.Length > 6)
                 {
                     TTalkNpc t = new TTalkNpc(blocks);
                     mTalkNpc[t.mID] = t;
