@@ -122,8 +122,7 @@ namespace ObneTra
                 {
                     if (taskinfo.mTaskType == 1)
                     {
-                        mCurmintaskid = taskinfo.mTaskID;
-                        if (taskinfo.mTaskID < mCurmintaskid)
+                        if (mCurmintaskid == 0 || taskinfo.mTaskID < mCurmintaskid)
                         {
                             mCurmintaskid = taskinfo.mTaskID;
                         }
@@ -152,8 +151,7 @@ namespace ObneTra
                         if ((info.mTaskType == 1) &&
                             (GameClient.Instance.MyAccount.mLevel >= info.mLevelLimitation))
                         {
-                            mCurmintaskid = info.mTaskID;
-                            if (info.mTaskID < mCurmintaskid)
+                            if (mCurmintaskid == 0 || info.mTaskID < mCurmintaskid)
                             {
                                 mCurmintaskid = info.mTaskID;
                             }                            
@@ -173,8 +171,7 @@ namespace ObneTra
                     {
                         if (taskinfo.mTaskType > 1)
                         {
-                            mCurmintaskid = taskinfo.mTaskID;
-                            if (taskinfo.mTaskID < mCurmintaskid)
+                            if (mCurmintaskid == 0 || taskinfo.mTaskID < mCurmintaskid)
                             {
                                 mCurmintaskid = taskinfo.mTaskID;
                             }
@@ -203,8 +200,7 @@ namespace ObneTra
                         if ((info.mTaskType > 1) && 
                             (GameClient.Instance.MyAccount.mLevel >= info.mLevelLimitation))
                         {
-                            mCurmintaskid = info.mTaskID;
-                            if (info.mTaskID < mCurmintaskid)
+                            if (mCurmintaskid == 0 || info.mTaskID < mCurmintaskid)
                             {
                                 mCurmintaskid = info.mTaskID;
                             }                            
@@ -274,8 +270,7 @@ namespace ObneTra
                 {
                     if (taskinfo.mTaskType == 1)
                     {
-                        mCurmintaskid = taskinfo.mTaskID;
-                        if (taskinfo.mTaskID < mCurmintaskid)
+                        if (mCurmintaskid == 0 || taskinfo.mTaskID < mCurmintaskid)
                         {
                             mCurmintaskid = taskinfo.mTaskID;
                         }
@@ -302,8 +297,7 @@ namespace ObneTra
                         if ((info.mTaskType == 1) && 
                             (GameClient.Instance.MyAccount.mLevel >= info.mLevelLimitation))
                         {
-                            mCurmintaskid = info.mTaskID;
-                            if (info.mTaskID < mCurmintaskid)
+                            if (mCurmintaskid == 0 || info.mTaskID < mCurmintaskid)
                             {
                                 mCurmintaskid = info.mTaskID;
                             }
@@ -325,8 +319,7 @@ namespace ObneTra
                     {
                         if (taskinfo.mTaskType > 1)
                         {
-                            mCurmintaskid = taskinfo.mTaskID;
-                            if (taskinfo.mTaskID < mCurmintaskid)
+                            if (mCurmintaskid == 0 || taskinfo.mTaskID < mCurmintaskid)
                             {
                                 mCurmintaskid = taskinfo.mTaskID;
                             }
@@ -356,8 +349,7 @@ namespace ObneTra
                         if ((info.mTaskType > 1) &&
                             (GameClient.Instance.MyAccount.mLevel >= info.mLevelLimitation))
                         {
-                            mCurmintaskid = info.mTaskID;
-                            if (info.mTaskID < mCurmintaskid)
+                            if (mCurmintaskid == 0 || info.mTaskID < mCurmintaskid)
                             {
                                 mCurmintaskid = info.mTaskID;
                             }
