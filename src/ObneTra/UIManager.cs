@@ -836,7 +836,7 @@ namespace ObneTra
 							continue;	
 						}
 						{
-							bas.CloseWindow();
+							bas.OpenWindow();
 						}
 					}
 				}
