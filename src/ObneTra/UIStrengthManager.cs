@@ -55,7 +55,7 @@ namespace ObneTra {
                         {
                             tEquipment = rEquipment;
                         }
-                        if (rEquipment.mType == mSelectItemPosition)
+                        if (rEquipment.mType != -1 && rEquipment.mType == mSelectItemPosition)
                         {
                             return rEquipment;
                         }
@@ -90,7 +90,7 @@ namespace ObneTra {
                     // selection is not changed.
                     foreach (RoleEquipment it in role.mEquipments)
                     {
-                        if (it.mType == mSelectItemPosition)
+                        if (it.mType != -1 && it.mType == mSelectItemPosition)
                         {
                             return it;
                         }
