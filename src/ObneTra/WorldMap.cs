@@ -130,9 +130,9 @@ namespace ObneTra
 				string[] mo_str = mSceneUrl.Split('.');
 				mSceneUrl = mo_str[0]+"_my."+mo_str[1];
 			}
-			mPlayerPosX = float.Parse(strings2[0]);
-			mPlayerPosZ = float.Parse(strings2[1]);
-			mPlayerRotY = float.Parse(strings[1]);
+			mPlayerPosX = float.Parse(strings2[0], System.Globalization.CultureInfo.InvariantCulture);
+			mPlayerPosZ = float.Parse(strings2[1], System.Globalization.CultureInfo.InvariantCulture);
+			mPlayerRotY = float.Parse(strings[1], System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 
