@@ -344,10 +344,10 @@ namespace ObneTra {
 				// with count 100, text 40 and space 6, it gives 10 spaces.
 				int len = (int)((count - vt.x) / vSpace.x);
 				float total = len + st.Length;	//总共有的字符
-				// Half of the total goes on the left. In the example above, 3 chars plus 10 spaces
-				// gives total 13, and PadLeft(3+6) puts 6 spaces before the text. PadRight then
+				// Half of the spare spaces go on the left. In the example above, 3 chars plus 10 spaces
+				// gives total 13, and PadLeft(3+5) puts 5 spaces before the text. PadRight then
 				// fills the line to 13.
-				st = st.PadLeft((int)(st.Length + total / 2));
+				st = st.PadLeft((int)(st.Length + len / 2));
 				return st.PadRight((int)total);
 			}		
 			
