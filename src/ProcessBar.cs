@@ -64,7 +64,7 @@ public class ProcessBar : UiBase
         {
             foreach (UISprite go in background.GetComponentsInChildren<UISprite>())
             {
-                go.enabled = this.enabled;
+                go.enabled = enable;
             }
         }
     }
@@ -77,7 +77,7 @@ public class ProcessBar : UiBase
 
     void Update()
     {
-        if (m_DManager == null && !m_DManager.m_bLoadingGameResOK)
+        if (m_DManager == null || !m_DManager.m_bLoadingGameResOK)
         {
             return;
         }
