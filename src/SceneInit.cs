@@ -54,16 +54,17 @@ public class SceneInit : MonoBehaviour
             mapcontent = SceneManager.Instance.m_dictMapResFile[gameObject.name];
         }
         
+        // The parent is created before InitObjInfo, so objects already cached and handled
+        // there can be parented to mSceneResFather.
+        mSceneResFather = new GameObject();
+        mSceneResFather.name = "Res_" + name;
+
         if (bHaveInfo)
         {
             InitObjInfo(mapcontent);
         }
 
       
-        // The parent is created only after InitObjInfo, so objects already cached and handled
-        // there find mSceneResFather still null.
-        mSceneResFather = new GameObject();
-        mSceneResFather.name = "Res_" + name;
         
     }
 
@@ -185,6 +186,9 @@ public class SceneInit : MonoBehaviour
 
         List<sDownloadInfo> DownList = new List<sDownloadInfo>();
 
+        foreach (List<ObjectInfo> lst in objPritry.Values)
+            m_DownLoadList.AddRange(lst);
+
         // Dictionary enumeration order is unspecified, so groups are not guaranteed to request
         // downloads in priority order.
         foreach (KeyValuePair<int, List<ObjectInfo>> kv in objPritry)
@@ -209,6 +213,8 @@ public class SceneInit : MonoBehaviour
                 }
                 else
                 {
+                    m_DownLoadList.Remove(temp);
+                    m_DownLoadList.Insert(0, temp);
                     ProcessDownLoaded(temp.name, objBack, (eDownloadResType)nBack, 0);
                 }
             }
