@@ -27,7 +27,7 @@ public class SelRole : MonoBehaviour
 	
 	void OnGUI ()
 	{
-		if(Event.current.type == EventType.keyUp)
+		if(Event.current.type == EventType.KeyDown)
 		{
 			// Enter submits only when the field is not empty.
 			if (Event.current.character.ToString() == "\n" && szInputField.Length >0)
