@@ -73,6 +73,12 @@ public class UIGrid : MonoBehaviour
             }
         }
 
+        foreach (GameObject go in mChildren)
+        {
+            if (go.transform.parent != gameObject.transform)
+                UnityEngine.Object.Destroy(go);
+        }
+
         // Drops every tracked entry, including children no longer under this transform.
         mChildren.Clear();
     }
@@ -196,8 +202,11 @@ public class UIGrid : MonoBehaviour
     {
         int index = 0;
         int itemline = 0;
+        if (this.maxPerLine == 0) return;
         int pagestride = this.maxPerLine * this.maxPerColumn;
-        foreach (GameObject child in mChildren)
+        List<GameObject> ordered = new List<GameObject>(mChildren);
+        if (sorted) ordered.Sort((a, b) => SortByName(a.transform, b.transform));
+        foreach (GameObject child in ordered)
         {
 
             if (pagestride > 0)
@@ -230,7 +239,7 @@ public class UIGrid : MonoBehaviour
 
                 case Arrangement.HorizontalToLeft:
                     {
-                        float x = (float)((this.maxPerLine-1-index) % this.maxPerLine) + itemline * maxPerLine;
+                        float x = (float)(this.maxPerLine - 1 - index % this.maxPerLine) + itemline * maxPerLine;
                         int y = index / this.maxPerLine;
                         if (this.maxPerColumn > 0) y = y % this.maxPerColumn;
                         pos = new Vector2(this.cellWidth * x, -this.cellHeight * y);
@@ -357,7 +366,7 @@ public class UIGrid : MonoBehaviour
                 {
                     // Mirrors the first line. With maxPerLine 3, indices 0, 1 and 2 go to columns
                     // 2, 1 and 0.
-                    float x = (float)((this.maxPerLine - 1 - index) % this.maxPerLine) + itemline * maxPerLine;
+                    float x = (float)(this.maxPerLine - 1 - index % this.maxPerLine) + itemline * maxPerLine;
                     int y = index / this.maxPerLine;
                     if (this.maxPerColumn > 0) y = y % this.maxPerColumn;
                     it.localPosition = new Vector3(this.cellWidth * x, -this.cellHeight * y, 0f);
@@ -369,6 +378,15 @@ public class UIGrid : MonoBehaviour
                     // maxPerColumn is not used here.
                     float x = (float)(index % this.maxPerLine);
                     int y = index / this.maxPerLine;
+                    it.localPosition = new Vector3(this.cellWidth * y, -this.cellHeight * x, 0f);
+                }
+                break;
+
+            case Arrangement.VerticalCenter:
+                {
+                    float x = (float)(index % this.maxPerLine) - ((float)(this.maxPerLine - 1) * 0.5f) + itemline * maxPerLine;
+                    int y = index / this.maxPerLine;
+                    if (this.maxPerColumn > 0) y = y % this.maxPerColumn;
                     it.localPosition = new Vector3(this.cellWidth * y, -this.cellHeight * x, 0f);
                 }
                 break;
