@@ -465,8 +465,8 @@ public class InitFormationUi : UiBase
                     case MagicAttribute.MA_AddDefenseMagPer:
 
                         // These attributes are stored in ten-thousandths: a stored 500 shows as
-                        // 0.05 followed by the full-width percent sign.
-                        float value = ttPassiveSkill.mAttributes[ma] / 10000f;
+                        // 5 followed by the full-width percent sign.
+                        float value = ttPassiveSkill.mAttributes[ma] / 100f;
                         mMidForDesc.text += value.ToString() + "％";
 
                         break;
