@@ -129,7 +129,10 @@ public class UIClickShopItem : MonoBehaviour
                     ObneTra.GameClient.Instance.repurchaseItem(mCommondityIndex);
                 }
             }
-            m_fClickLastTime = Time.time;
+            else
+            {
+                m_fClickLastTime = Time.time;
+            }
         }
     }
 }
