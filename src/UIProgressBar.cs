@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using ObneTra;
 public class UIProgressBar : MonoBehaviour
 {
@@ -137,9 +138,9 @@ public class UIProgressBar : MonoBehaviour
             string[] s11_002 = ArrString2[3].Trim(temp).Split(new char[] { ',' });
             string[] s11_003 = ArrString2[4].Trim(temp).Split(new char[] { ',' });
 
-            res.position = new Vector3(float.Parse(s11_001[0]), float.Parse(s11_001[1]), float.Parse(s11_001[2]));
-            res.rotation = new Quaternion(float.Parse(s11_002[0]), float.Parse(s11_002[1]), float.Parse(s11_002[2]), float.Parse(s11_002[3]));
-            res.scale = new Vector3(float.Parse(s11_003[0]), float.Parse(s11_003[1]), float.Parse(s11_003[2]));
+            res.position = new Vector3(float.Parse(s11_001[0], CultureInfo.InvariantCulture), float.Parse(s11_001[1], CultureInfo.InvariantCulture), float.Parse(s11_001[2], CultureInfo.InvariantCulture));
+            res.rotation = new Quaternion(float.Parse(s11_002[0], CultureInfo.InvariantCulture), float.Parse(s11_002[1], CultureInfo.InvariantCulture), float.Parse(s11_002[2], CultureInfo.InvariantCulture), float.Parse(s11_002[3], CultureInfo.InvariantCulture));
+            res.scale = new Vector3(float.Parse(s11_003[0], CultureInfo.InvariantCulture), float.Parse(s11_003[1], CultureInfo.InvariantCulture), float.Parse(s11_003[2], CultureInfo.InvariantCulture));
 
             m_ResList.Add(res);
         }

@@ -48,9 +48,9 @@ namespace ObneTra
 
             this.mModelUrl = blocks[nIndex]; ++nIndex;
             // These floats have no empty-cell fallback, so a blank cell throws.
-            this.mModelScale = float.Parse(blocks[nIndex]); ++nIndex;
-            this.mViewRange = float.Parse(blocks[nIndex]); ++nIndex;
-            this.mMoveRange = float.Parse(blocks[nIndex]); ++nIndex;
+            this.mModelScale = float.Parse(blocks[nIndex], System.Globalization.CultureInfo.InvariantCulture); ++nIndex;
+            this.mViewRange = float.Parse(blocks[nIndex], System.Globalization.CultureInfo.InvariantCulture); ++nIndex;
+            this.mMoveRange = float.Parse(blocks[nIndex], System.Globalization.CultureInfo.InvariantCulture); ++nIndex;
         }
     }
 
