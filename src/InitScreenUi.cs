@@ -52,7 +52,7 @@ public class InitScreenUi : UiBase
         // the old one.
         mWordsId = -1;
         mCursay = 0;
-        if (ObneTra.JuqingTable.Instance.mSay.ContainsKey(WordsId) == false)
+        if (ObneTra.JuqingTable.Instance.mSay.ContainsKey(WordsId) == false || ObneTra.JuqingTable.Instance.mSay[WordsId].Count == 0)
         {
             ObneTra.Global.DebugLogWarning("没有配置" + WordsId.ToString() + "对应的剧情对白");
             return false;
