@@ -363,12 +363,12 @@ public class MobTipsUI : UiBase
             {
                 // Equipment levels come in bands of ten with a star count from 1 to 10. For
                 // example, 23 gives band (23-1)/10 = 2 and star 3, and 20 gives band 1 and star
-                // 10. A strengthen time of 0 gives band 0 and star 10.
+                // 10. A strengthen time of 0 gives band 0 and star 0.
                 int lev = 0;
                 if(item.mStrengthenTime > 0)
                     lev = (item.mStrengthenTime-1)/10;
                 int leave = item.mStrengthenTime % 10;
-                if(leave == 0)
+                if(leave == 0 && item.mStrengthenTime > 0)
                     leave = 10;
                 if (UIManager.Instance.mStrengthIntToStrDict.ContainsKey(lev))
                     tipDesc +=  UIManager.Instance.mStrengthIntToStrDict[lev] + leave.ToString()+ "星" + "[-]\n";
