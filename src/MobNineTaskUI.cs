@@ -223,7 +223,7 @@ public class MobNineTaskUI: UiBase
 		// The accepted task is swapped into slot 0 and mCurSelectTask becomes 0, so it is always
 		// drawn first. mTaskTable changes order here, so any index sent to the server afterwards
 		// refers to the new order.
-		if(mCurSelectTask > 0)
+		if(mCurSelectTask > 0 && mCurSelectTask < mTaskTable.Count)
 		{
 			Task temp = mTaskTable[0];
 			mTaskTable[0] = mTaskTable[mCurSelectTask];
