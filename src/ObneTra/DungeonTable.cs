@@ -60,7 +60,7 @@ namespace ObneTra
                     continue;
                 }
                 string[] blocks = szLine.Split('\t');
-                if (blocks.Length > 2)
+                if (blocks.Length > 21)
                 {
                     TDungeon t = new TDungeon(blocks);
                     mDungeons[t.mID] = t;

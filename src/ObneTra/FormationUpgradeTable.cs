@@ -50,9 +50,8 @@ namespace ObneTra
         }
 
         /// <summary>
-        /// Only rows with more than two columns are parsed, yet the constructor reads four, so a
-        /// row with exactly three columns throws. The method returns true in every case where it
-        /// does not throw.
+        /// Only rows with the four columns the constructor reads are parsed. The method returns true
+        /// in every case where it does not throw.
         /// </summary>
         public bool loadFormationUpgradeTable( string szText )
         {
@@ -71,7 +70,7 @@ namespace ObneTra
                     continue;
 
                 string[] parts = line.Split(new char[] { '\t' });
-                if (parts.Length > 2)
+                if (parts.Length > 3)
                 {
                     TFormationUpgrade FormationUpgrade = new TFormationUpgrade(parts);
                     mFormationUpgrade[FormationUpgrade.mID] = FormationUpgrade;

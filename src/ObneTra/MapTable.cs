@@ -59,7 +59,7 @@ namespace ObneTra
                     continue;
                 }
                 string[] blocks = szLine.Split('\t');
-                if (blocks.Length > 2)
+                if (blocks.Length > 16)
                 {
                     TMap t = new TMap(blocks);
                     mMaps[t.mID] = t;

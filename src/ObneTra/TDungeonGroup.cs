@@ -74,7 +74,7 @@ namespace ObneTra
                     continue;
                 }
                 string[] blocks = szLine.Split('\t');
-                if (blocks.Length > 2)
+                if (blocks.Length > 4)
                 {
                     TDungeonGroup t = new TDungeonGroup(blocks);
                     mGroups[t.mGroupID] = t;

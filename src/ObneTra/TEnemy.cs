@@ -96,7 +96,7 @@ namespace ObneTra
                     continue;
                 }
                 string[] blocks = szLine.Split('\t');
-                if (blocks.Length > 2)
+                if (blocks.Length > 15)
                 {
                     TEnemy t = new TEnemy(blocks);
                     mEnemies[t.mID] = t;

@@ -68,7 +68,7 @@ namespace ObneTra
 
         /// <summary>
         /// The header line is skipped, quotes and carriage returns are stripped, and rows with
-        /// three or fewer columns are ignored. A repeated ID overwrites the earlier row.
+        /// fewer than 15 columns are ignored. A repeated ID overwrites the earlier row.
         /// </summary>
         public bool loadFormationTable(string szText)
         {            
@@ -87,7 +87,7 @@ namespace ObneTra
 					continue;
 				}
 				string[] blocks = szLine.Split('\t');
-                if (blocks.Length > 2)
+                if (blocks.Length > 14)
                 {
                     TFormation t = new TFormation(blocks);
                     mFormations[t.mID] = t;
