@@ -49,6 +49,7 @@ namespace Game.Tests
                 string screen = run.Until(Arena + "Credit  label \"[e5f3f2]排名：[-][ff7f32]3[-]");
                 Assert.Contains(Arena + "Point  label \"[e5f3f2]剩余次数：[-][ffd130]1[-]\"", screen);
                 Assert.Contains("History/btn1/Label  label \"2小时前[ffd130]Lion[-][e5f3f2]挑战了你，你获胜了！排名不变\"", screen);
+                Assert.Contains("History/btn0/Label  label \"2分钟前[e5f3f2]你挑战[-][ffd130]Tiger[-],[e5f3f2]失败！排名不变\"", screen);
                 // The player's own board has no challenge button.
                 Assert.DoesNotContain("Boards/2/Btn", screen);
 
