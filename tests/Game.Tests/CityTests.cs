@@ -36,6 +36,10 @@ namespace Game.Tests
                 Assert.Contains("TopLeft/Panel/Gold  label \"80\"", screen);
                 Assert.Contains("TopLeft/Panel/Act  label \"90/200\"", screen);
 
+                // A window whose download fails does not stop the next one from opening.
+                run.Push("send S2C_Chat i32 0 i32 0 i32 0 u8 0 u8 7 str64 \"\" s16 \"x|前往|||NoSuchUI\"");
+                run.Until("MobNoticeUI/Anchor/Panel/btnicon/Label  label \"前往\"");
+                run.Do("click UIResource/MobNoticeUI/Anchor/Panel/btnicon");
                 run.Do("click " + Main + "TopLeft/Panel/HeadImg");
                 run.Until("UIResource/MobRoleUI/");
             }
@@ -135,6 +139,27 @@ namespace Game.Tests
                 run.Until("Marks/Sign  sprite yellowwenhao");
                 run.Push("send S2C_NotifyTaskOver i32 101");
                 run.Until("Font/Text  label \"任务完成\"");
+
+            }
+        }
+
+        [Fact]
+        public void TheTrackerFollowsTheLowestMainTaskAndLeavesACancelledOne()
+        {
+            using (GameRun run = new GameRun(GameRun.ExistingRole()))
+            {
+                run.ToMainScreen();
+                run.Until(Npc + "/sprite");
+                run.Push(LevelUp);
+                run.Until("TaskTrace/TaskLabel  label \"回复王老汉\"");
+                run.Push("send S2C_TaskNotify i32 102 u8 0 s16 \"{Npc:1001}寻找铁匠\"");
+                run.Push("send S2C_NotifyTaskAccepted i32 102 str64 \"寻找铁匠\" u8 1 i32 1001");
+                run.Push("send S2C_NotifyModified i16 1 i32 500 i32 1500");
+                Assert.Contains("TaskLabel  label \"回复王老汉\"", run.Until("Silver  label \"1500\""));
+
+                run.Push("send S2C_NotifyTaskCancel i32 101");
+                run.Until("【初入江湖】任务放弃成功！");
+                run.Until("TaskLabel  label \"寻找铁匠\"");
             }
         }
 
