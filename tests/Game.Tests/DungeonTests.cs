@@ -143,8 +143,11 @@ namespace Game.Tests
 
                 // No sweeps left today: the tap offers to clear the cooldown for diamonds.
                 OpenBoard(run);
+                int asked = Array.FindAll(run.Server.Requests, r => r.Key == "C2S_GetDungeonColddown").Length;
                 run.Do("click " + Board + "Sweep/Button_1_1");
                 run.Until(Sweep + "Sao3/caption  label \"扫荡\"");
+                // The window's own cooldown reply comes first, so the push is not overwritten.
+                run.Request("C2S_GetDungeonColddown", asked + 1);
                 run.Push("send S2C_GetDungeonColddown i32 600 i32 0");
                 run.Until(Sweep + "cd  label");
                 run.Do("click " + Sweep + "Sao3/btn_sao_3");
