@@ -34,7 +34,7 @@ namespace ObneTra
     {
         public enum enNoticeReason
         {
-            // 0 is also the reason of a notice built from a server message (GameClient.4.cs),
+            // 0 is also the reason of a notice built from a server message (GameClient.TasksAndActors.cs),
             // so that one shows its own atlas and sprite.
             enr_fight_failed = 0,
             enr_level_up = 1,
