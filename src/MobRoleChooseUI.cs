@@ -38,9 +38,9 @@ public class MobRoleChooseUI : UiBase {
                 label.text = "[00FF00]" + player.mName + "[-]\r\n";
             }
             else {
-                TRole role2;
-                role2 = RoleTable.Instance.mRoleInfo[role.mRoleID];
-                label.text = role2.mName + "\r\n";
+                TRole roleInfo;
+                roleInfo = RoleTable.Instance.mRoleInfo[role.mRoleID];
+                label.text = roleInfo.mName + "\r\n";
             }
             label.text += role.mLevel + "级";
         }
@@ -60,10 +60,10 @@ public class MobRoleChooseUI : UiBase {
                                  sprite.spriteName = player.mGender + "" + role.mJob;
                              }
                              else {
-                                 TRole role3;
-                                 role3 = RoleTable.Instance.mRoleInfo[role.mRoleID];
-                                 sprite.atlas = LoadData.Instance.GetAtlasByName(role3.mRoleAtlasName);
-                                 sprite.spriteName = role3.mRoleSpriteName;
+                                 TRole roleInfo;
+                                 roleInfo = RoleTable.Instance.mRoleInfo[role.mRoleID];
+                                 sprite.atlas = LoadData.Instance.GetAtlasByName(roleInfo.mRoleAtlasName);
+                                 sprite.spriteName = roleInfo.mRoleSpriteName;
                              }
                              sprite.MakePixelPerfect();
                              break;
@@ -138,42 +138,42 @@ public class MobRoleChooseUI : UiBase {
                         normalRoles.Add(role);
                     }
                 }
-                int num = 0;
+                int boardIndex = 0;
                 // The list is rebuilt on every open so that board positions still match the
                 // current hero order.
                 this.mRoleIndexList.Clear();
                 // Heroes in the current formation take the first boards. The remaining heroes
                 // follow in mRoles order until the boards run out.
-                foreach(Role role2 in formRoles) {
-                    GameObject obj = this.boards[num];
-                    this.mRoleIndexList.Add(role2.mRoleIndex);
-                    OpenBlock(obj, player, role2);
-                    ++num;
+                foreach(Role formRole in formRoles) {
+                    GameObject board = this.boards[boardIndex];
+                    this.mRoleIndexList.Add(formRole.mRoleIndex);
+                    OpenBlock(board, player, formRole);
+                    ++boardIndex;
                 }
-                foreach(Role role3 in normalRoles) {
-                    if(num < this.boards.Length) {
-                        GameObject obj2 = this.boards[num];
-                        this.mRoleIndexList.Add(role3.mRoleIndex);
-                        OpenBlock(obj2, player, role3);
-                        ++num;
+                foreach(Role normalRole in normalRoles) {
+                    if(boardIndex < this.boards.Length) {
+                        GameObject board = this.boards[boardIndex];
+                        this.mRoleIndexList.Add(normalRole.mRoleIndex);
+                        OpenBlock(board, player, normalRole);
+                        ++boardIndex;
                     }
                 }
-                int num2 = num;
+                int freeIndex = boardIndex;
                 // Boards from the last hero up to mMaxRoleNum show as free slots, and every board
                 // after that shows a lock. For example, with 10 boards, 3 heroes and mMaxRoleNum
                 // 6, boards 0-2 show heroes, boards 3-5 are empty and boards 6-9 are locked.
-                while(num2 < player.mMaxRoleNum && num2 < this.boards.Length) {
-                    GameObject obj3 = this.boards[num2];
-                    CloseBlock(obj3, false);
-                    ++num2;
-                    num++;
+                while(freeIndex < player.mMaxRoleNum && freeIndex < this.boards.Length) {
+                    GameObject board = this.boards[freeIndex];
+                    CloseBlock(board, false);
+                    ++freeIndex;
+                    boardIndex++;
                 }
-                int num3 = num;
-                while(num3 < this.boards.Length) {
-                    GameObject obj4 = this.boards[num3];
-                    CloseBlock(obj4, true);
-                    ++num3;
-                    num++;
+                int lockIndex = boardIndex;
+                while(lockIndex < this.boards.Length) {
+                    GameObject board = this.boards[lockIndex];
+                    CloseBlock(board, true);
+                    ++lockIndex;
+                    boardIndex++;
                 }
             }
             // An mRanking of -1 is shown as 2001. Any other value is zero-based and displayed one

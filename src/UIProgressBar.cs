@@ -134,13 +134,13 @@ public class UIProgressBar : MonoBehaviour
                 res.www = m_wwwRes[res.strName];
             }
 
-            string[] s11_001 = ArrString2[2].Trim(temp).Split(new char[] { ',' });
-            string[] s11_002 = ArrString2[3].Trim(temp).Split(new char[] { ',' });
-            string[] s11_003 = ArrString2[4].Trim(temp).Split(new char[] { ',' });
+            string[] positionParts = ArrString2[2].Trim(temp).Split(new char[] { ',' });
+            string[] rotationParts = ArrString2[3].Trim(temp).Split(new char[] { ',' });
+            string[] scaleParts = ArrString2[4].Trim(temp).Split(new char[] { ',' });
 
-            res.position = new Vector3(float.Parse(s11_001[0], CultureInfo.InvariantCulture), float.Parse(s11_001[1], CultureInfo.InvariantCulture), float.Parse(s11_001[2], CultureInfo.InvariantCulture));
-            res.rotation = new Quaternion(float.Parse(s11_002[0], CultureInfo.InvariantCulture), float.Parse(s11_002[1], CultureInfo.InvariantCulture), float.Parse(s11_002[2], CultureInfo.InvariantCulture), float.Parse(s11_002[3], CultureInfo.InvariantCulture));
-            res.scale = new Vector3(float.Parse(s11_003[0], CultureInfo.InvariantCulture), float.Parse(s11_003[1], CultureInfo.InvariantCulture), float.Parse(s11_003[2], CultureInfo.InvariantCulture));
+            res.position = new Vector3(float.Parse(positionParts[0], CultureInfo.InvariantCulture), float.Parse(positionParts[1], CultureInfo.InvariantCulture), float.Parse(positionParts[2], CultureInfo.InvariantCulture));
+            res.rotation = new Quaternion(float.Parse(rotationParts[0], CultureInfo.InvariantCulture), float.Parse(rotationParts[1], CultureInfo.InvariantCulture), float.Parse(rotationParts[2], CultureInfo.InvariantCulture), float.Parse(rotationParts[3], CultureInfo.InvariantCulture));
+            res.scale = new Vector3(float.Parse(scaleParts[0], CultureInfo.InvariantCulture), float.Parse(scaleParts[1], CultureInfo.InvariantCulture), float.Parse(scaleParts[2], CultureInfo.InvariantCulture));
 
             m_ResList.Add(res);
         }

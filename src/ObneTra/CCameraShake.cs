@@ -59,21 +59,21 @@ namespace ObneTra
 			{
 				Vector3 localPosition = this.m_Camera.gameObject.transform.localPosition;
 				clip = new AnimationClip();
-				float num = this.shakeDis;
+				float distance = this.shakeDis;
 				// Each key is shakeTime/12 apart; with 0.5 seconds that is about 0.042 seconds.
-				float num2 = this.shakeTime / (float)this.ShakeCount;
-				float num3 = num;
-				AnimationCurve animationCurve = AnimationCurve.Linear(0f, localPosition.y, num2 / 2f, localPosition.y + num3);
-				int num4 = 1;
-				for (num4 = 1; num4 < this.ShakeCount; num4++)
+				float keyInterval = this.shakeTime / (float)this.ShakeCount;
+				float offset = distance;
+				AnimationCurve animationCurve = AnimationCurve.Linear(0f, localPosition.y, keyInterval / 2f, localPosition.y + offset);
+				int keyIndex = 1;
+				for (keyIndex = 1; keyIndex < this.ShakeCount; keyIndex++)
 				{
 					// Each key flips direction at 70% of the previous offset: +d, -0.7d, +0.49d,
 					// and so on, with a last key back at rest.
-					num3 *= -0.7f;
-					Keyframe key = new Keyframe(num2 * (float)num4, localPosition.y + num3);
+					offset *= -0.7f;
+					Keyframe key = new Keyframe(keyInterval * (float)keyIndex, localPosition.y + offset);
 					animationCurve.AddKey(key);
 				}
-				animationCurve.AddKey(new Keyframe(num2 * (float)num4, localPosition.y));
+				animationCurve.AddKey(new Keyframe(keyInterval * (float)keyIndex, localPosition.y));
 				clip.wrapMode = WrapMode.Once;
 				clip.SetCurve(string.Empty, typeof(Transform), "localPosition.y", animationCurve);
 				// The x and z curves are flat so that playing the clip holds them at their

@@ -322,10 +322,10 @@ namespace ObneTra
             MobNoticeUI.matchinfoList.Clear();
             MobNoticeUI.matchParamList.Clear();
             UIManager.Instance.CloseUi("MobNoticeUI");
-            MobMainUi mainui_fc2 = UIManager.Instance.getwindowui(UIManager.MAINUI_NAME) as MobMainUi;
-            if (mainui_fc2 != null && mainui_fc2.mGogo.active)
+            MobMainUi mainUi = UIManager.Instance.getwindowui(UIManager.MAINUI_NAME) as MobMainUi;
+            if (mainUi != null && mainUi.mGogo.active)
             {
-                mainui_fc2.mGogo.SetActiveRecursively(false);
+                mainUi.mGogo.SetActiveRecursively(false);
             }
             // IDs 10001 and 10002 open no loading screen here.
             if (IsValidMapID(nMapID))
