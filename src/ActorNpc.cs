@@ -14,7 +14,7 @@ public class ActorNpc : Actor
     public override void Start()
     {
         base.Start();
-        ActorInfo t_ActorInfo = (ActorInfo)gameObject.GetComponent<ActorInfo>();
+        ActorInfo t_ActorInfo = gameObject.GetComponent<ActorInfo>();
         // The id is the object name with the etype text removed, so etype's text followed by 1001
         // gives 1001. Any other leftover characters make int.Parse throw.
         mNpcID = int.Parse(gameObject.name.Replace(t_ActorInfo.etype.ToString(), string.Empty));

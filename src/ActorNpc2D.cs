@@ -14,7 +14,7 @@ public class ActorNpc2D : Actor2D
     public override void Start()
     {
         base.Start();
-        ActorInfo t_ActorInfo = (ActorInfo)gameObject.GetComponent<ActorInfo>();
+        ActorInfo t_ActorInfo = gameObject.GetComponent<ActorInfo>();
         mNpcID = int.Parse(gameObject.name.Replace(t_ActorInfo.etype.ToString(), string.Empty));
         if (TalkNpcTable.Instance.mTalkNpc.ContainsKey(mNpcID))
         {

@@ -64,7 +64,7 @@ public class MobMenuUI:UiBase
         // "Hello Ann" for player Ann.
         NpcMenuText = NpcMenuText.Replace("$NAME", ObneTra.GameClient.Instance.MyPlayer.mName);
         m_NpcTalkLabel.text = NpcMenuText;
-        ((UnityEngine.Behaviour)m_NpcTalkLabel).enabled = true;
+        m_NpcTalkLabel.enabled = true;
         m_NpcTalkLabel.MakePixelPerfect();
 		// Only four option slots exist, so entries in m_MenuList past index 3 are never shown.
 		for(int i = 0;i < 4; i++)
@@ -85,15 +85,15 @@ public class MobMenuUI:UiBase
                     {
                         mArrow.SetActiveRecursively(true);
                     }
-					((UnityEngine.Behaviour) m_task1).enabled = true;
-					((UnityEngine.Behaviour) item1.m_LinkedSprite).enabled = true;
-					((UnityEngine.Behaviour) item1.m_SelSprite).enabled = true;
+					m_task1.enabled = true;
+					item1.m_LinkedSprite.enabled = true;
+					item1.m_SelSprite.enabled = true;
 				}
 				else
 				{
-					((UnityEngine.Behaviour) m_task1).enabled = false;
-					((UnityEngine.Behaviour) item1.m_LinkedSprite).enabled = false;
-					((UnityEngine.Behaviour) item1.m_SelSprite).enabled = false;
+					m_task1.enabled = false;
+					item1.m_LinkedSprite.enabled = false;
+					item1.m_SelSprite.enabled = false;
 					m_task1.gameObject.active = false;
 				}
 				break;
@@ -104,15 +104,15 @@ public class MobMenuUI:UiBase
 				{
                     m_task2.gameObject.active = true;
 					m_task2.text = "[e6bc00]" + ObneTra.NpcMenuInfo.Instance.m_MenuList[i] + "[-]";
-					((UnityEngine.Behaviour) m_task2).enabled = true;
-					((UnityEngine.Behaviour) item2.m_LinkedSprite).enabled = true;
-					((UnityEngine.Behaviour) item2.m_SelSprite).enabled = true;
+					m_task2.enabled = true;
+					item2.m_LinkedSprite.enabled = true;
+					item2.m_SelSprite.enabled = true;
 				}
 				else
 				{
-					((UnityEngine.Behaviour) m_task2).enabled = false;
-					((UnityEngine.Behaviour) item2.m_LinkedSprite).enabled = false;
-					((UnityEngine.Behaviour) item2.m_SelSprite).enabled = false;
+					m_task2.enabled = false;
+					item2.m_LinkedSprite.enabled = false;
+					item2.m_SelSprite.enabled = false;
 					m_task2.gameObject.active = false;
 				}
 				break;
@@ -122,15 +122,15 @@ public class MobMenuUI:UiBase
 				{
                     m_task3.gameObject.active = true;
 					m_task3.text = "[e6bc00]" + ObneTra.NpcMenuInfo.Instance.m_MenuList[i] + "[-]";
-					((UnityEngine.Behaviour) m_task3).enabled = true;
-					((UnityEngine.Behaviour) item3.m_LinkedSprite).enabled = true;
-					((UnityEngine.Behaviour) item3.m_SelSprite).enabled = true;
+					m_task3.enabled = true;
+					item3.m_LinkedSprite.enabled = true;
+					item3.m_SelSprite.enabled = true;
 				}
 				else
 				{
-					((UnityEngine.Behaviour) m_task3).enabled = false;
-					((UnityEngine.Behaviour) item3.m_LinkedSprite).enabled = false;
-					((UnityEngine.Behaviour) item3.m_SelSprite).enabled = false;
+					m_task3.enabled = false;
+					item3.m_LinkedSprite.enabled = false;
+					item3.m_SelSprite.enabled = false;
 					m_task3.gameObject.active = false;
 				}
 				break;
@@ -140,15 +140,15 @@ public class MobMenuUI:UiBase
 				{
                     m_task4.gameObject.active = true;
 					m_task4.text = "[e6bc00]" + ObneTra.NpcMenuInfo.Instance.m_MenuList[i] + "[-]";
-					((UnityEngine.Behaviour) m_task4).enabled = true;
-					((UnityEngine.Behaviour) item4.m_LinkedSprite).enabled = true;
-					((UnityEngine.Behaviour) item4.m_SelSprite).enabled = true;
+					m_task4.enabled = true;
+					item4.m_LinkedSprite.enabled = true;
+					item4.m_SelSprite.enabled = true;
 				}
 				else
 				{
-					((UnityEngine.Behaviour) m_task4).enabled = false;
-					((UnityEngine.Behaviour) item4.m_LinkedSprite).enabled = false;
-					((UnityEngine.Behaviour) item4.m_SelSprite).enabled = false;
+					m_task4.enabled = false;
+					item4.m_LinkedSprite.enabled = false;
+					item4.m_SelSprite.enabled = false;
 					m_task4.gameObject.active = false;
 				}
 				break;

@@ -28,10 +28,10 @@ public class MobMessageLabel : UiBase
     {
         base.OpenWindow();
         mText.text = "[FFFFFF]" + ObneTra.MessageBoxManager.Instance.mMessageLabelText + "[-]";
-        ((UnityEngine.Behaviour) mText).enabled = true;
+        mText.enabled = true;
         mText.color = mTextColor;
         mText.MakePixelPerfect();
-        ((UnityEngine.Behaviour) mBackground).enabled = true;
+        mBackground.enabled = true;
         mBackground.color = mBgColor;
         //重置位置
         mLabel.transform.localPosition = new Vector3(mLabel.transform.localPosition.x, 80,

@@ -32,7 +32,7 @@ public class MobMsgHorseLampUI : UiBase
 	{
         if (mLabel.text != string.Empty)
         {
-            ((UnityEngine.Behaviour)mLabel).enabled = true;
+            mLabel.enabled = true;
             // txtsize.x is the text width in pixels, so the text keeps moving until its right edge
             // leaves the left side.
             if(mLabel.transform.localPosition.x > mEndPos - txtsize.x)

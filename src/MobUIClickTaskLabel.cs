@@ -14,7 +14,7 @@ public class MobUIClickTaskLabel : MonoBehaviour
 		{
 			// m_bSceneWhirl stays false while the option is held down.
 			ObneTra.UIManager.Instance.m_bSceneWhirl = false;
-			((UnityEngine.Behaviour) m_SelSprite).enabled = true;
+			m_SelSprite.enabled = true;
             if (MusicManager.Instance.IsMusicOn && ObneTra.UIManager.Instance.mClickAudio != null && ObneTra.UIManager.Instance.mClickAudio.clip != null)
             {
                 ObneTra.UIManager.Instance.mClickAudio.Play();
@@ -22,7 +22,7 @@ public class MobUIClickTaskLabel : MonoBehaviour
 		}
 		else
 		{
-			((UnityEngine.Behaviour) m_SelSprite).enabled = false;
+			m_SelSprite.enabled = false;
 			ObneTra.UIManager.Instance.m_bSceneWhirl = true;
             // The object name must be "task" followed by a number, e.g. "task3" gives 3; any other
             // name makes int.Parse throw.

@@ -20,7 +20,7 @@ public class SelRole : MonoBehaviour
 	{
         GameObject go =  GameObject.Find("ReturnMsg");
         // Requires an object named "ReturnMsg" with a UILabel in the scene, or this throws.
-        m_ReturnMsgLabel = (UILabel)go.GetComponent<UILabel>();
+        m_ReturnMsgLabel = go.GetComponent<UILabel>();
 
         UIManager.Instance.UICamera.enabled = false;
 	}

@@ -117,7 +117,7 @@ public class UIClickItem : MonoBehaviour {
                 // named "hoverani". mHoverSp is not null-checked here.
                 if (ObneTra.GameClient.Instance.isGame3D && m_nBagID == -1)
                 {
-                    Animation ac = (Animation)mHoverSp.GetComponent<Animation>();
+                    Animation ac = mHoverSp.GetComponent<Animation>();
                     if (ac != null)
                     {
                         ac["hoverani"].wrapMode = WrapMode.Once;

@@ -125,7 +125,7 @@ namespace ObneTra
                     {
                         UnityEngine.Object.DontDestroyOnLoad(tmpGameObject);
                         tmpGameObject.name = "MobChangeBan2";
-                        mChangeBan = (InitMobChangeBan2)tmpGameObject.GetComponent<InitMobChangeBan2>();
+                        mChangeBan = tmpGameObject.GetComponent<InitMobChangeBan2>();
                         mChangeBan.Init();
                         mChangeBan.mReadyEvent += realStartPlay;
                     }
