@@ -273,8 +273,7 @@ namespace UnityEngine
 
     public enum EventType
     {
-        KeyDown = 4,
-        keyUp = 5
+        KeyDown = 4
     }
 
     public sealed class Event
