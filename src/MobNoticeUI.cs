@@ -338,13 +338,6 @@ public class MobNoticeUI : UiBase
 		
 		if(noticeinfo != null)
 		{
-            if (etype == TUINotice.enNoticeReason.enr_any_item)
-            {
-                // This writes into the shared table entry, not a copy, so the item code stays on
-                // that entry until it is overwritten again.
-                noticeinfo.noticeParam.atlasname = param;
-            }
-
             // autoUse 2 drops every queued hint and closes the window, so this one is shown alone
             // right away.
             if (noticeinfo.noticeParam.autoUse == 2)
