@@ -167,18 +167,6 @@ public class MusicManager
 		}
 	}
 	
-	private void		PlayAudioSource(GameObject obj)
-	{
-		if (obj != null)
-		{
-			AudioSource	audio = obj.audio;
-			if (audio != null)
-			{
-				audio.Play();
-			}
-		}
-	}
-	
 	private void		StopAudioSource(GameObject obj)
 	{
 		if (obj != null)
