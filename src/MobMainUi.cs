@@ -1044,9 +1044,9 @@ public class MobMainUi : MainUIBase
                 icon.mAdjustSize = false;
                 mTaskBtn.transform.localScale = mTaskBtn.transform.parent.parent.FindChild("board").localScale;
                 icon.mUnLoadAssertWhenDisable = true;
-                // int.Parse throws a FormatException when the link value is empty or not numeric,
-                // which the Task button guards against only for "Npc" with an empty value.
-                icon.DungeonID = int.Parse(mCurlinkvalue);                
+                // An empty or non-numeric link value (a shop link needs none) gives 0, and the
+                // icon keeps its sprite.
+                int.TryParse(mCurlinkvalue, out icon.mDungeonID);
                 icon.TableType = DungeonIcon.enTableType.ett_talknpc;
                 break;
             case "Dungeon":

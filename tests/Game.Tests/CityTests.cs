@@ -160,6 +160,12 @@ namespace Game.Tests
                 run.Push("send S2C_NotifyTaskCancel i32 101");
                 run.Until("【初入江湖】任务放弃成功！");
                 run.Until("TaskLabel  label \"寻找铁匠\"");
+
+                // A shop link needs no value: going to the task from the log opens the shop.
+                run.Push("send S2C_TaskNotify i32 102 u8 0 s16 \"{OpenShop:}寻找铁匠\"");
+                run.Do("click " + Main + "TopRight/Panel/RightUp/Group_Right_Up/taskuiBtn");
+                run.Do("click " + Tasks + "List/Grid/0-102/Go/autoBtn");
+                run.Request("C2S_OpenShop");
             }
         }
 
