@@ -150,22 +150,21 @@ namespace ObneTra
                         string[] result = Regex.Split(mMessage.mMessage, Regex.Escape(mMessage.mPlayerName), RegexOptions.IgnoreCase);
                         for (int i = 0; i < result.Length; i++)
                         {
-                            // A bare colour-close piece is skipped along with its link, and so is
-                            // an empty piece; a name at the very start therefore gets no link,
-                            // since its leading piece is empty.
+                            // A bare colour-close piece is skipped along with its link. An empty
+                            // piece (a name at the very start) adds no text but keeps its link.
                             if (result[i] != "[-]")
                             {
                                 if (result[i] != string.Empty)
                                 {
                                     mChatUiChatLayout.Label(result[i], string.Empty, -5);
-                                    if (i != result.Length - 1)
-                                    {
-                                        // Link markup is name;index;level;vip inside {Player:...},
-                                        // then the visible name and {-}; a clickable name link
-                                        // must keep this field order.
-                                        string message = "{Player:" + mMessage.mPlayerName + ";" + mMessage.mPlayerIndex.ToString() + ";" + mMessage.mPlayerLevel.ToString() + ";" + mMessage.mPlayerVipLevel.ToString() + "}" + mMessage.mPlayerName + "{-}";
-                                        mChatUiChatLayout.Link(message, "[ffd130]", -5);
-                                    }
+                                }
+                                if (i != result.Length - 1)
+                                {
+                                    // Link markup is name;index;level;vip inside {Player:...},
+                                    // then the visible name and {-}; a clickable name link
+                                    // must keep this field order.
+                                    string message = "{Player:" + mMessage.mPlayerName + ";" + mMessage.mPlayerIndex.ToString() + ";" + mMessage.mPlayerLevel.ToString() + ";" + mMessage.mPlayerVipLevel.ToString() + "}" + mMessage.mPlayerName + "{-}";
+                                    mChatUiChatLayout.Link(message, "[ffd130]", -5);
                                 }
                             }
                         }
@@ -411,11 +410,11 @@ namespace ObneTra
                                         if (result[i] != string.Empty)
                                         {
                                             mChatUiChatLayout.Label(result[i], string.Empty, -5);
-                                            if (i != result.Length - 1)
-                                            {
-                                                string mMessage = "{Player:" + name + ";" + index.ToString() + ";" + nLevel.ToString() + ";" + nVipLevel.ToString() + "}" + name + "{-}";
-                                                mChatUiChatLayout.Link(mMessage, "[ffd130]", -5);
-                                            }
+                                        }
+                                        if (i != result.Length - 1)
+                                        {
+                                            string mMessage = "{Player:" + name + ";" + index.ToString() + ";" + nLevel.ToString() + ";" + nVipLevel.ToString() + "}" + name + "{-}";
+                                            mChatUiChatLayout.Link(mMessage, "[ffd130]", -5);
                                         }
                                     }
                                 }

@@ -122,6 +122,14 @@ namespace Game.Tests
                 run.Do("type " + Chat + "textbg 嗨");
                 run.Do("click " + Chat + "enterBtn");
                 Assert.Equal("/Tiger 嗨", Message(run.Request("C2S_Chat", 2)));
+                // A system line that starts with a name still shows the name as a link, as it
+                // arrives and when the tab is drawn again.
+                run.Do("click " + Chat + "Tabs/systemchannel");
+                run.Server.Push(ReplyScript.BuildMessage("send S2C_Chat i32 1002 i32 45 i32 5 u8 1 u8 0 str64 \"Tiger\" s16 \"Tiger进入了游戏\""));
+                Assert.Contains(Chat + "Chat/nguilink(Clone)  label \"[ffd130]Tiger[-]\"", run.Until(Chat + "Chat/nguilabel(Clone)  label \"进入了游戏\""));
+                run.Do("click " + Chat + "Tabs/worldchannel");
+                run.Do("click " + Chat + "Tabs/systemchannel");
+                Assert.Contains(Chat + "Chat/nguilink(Clone)  label \"[ffd130]Tiger[-]\"", run.Until(Chat + "Chat/nguilabel(Clone)  label \"进入了游戏\""));
                 // Type 2 is a floating message, type 3 a message box.
                 run.Server.Push(ReplyScript.BuildMessage("send S2C_Chat i32 0 i32 0 i32 0 u8 2 u8 0 str64 \"\" s16 \"活动开始\""));
                 run.Until("MobMessageLabelUI/Anchor/Panel/Label/Text  label \"[FFFFFF]活动开始[-]\"");
