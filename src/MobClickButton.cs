@@ -173,10 +173,11 @@ public class MobUIClickButton : MonoBehaviour
 	}
 	void  OnClick()
 	{
-		// Only a press that was not taken over by a drag reaches here, since OnDrag sets
-		// mlockTarget. A real click then blocks further clicks until FixedUpdate has counted
-		// mBtnEnable down from 2 to 0, so two fixed steps must pass.
-		if (mBtnEnable <= 0 && mClickEnabled && mSendMessageObj && mlockTarget)
+		// Only a press that was not taken over by a drag clicks, since OnDrag sets mlockTarget,
+		// and only a button without a sprite, whose release in OnPress did not click already.
+		// A real click then blocks further clicks until FixedUpdate has counted mBtnEnable down
+		// from 2 to 0, so two fixed steps must pass.
+		if (mBtnEnable <= 0 && mClickEnabled && mSendMessageObj && !mlockTarget && !mSprite)
 		{
 			OnRealClick();
 			mBtnEnable = 2;
