@@ -134,11 +134,11 @@ public class MobGiftUI : UiBase {
         {
             if(info.mLoginInfo[i].mCanGetAward && !info.mLoginInfo[i].mIsGotAward)
             {
-                // Both the flag and ms_info are set before the break. The flag goes first so
-                // OpenWindow takes the cached path if it runs during OpenUiIfNotVisible.
+                // Both the flag and ms_info are set before the window opens, so OpenWindow takes
+                // the cached path with this info even if it runs during OpenUiIfNotVisible.
                 ms_getFromServer = false;
-                UIManager.Instance.OpenUiIfNotVisible("MobGiftUI");
                 ms_info = info;
+                UIManager.Instance.OpenUiIfNotVisible("MobGiftUI");
                 break;
             }
         }
