@@ -86,8 +86,8 @@ namespace ObneTra
 				if (m_bFirstLoad == false)
 				{
 					m_loadingtips.text = GetRandomTips();
-					m_bFirstLoad = false;
 				}
+				m_bFirstLoad = false;
 
 				// SolidColor marks loading in progress; NGUIChatInput checks this flag and hides
 				// chat input while it is set.
