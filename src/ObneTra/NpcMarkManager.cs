@@ -308,11 +308,9 @@ namespace ObneTra
             if (mCanAcceptMarks.ContainsKey(taskID))
             {
                 GameObject go = mCanAcceptMarks[taskID];
-                // go.name is read before the null check below, so a marker that has already been
-                // destroyed makes this line throw.
-                Global.DebugLog("remove mark" + taskID + ":" + go.name);
                 if (go != null)
                 {
+                    Global.DebugLog("remove mark" + taskID + ":" + go.name);
                     // The marker is unregistered by name before it is destroyed, while its name
                     // can still be read.
                     RemoveMarkByObjName(go.name);
