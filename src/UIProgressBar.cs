@@ -165,7 +165,7 @@ public class UIProgressBar : MonoBehaviour
                 fLastSize = value;
                 
                 // Packages are instantiated one at a time, in table order. The head of the list
-                // only moves on once its object has been created.
+                // moves on once its download is done, also when its main asset is no game object.
                 if (m_ResList[0].www.isDone)
                 {
                     DownloadManager.Instance.AddOtherLst(m_ResList[0].www.assetBundle);
@@ -183,17 +183,15 @@ public class UIProgressBar : MonoBehaviour
                         {
                             go.active = false;
                         }
-                        m_ResList.RemoveAt(0);
-                        fLastSize = 0.0f;
+
+                        UIRoot uir = go.GetComponent<UIRoot>();
+                        if (uir)
+                        {
+                            uir.automatic = true;
+                        }
                     }
-
-
-
-                    UIRoot uir = go.GetComponent<UIRoot>();
-                    if (uir)
-                    {
-                        uir.automatic = true;
-                    }
+                    m_ResList.RemoveAt(0);
+                    fLastSize = 0.0f;
                 }
             }
             else if (script.sliderValue >= 1.0f)
