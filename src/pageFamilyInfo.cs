@@ -127,17 +127,6 @@ public class pageFamilyInfo : UIPage
       {
         evtxt += FamilyEventName.getEventDesc(info) + "\n";
       }
-      // Page count is rounded up. Example: text height 250 and page size 100 give (250+99)/100 = 3
-      // pages. The height is measured before the new text is assigned.
-      Vector2 lineRange = lblEvent.relativeSize * UILabel.FontZoom;
-      float txtHeight = lineRange.y * lblEvent.font.size;
-
-      MobUITauch touch = lblEvent.transform.parent.GetComponent<MobUITauch>();
-      if (touch != null)
-      {
-        touch.PageCount = (int)((txtHeight + touch.PageSize - 1) / touch.PageSize);
-      }
-
       if (evtxt.Length == 0)
       {
         lblEvent.text = "军团今日什么都没有发生";
@@ -145,6 +134,16 @@ public class pageFamilyInfo : UIPage
       else
       {
         lblEvent.text = evtxt;
+      }
+      // Page count is rounded up. Example: text height 250 and page size 100 give (250+99)/100 = 3
+      // pages. The height is measured on the new text.
+      Vector2 lineRange = lblEvent.relativeSize * UILabel.FontZoom;
+      float txtHeight = lineRange.y * lblEvent.font.size;
+
+      MobUITauch touch = lblEvent.transform.parent.GetComponent<MobUITauch>();
+      if (touch != null)
+      {
+        touch.PageCount = (int)((txtHeight + touch.PageSize - 1) / touch.PageSize);
       }
       btnGetMoney.clickEnabled = ms_info.mCanGetMoney;
       // The announcement edit button needs the FP_SetAnnouncement permission bit for the player's post.
