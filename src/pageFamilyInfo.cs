@@ -120,7 +120,6 @@ public class pageFamilyInfo : UIPage
       lblLvl.text = ms_info.mLevel.ToString();
       lblExp.text = ms_info.mExperience.ToString() + "/" + ms_info.mMaxExperience.ToString();
 
-      lblEvent.text = string.Empty;
       string evtxt = string.Empty;
 
       foreach (FamilyEventInfo info in ms_info.mFamilyEvent)
